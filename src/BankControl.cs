@@ -1,9 +1,7 @@
 using System;
 using NHibernate;
 using XManager.Common;
-using XManager.WebService;
 using XManager.DAL;
-using XManager.RunTime;
 using XManager.Model;
 
 namespace XManager.Logic

@@ -2,7 +2,7 @@ using System;
 using XManager.Model;
 using XManager.Common;
 using XManager.DAL;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Version = XManager.Model.Version;
 namespace XManager.Logic
 {

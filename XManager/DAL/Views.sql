@@ -1,0 +1,1 @@
+-- Views that src/ reads, in their plainest form; statements are separated by lines holding GO.

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NHibernate.Cfg.MappingSchema;
+using NHibernate.Mapping.ByCode;
+using XManager.Model;
+
+namespace XManager.DAL
+{
+    /// <summary>
+    /// 映射：every class of XManager.Model that derives from BasicInfo is mapped by convention to
+    /// the table "tb" + class name (or the name src/'s SQL gives it below), with the identity key
+    /// Id and every property a column of the same name.
+    /// </summary>
+    public static class XManagerMapping
+    {
+        private static readonly Dictionary<Type, string> _tableNames = new Dictionary<Type, string>
+        {
+        };
+
+        public static IEnumerable<Type> EntityTypes
+        {
+            get { return typeof(BasicInfo).Assembly.GetTypes().Where(IsEntity).OrderBy(t => t.FullName); }
+        }
+
+        public static bool IsEntity(Type type)
+        {
+            return type.IsClass && !type.IsAbstract && type.Namespace == "XManager.Model" && typeof(BasicInfo).IsAssignableFrom(type) && type != typeof(BasicInfo);
+        }
+
+        /// <summary>
+        /// 实体对应的表名
+        /// </summary>
+        public static string TableName(Type type)
+        {
+            string name;
+            return _tableNames.TryGetValue(type, out name) ? name : "tb" + type.Name;
+        }
+
+        public static HbmMapping Compile()
+        {
+            ConventionModelMapper mapper = new ConventionModelMapper();
+            mapper.IsEntity((type, declared) => IsEntity(type));
+            mapper.IsRootEntity((type, declared) => IsEntity(type));
+            mapper.BeforeMapClass += (inspector, type, map) =>
+            {
+                map.Table(TableName(type));
+                map.Lazy(false);
+                map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
+            };
+            return mapper.CompileMappingFor(EntityTypes);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace XManager.Model
+{
+    /// <summary>
+    /// 售后信息
+    /// </summary>
+    public class Aftermarket : BasicInfo
+    {
+    }
+}

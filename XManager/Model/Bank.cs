@@ -1,0 +1,10 @@
+namespace XManager.Model
+{
+    /// <summary>
+    /// 银行
+    /// </summary>
+    public class Bank : BasicInfo
+    {
+        public virtual string Code { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace XManager.Model
+{
+    /// <summary>
+    /// 员工信息
+    /// </summary>
+    public class EmployeeInfo : BasicInfo
+    {
+        public virtual string EmployeeNum { get; set; }
+
+        public virtual string Name { get; set; }
+
+        public virtual string ShopCode { get; set; }
+    }
+}

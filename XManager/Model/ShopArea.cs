@@ -1,0 +1,12 @@
+namespace XManager.Model
+{
+    /// <summary>
+    /// 门店地区
+    /// </summary>
+    public class ShopArea : BasicInfo
+    {
+        public virtual string AreaCode { get; set; }
+
+        public virtual string AreaName { get; set; }
+    }
+}
