@@ -14,8 +14,12 @@ namespace XManager.DAL
     /// </summary>
     public static class XManagerMapping
     {
-        private static readonly Dictionary<Type, string> _tableNames = new Dictionary<Type, string>
+        private static readonly Dictionary<string, string> _tableNames = new Dictionary<string, string>
         {
+            { "UnitType", "mUnitType" },
+            { "MemberSource", "mMemberSource" },
+            { "MemberCardLevelSetup", "mMemberCardLevelSetup" },
+            { "ELROLINMemberCode", "mELROLINMemberCode" },
         };
 
         public static IEnumerable<Type> EntityTypes
@@ -34,7 +38,7 @@ namespace XManager.DAL
         public static string TableName(Type type)
         {
             string name;
-            return _tableNames.TryGetValue(type, out name) ? name : "tb" + type.Name;
+            return _tableNames.TryGetValue(type.Name, out name) ? name : "tb" + type.Name;
         }
 
         public static HbmMapping Compile()

@@ -1,0 +1,21 @@
+using System;
+
+namespace XManager.Model
+{
+    public class BusinessOutBalanceAndPay : BasicInfo
+    {
+        public virtual string BusinessName { get; set; }
+
+        public virtual DateTime HappenDate { get; set; }
+
+        public virtual string Memo { get; set; }
+
+        public virtual decimal Money { get; set; }
+
+        public virtual string Nature { get; set; }
+
+        public virtual string OperatorCode { get; set; }
+
+        public virtual string OperatorName { get; set; }
+    }
+}

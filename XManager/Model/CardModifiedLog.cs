@@ -1,0 +1,9 @@
+namespace XManager.Model
+{
+    public class CardModifiedLog : BasicInfo
+    {
+        public virtual string MemberName { get; set; }
+
+        public virtual string Result { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace XManager.Model
+{
+    public class ConsumptionForPayMatter : BasicInfo
+    {
+        public virtual string ConsumptionCode { get; set; }
+
+        public virtual decimal Money { get; set; }
+
+        public virtual string PayTypeCode { get; set; }
+
+        public virtual string PayTypeName { get; set; }
+
+        public virtual string WeiXinTicketCode { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace XManager.Model
+{
+    public class ConsumptionRoyalty : BasicInfo
+    {
+        public virtual string ConsumptionCode { get; set; }
+
+        public virtual string EmployeeCode { get; set; }
+
+        public virtual decimal MoneyOfRoyalty { get; set; }
+    }
+}

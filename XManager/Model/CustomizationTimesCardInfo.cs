@@ -1,0 +1,7 @@
+namespace XManager.Model
+{
+    public class CustomizationTimesCardInfo : BasicInfo
+    {
+        public virtual string Code { get; set; }
+    }
+}

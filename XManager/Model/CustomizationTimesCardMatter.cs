@@ -1,0 +1,15 @@
+namespace XManager.Model
+{
+    public class CustomizationTimesCardMatter : BasicInfo
+    {
+        public virtual decimal Performance { get; set; }
+
+        public virtual decimal Price { get; set; }
+
+        public virtual string TimesCardCode { get; set; }
+
+        public virtual string UnitTypeCode { get; set; }
+
+        public virtual string UnitTypeName { get; set; }
+    }
+}

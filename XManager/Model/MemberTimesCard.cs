@@ -1,0 +1,41 @@
+using System;
+
+namespace XManager.Model
+{
+    public class MemberTimesCard : BasicInfo
+    {
+        public virtual int AllTimes { get; set; }
+
+        public virtual string BalanceValue { get; set; }
+
+        public virtual string CardTypeCode { get; set; }
+
+        public virtual string CardTypeName { get; set; }
+
+        public virtual string Code { get; set; }
+
+        public virtual string ConsumptionCode { get; set; }
+
+        public virtual DateTime EndDate { get; set; }
+
+        public virtual string EntityCardCode { get; set; }
+
+        public virtual string MemberCode { get; set; }
+
+        public virtual string MemberName { get; set; }
+
+        public virtual int ResidualTimes { get; set; }
+
+        public virtual int RestrictCode { get; set; }
+
+        public virtual string RestrictName { get; set; }
+
+        public virtual decimal Sales { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual string Source { get; set; }
+
+        public virtual DateTime StartDate { get; set; }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace XManager.Model
+{
+    public class MemberTimesCardItem : BasicInfo
+    {
+        public virtual long AllTimes { get; set; }
+
+        public virtual string BalanceValue { get; set; }
+
+        public virtual string CardTypeCode { get; set; }
+
+        public virtual string CardTypeName { get; set; }
+
+        public virtual string ConsumptionCode { get; set; }
+
+        public virtual DateTime EndDate { get; set; }
+
+        public virtual int ResidualTimes { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual decimal SingleOperationAchievement { get; set; }
+
+        public virtual string Source { get; set; }
+
+        public virtual string TimesCardCode { get; set; }
+
+        public virtual string UnitTypeCode { get; set; }
+
+        public virtual string UnitTypeName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace XManager.Model
+{
+    public class OperationSuspend : BasicInfo
+    {
+        public virtual string TicketCode { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace XManager.Model
+{
+    public class PremiumRoyaltyDeduction : BasicInfo
+    {
+        public virtual string ArrearageType { get; set; }
+
+        public virtual string Code { get; set; }
+
+        public virtual string EmployeeCode { get; set; }
+
+        public virtual string EmployeeName { get; set; }
+
+        public virtual DateTime HappenDate { get; set; }
+
+        public virtual string Memo { get; set; }
+
+        public virtual string Money { get; set; }
+
+        public virtual string SubName { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace XManager.Model
+{
+    public class Refundment : BasicInfo
+    {
+    }
+}

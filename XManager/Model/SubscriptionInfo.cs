@@ -1,0 +1,7 @@
+namespace XManager.Model
+{
+    public class SubscriptionInfo : BasicInfo
+    {
+        public virtual string Ticket { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace XManager.Model
+{
+    public class SuspendRemind : BasicInfo
+    {
+        public virtual string RemindContent { get; set; }
+
+        public virtual string TicketCode { get; set; }
+
+        public virtual DateTime remindtime { get; set; }
+
+        public virtual DateTime startTime { get; set; }
+    }
+}

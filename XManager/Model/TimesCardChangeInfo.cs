@@ -1,0 +1,13 @@
+namespace XManager.Model
+{
+    public class TimesCardChangeInfo : BasicInfo
+    {
+        public virtual string Memo { get; set; }
+
+        public virtual string OperaterCode { get; set; }
+
+        public virtual string OperaterName { get; set; }
+
+        public virtual string TimesCardCode { get; set; }
+    }
+}
