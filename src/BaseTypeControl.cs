@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using XManager.DAL;
 using XManager.Common;
-using XManager.WebService;
 using XManager.Model;
 
 namespace XManager.Logic

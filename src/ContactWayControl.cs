@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 
 using XManager.Common;
 using XManager.Model;

@@ -4,7 +4,6 @@ using XManager.Common;
 using XManager.DAL;
 using XManager.Model;
 using System.Collections;
-using XManager.Model.StatisticalAnalysis;
 namespace XManager.Logic
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using XManager.Common;
 using XManager.DAL;
 using XManager.Model;
-using XManager.RunTime;
 using System;
 using System.Collections;
 

@@ -2,7 +2,6 @@ using System;
 using XManager.DAL;
 using XManager.Common;
 using XManager.Model;
-using XManager.RunTime;
 
 namespace XManager.Logic
 {
