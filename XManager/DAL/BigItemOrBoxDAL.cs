@@ -36,7 +36,7 @@ namespace XManager.DAL
 
         public IList LoadAllItem()
         {
-            return (IList)Query<BigItemOrBox>("from BigItemOrBox order by BigItemOrBoxId, Id");
+            return (IList)Query<BigItemOrBox>("from BigItemOrBox order by BoxId, Id");
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace XManager.DAL
         /// </summary>
         public int GetBigItemOrBoxMaxId()
         {
-            int? max = Query<int?>("select max(BigItemOrBoxId) from BigItemOrBox")[0];
+            int? max = Query<int?>("select max(BoxId) from BigItemOrBox")[0];
             return (max ?? 0) + 1;
         }
 
