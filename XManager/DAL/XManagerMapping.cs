@@ -46,6 +46,7 @@ namespace XManager.DAL
             ConventionModelMapper mapper = new ConventionModelMapper();
             mapper.IsEntity((type, declared) => IsEntity(type));
             mapper.IsRootEntity((type, declared) => IsEntity(type));
+            mapper.IsPersistentId((member, declared) => member.Name == "Id");
             mapper.BeforeMapClass += (inspector, type, map) =>
             {
                 map.Table(TableName(type));
