@@ -8,10 +8,6 @@ using XManager.DAL;
 using XManager.Model;
 using NHibernate;
 using NHibernate.Linq;
-using XManager.DAL.BaseSetupDAL;
-using XManager.DAL.MallManagementDAL;
-using XManager.DAL.MemberManagementDAL;
-using XManager.DAL.ReportManagementDAL;
 
 namespace XManager.Logic
 {

@@ -1,4 +1,3 @@
-using XManager.Logic.Base_Logic;
 using XManager.Model;
 using XManager.DAL.frmProfessionArchivesReport_DAL;
 

@@ -1,5 +1,4 @@
 using System;
-using XManager.Logic.Base_Logic;
 using XManager.Model;
 using XManager.DAL.frmProfessionArchivesReport_DAL;
 
