@@ -6,6 +6,8 @@ namespace XManager.Model
     {
         public virtual string ArrearageType { get; set; }
 
+        public virtual string ArrearageTicket { get; set; }
+
         public virtual string Code { get; set; }
 
         public virtual string EmployeeCode { get; set; }
@@ -18,6 +20,10 @@ namespace XManager.Model
 
         public virtual string Money { get; set; }
 
+        public virtual string ShopCode { get; set; }
+
         public virtual string SubName { get; set; }
+
+        public virtual string TypeName { get; set; }
     }
 }

@@ -18,9 +18,13 @@ namespace XManager.Model
 
         public virtual DateTime ReservationDate { get; set; }
 
+        public virtual string ReservationState { get; set; }
+
         public virtual string ReservationsNum { get; set; }
 
         public virtual string Room { get; set; }
+
+        public virtual string ShopCode { get; set; }
 
         public virtual DateTime TheDate { get; set; }
 

@@ -1,0 +1,58 @@
+namespace XManager.Model
+{
+    /// <summary>
+    /// 推送功能类型：each push to the mobile app; its name is the Purview of its push settings.
+    /// </summary>
+    public enum enumFuntionType
+    {
+        ArrearageOut,
+        CardEnableOrDisable,
+        CardRetreat,
+        ConsumptionReminder,
+        FindPassword,
+        FuntionControl25,
+        FuntionControl26,
+        FuntionControl27,
+        FuntionControl28,
+        FuntionControl29,
+        FuntionControl30,
+        FuntionControl32,
+        FuntionControl34,
+        FuntionControl36,
+        FuntionControl37,
+        MemberLostChangeState,
+        MemberPurchas,
+        MemberStateChange,
+        Mobile优惠券,
+        Mobile无卡消费,
+        Mobile次卡,
+        Mobile短信,
+        OweAndConsumption,
+        Refund,
+        SalesOut,
+        Supplement,
+        TimeCardAdjustment,
+        TodayReservationEmployee,
+        TommrowReservationEmployee,
+        UnsubcribeGold,
+        UpdateCardPassword,
+        UseCouponMessage,
+        业绩补扣操作通知,
+        卡余额推送,
+        卡到期推送,
+        员工作日报,
+        员工考勤,
+        客户流失推送,
+        工资补扣操作通知,
+        库存警报推送,
+        当天员工个人业绩汇总,
+        提成补扣操作通知,
+        日报推送,
+        欠款顾客推送,
+        次卡耗卡,
+        生日顾客推送,
+        营业外收支通知,
+        还欠款作废推送,
+        预约报表
+    }
+}
