@@ -24,12 +24,18 @@ namespace Example
             RunTimeData.Instance.LocalShop = shops.GetLocalShop();
             Console.WriteLine("Local shop: " + RunTimeData.Instance.LocalShop.ShopCode + " " + RunTimeData.Instance.LocalShop.ShopName);
 
-            // 3. Call some jobs.
+            // 3. Create an employee who may log in, log them in and set them as the operator.
+            EmployeeControl employees = new EmployeeControl();
+            employees.Save(new EmployeeInfo { Name = "张三", Number = "001", Password = "123456", IsLogin = true, ShopCode = RunTimeData.Instance.LocalShop.ShopCode, ShopName = RunTimeData.Instance.LocalShop.ShopName });
+            RunTimeData.Instance.CurrentOperator = employees.Login("张三", "123456", RunTimeData.Instance.LocalShop.ShopCode);
+            Console.WriteLine("Operator: " + RunTimeData.Instance.CurrentOperator.EmployeeNum + " " + RunTimeData.Instance.CurrentOperator.Name);
+
+            // 4. Call some jobs.
             new SystemConfigurationWriter_ToDB().SetString("会员卡有效天数", "365").Flash();
             Console.WriteLine("Setting 会员卡有效天数: " + new SystemConfigurationReader_FromDB().SetKey("会员卡有效天数").ReadString());
 
             LoginLogInfoControl logins = new LoginLogInfoControl();
-            logins.Save(logins.SetLoginLogInfo("张三", "0001"));
+            logins.Save(logins.SetLoginLogInfo(RunTimeData.Instance.CurrentOperator.Name, RunTimeData.Instance.CurrentOperator.EmployeeNum));
             string today = DateTime.Now.ToString("yyyy-MM-dd");
             Console.WriteLine("Logins today: " + logins.GetTodayLoginInfo(today + " 00:00:00", today + " 23:59:59").Count);
 
