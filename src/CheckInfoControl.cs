@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using XManager.Common;
 using XManager.Model;
-using XManager.WebService;
-using XManager.RunTime;
 using XManager.DAL;
 using NHibernate;
 

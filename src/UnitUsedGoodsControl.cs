@@ -5,7 +5,7 @@ using NHibernate;
 using XManager.Model;
 using XManager.Common;
 using XManager.DAL;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 namespace XManager.Logic
 {
     public class UnitUsedGoodsControl : LogicBase

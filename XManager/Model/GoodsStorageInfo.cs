@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 库存：the stock of one goods in one storeroom of one shop (one row each).
+    /// </summary>
     public class GoodsStorageInfo : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }
@@ -14,6 +17,10 @@ namespace XManager.Model
 
         public virtual string HouseName { get; set; }
 
-        public virtual string StorageNum { get; set; }
+        public virtual int StorageNum { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual string ShopName { get; set; }
     }
 }
