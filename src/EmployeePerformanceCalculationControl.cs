@@ -278,7 +278,6 @@ namespace XManager.Logic
                         newWord.Add(n);
                     }
                 }
-                ca += 1;
             }
             // Two distinct categories are ordered numerically, so a non-numeric code makes
             // int.Parse throw. For example, 12 and 3 become "3,12".

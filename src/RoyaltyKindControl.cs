@@ -176,11 +176,9 @@ namespace XManager.Logic
                 _finalObj.SellTimesCardTotal = 0;
                 _finalObj.SellTimesRoyaltyCode = RunTimeData.Instance.RoyaltyKind.TimesCardRoyaltyTypeCode;
                 _finalObj.SellTimesRoyaltyName = RunTimeData.Instance.RoyaltyKind.TimesCardRoyaltyTypeName;
-                // The new row is stamped with today's year and month, not the requested date, so a
-                // lookup for another month creates a row that the same lookup will not find next
-                // time.
-                _finalObj.TheMonth = DateTime.Today.Month.ToString("00");
-                _finalObj.TheYear = DateTime.Today.Year.ToString("0000");
+                // The new row is stamped with the requested year and month.
+                _finalObj.TheMonth = date.Month.ToString("00");
+                _finalObj.TheYear = date.Year.ToString("0000");
                 _finalObj.UnitRoyalty = 0;
                 _finalObj.UnitRoyaltyCode = RunTimeData.Instance.RoyaltyKind.UnitRoyaltyTypeCode;
                 _finalObj.UnitRoyaltyName = RunTimeData.Instance.RoyaltyKind.UnitRoyaltyTypeName;
@@ -244,9 +242,9 @@ namespace XManager.Logic
                 _finalObj.SellTimesCardTotal = 0;
                 _finalObj.SellTimesRoyaltyCode = rk.TimesCardRoyaltyTypeCode;
                 _finalObj.SellTimesRoyaltyName = rk.TimesCardRoyaltyTypeName;
-                // The new row is stamped with today's month and year, not the requested ones.
-                _finalObj.TheMonth = DateTime.Today.Month.ToString("00");
-                _finalObj.TheYear = DateTime.Today.Year.ToString("0000");
+                // The new row is stamped with the requested month and year.
+                _finalObj.TheMonth = date.Month.ToString("00");
+                _finalObj.TheYear = date.Year.ToString("0000");
                 _finalObj.UnitRoyalty = 0;
                 _finalObj.UnitRoyaltyCode = rk.UnitRoyaltyTypeCode;
                 _finalObj.UnitRoyaltyName = rk.UnitRoyaltyTypeName;
@@ -302,9 +300,9 @@ namespace XManager.Logic
                 _finalObj.SellTimesCardTotal = 0;
                 _finalObj.SellTimesRoyaltyCode = RunTimeData.Instance.RoyaltyKind.TimesCardRoyaltyTypeCode;
                 _finalObj.SellTimesRoyaltyName = RunTimeData.Instance.RoyaltyKind.TimesCardRoyaltyTypeName;
-                // The new row is stamped with today's month, not the month argument.
-                _finalObj.TheMonth = DateTime.Today.Month.ToString("00");
-                _finalObj.TheYear = DateTime.Today.Year.ToString("0000");
+                // The new row is stamped with the year and month arguments.
+                _finalObj.TheMonth = month.ToString("00");
+                _finalObj.TheYear = year.ToString("0000");
                 _finalObj.UnitRoyalty = 0;
                 _finalObj.UnitRoyaltyCode = RunTimeData.Instance.RoyaltyKind.UnitRoyaltyTypeCode;
                 _finalObj.UnitRoyaltyName = RunTimeData.Instance.RoyaltyKind.UnitRoyaltyTypeName;

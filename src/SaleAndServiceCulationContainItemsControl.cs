@@ -5,7 +5,6 @@ using XManager.DAL;
 using XManager.Common;
 using XManager.Model;
 using System.Collections;
-using XManager.RunTime;
 
 namespace XManager.Logic
 {

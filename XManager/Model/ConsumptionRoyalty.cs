@@ -1,3 +1,5 @@
+using System;
+
 namespace XManager.Model
 {
     public class ConsumptionRoyalty : BasicInfo
@@ -7,5 +9,9 @@ namespace XManager.Model
         public virtual string EmployeeCode { get; set; }
 
         public virtual decimal MoneyOfRoyalty { get; set; }
+
+        public virtual DateTime AddDate { get; set; }
+
+        public virtual string ShopCode { get; set; }
     }
 }

@@ -1,7 +1,18 @@
 namespace XManager.Model
 {
+    /// <summary>
+    /// 员工提成设置：per shop, performance (category) code, job code and type (销售/服务).
+    /// </summary>
     public class EmployeeServiceRoyaltySetInfo : BasicInfo
     {
+        public virtual string ShopCode { get; set; }
+
+        public virtual string PerformanceCode { get; set; }
+
+        public virtual string JobCode { get; set; }
+
+        public virtual string Type { get; set; }
+
         public virtual bool PointRatioOrNum { get; set; }
 
         public virtual string PointRoyaltyRatio1 { get; set; }

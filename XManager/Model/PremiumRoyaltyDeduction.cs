@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 业绩补扣：a commission supplement (positive Money) or deduction (negative) for an employee.
+    /// </summary>
     public class PremiumRoyaltyDeduction : BasicInfo
     {
         public virtual string ArrearageType { get; set; }
@@ -18,7 +21,7 @@ namespace XManager.Model
 
         public virtual string Memo { get; set; }
 
-        public virtual string Money { get; set; }
+        public virtual decimal Money { get; set; }
 
         public virtual string ShopCode { get; set; }
 
