@@ -55,7 +55,7 @@ namespace XManager.Tests.Royalty
             Assert.Null(control.LoadTotalRoyalty("9999", 2023, 5));
 
             Assert.Single(control.GetTotalRoyalty("2023", "03"));
-            Assert.Equal(2, control.GetTotalRoyalty("2023", "05").Count + control.GetTotalRoyalty("2023", "04").Count);
+            Assert.Single(control.GetTotalRoyalty("2023", "05"));
             Assert.Empty(control.GetTotalRoyalty("2023", "05", "S001"));
             Assert.Single(control.GetTotalRoyalty("2023", "05", "S002"));
         }
