@@ -1679,7 +1679,7 @@ GROUP BY
 +" and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
 +" and tbConsumptionRoyalty.ConsumptionType in ('办次卡') and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode='"+ shopcode +"'  and tbConsumptionRoyalty.Adddate between"
 +" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and tbCustomizationTimesCardInfo.UnitTypeCode=" + Department + scopejobcode + "  "
-+" union select tbMemberTimesCardServiceMatter.shopcode, tbMemberTimesCardServiceMatter.TicketNum as ConsumptionCode,tbMemberTimesCardServiceMatter.EmployeeNum as EmployeeCode,tbMemberTimesCardServiceMatter.EmployeeName,tbMemberTimesCardServiceMatter.Price,tbMemberTimesCardServiceMatter.ServiceTime,tbUnitInfo.UnitTypeCode,tbUnitInfo.UnitTypeName,tbMemberTimesCardServiceMatter.JobCode,tbMemberTimesCardServiceMatter.JobName,tbMemberTimesCardServiceMatter.TimesCardCode as MemberCardCode from tbMemberTimesCardServiceMatter,tbUnitInfo where tbMemberTimesCardServiceMatter.UnitCode=tbUnitInfo.UnitTypeCode and"
++" union select tbMemberTimesCardServiceMatter.shopcode, tbMemberTimesCardServiceMatter.TicketNum as ConsumptionCode,tbMemberTimesCardServiceMatter.EmployeeNum as EmployeeCode,tbMemberTimesCardServiceMatter.EmployeeName,tbMemberTimesCardServiceMatter.Price,tbMemberTimesCardServiceMatter.ServiceTime,tbUnitInfo.UnitTypeCode,tbUnitInfo.UnitTypeName,tbMemberTimesCardServiceMatter.JobCode,tbMemberTimesCardServiceMatter.JobName,tbMemberTimesCardServiceMatter.TimesCardCode as MemberCardCode from tbMemberTimesCardServiceMatter,tbUnitInfo where tbMemberTimesCardServiceMatter.UnitCode=tbUnitInfo.Code and"
 +" left(tbMemberTimesCardServiceMatter.TicketNum,15) not in(select left(TicketNum,15) from dbo.tbMemberTimesCardServiceMatter where right(TicketNum,1)='-') "
 +" and tbMemberTimesCardServiceMatter.shopcode='" + shopcode + "'  and tbMemberTimesCardServiceMatter.ServiceTime between"
 +" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and EmployeeNum<>'' and tbUnitInfo.UnitTypeCode=" + Department + scopejobcode + "  "
@@ -1930,7 +1930,7 @@ GROUP BY
                     }
                     else if (i == shopCodesArray.Length)
                     {
-                        strDepartment = " and " + strDepartment + "charindex('" + stemp.Trim() + "',mMemberCardLevelSetup.departmentforcardcode)>0 ";
+                        strDepartment = " and (" + strDepartment + "charindex('" + stemp.Trim() + "',mMemberCardLevelSetup.departmentforcardcode)>0) ";
                     }
                     if (j < shopCodesArray.Length)
                     {
@@ -1939,7 +1939,7 @@ GROUP BY
                     }
                     else if (j == shopCodesArray.Length)
                     {
-                        strDepartmentTime = " and " + strDepartmentTime + "charindex('" + stemp.Trim() + "',tbCustomizationTimesCardInfo.UnitTypeCode)>0 ";
+                        strDepartmentTime = " and (" + strDepartmentTime + "charindex('" + stemp.Trim() + "',tbCustomizationTimesCardInfo.UnitTypeCode)>0) ";
                     }
                 }
 
@@ -1978,7 +1978,7 @@ GROUP BY
                     }
                     else if (i == shopCodesArray.Length)
                     {
-                        strDepartment = " and " + strDepartment + "charindex('" + stemp.Trim() + "',mMemberCardLevelSetup.departmentforcardcode)>0 ";
+                        strDepartment = " and (" + strDepartment + "charindex('" + stemp.Trim() + "',mMemberCardLevelSetup.departmentforcardcode)>0) ";
                     }
                     if (j < shopCodesArray.Length)
                     {
@@ -1987,7 +1987,7 @@ GROUP BY
                     }
                     else if (j == shopCodesArray.Length)
                     {
-                        strDepartmentTime = " and " + strDepartmentTime + "charindex('" + stemp.Trim() + "',tbCustomizationTimesCardInfo.UnitTypeCode)>0 ";
+                        strDepartmentTime = " and (" + strDepartmentTime + "charindex('" + stemp.Trim() + "',tbCustomizationTimesCardInfo.UnitTypeCode)>0) ";
                     }
                 }
 
@@ -1999,7 +1999,7 @@ GROUP BY
                          " tbConsumptionRoyalty.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and " +
                          " tbConsumptionRoyalty.shopcode='" + shopcode + "' " + strDepartment + " "
         + " union "
-                          + " select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.Price,tbCustomizationTimesCardInfo.UnitTypeCode as departmentforcardcode from tbConsumptionRoyalty,tbConsumptionInformation,tbMemberTimesCard,tbCustomizationTimesCardInfo where tbConsumptionRoyalty.ConsumptionCode=tbConsumptionInformation.ConsumptionCode and tbConsumptionRoyalty.shopcode=tbConsumptionInformation.shopcode and tbConsumptionInformation.ConsumeGoodsCode=tbMemberTimesCard.Code and tbMemberTimesCard.Code=tbCustomizationTimesCardInfo.Code and tbConsumptionRoyalty.consumptiontype in ('办次卡','办会员卡') and "
+                          + " select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.Price,tbCustomizationTimesCardInfo.UnitTypeCode as departmentforcardcode from tbConsumptionRoyalty,tbConsumptionInformation,tbMemberTimesCard,tbCustomizationTimesCardInfo where tbConsumptionRoyalty.ConsumptionCode=tbConsumptionInformation.ConsumptionCode and tbConsumptionRoyalty.shopcode=tbConsumptionInformation.shopcode and tbConsumptionInformation.ConsumeGoodsCode=tbMemberTimesCard.Code and tbMemberTimesCard.CardTypeCode=tbCustomizationTimesCardInfo.Code and tbConsumptionRoyalty.consumptiontype in ('办次卡','办会员卡') and "
                          + " tbConsumptionInformation.shopcode=tbMemberTimesCard.shopcode and tbMemberTimesCard.shopcode=tbCustomizationTimesCardInfo.shopcode and tbConsumptionRoyalty.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and " +
                          " tbConsumptionRoyalty.shopcode='" + shopcode + "' " + strDepartmentTime +") a";
             sql += " group by shopcode";    

@@ -4,6 +4,8 @@ namespace XManager.Model
 {
     public class BusinessOutBalanceAndPay : BasicInfo
     {
+        public virtual DateTime AddDate { get; set; }
+
         public virtual string BusinessName { get; set; }
 
         public virtual DateTime HappenDate { get; set; }
@@ -17,5 +19,9 @@ namespace XManager.Model
         public virtual string OperatorCode { get; set; }
 
         public virtual string OperatorName { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual string ShopName { get; set; }
     }
 }

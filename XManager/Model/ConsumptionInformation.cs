@@ -18,7 +18,7 @@ namespace XManager.Model
 
         public virtual string ConsumptionCode { get; set; }
 
-        public virtual string ConsumptionDate { get; set; }
+        public virtual DateTime ConsumptionDate { get; set; }
 
         public virtual string ConsumptionOrder { get; set; }
 
@@ -56,7 +56,7 @@ namespace XManager.Model
 
         public virtual string OperatorName { get; set; }
 
-        public virtual string Price { get; set; }
+        public virtual decimal Price { get; set; }
 
         public virtual decimal Sales { get; set; }
 

@@ -7,6 +7,10 @@ namespace XManager.Model
     {
         public virtual string EmployeeNum { get; set; }
 
+        public virtual string JobCode { get; set; }
+
+        public virtual string JobName { get; set; }
+
         public virtual string Name { get; set; }
 
         public virtual string ShopCode { get; set; }

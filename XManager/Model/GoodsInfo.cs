@@ -21,5 +21,9 @@ namespace XManager.Model
         public virtual decimal PurchasePrice { get; set; }
 
         public virtual decimal Results { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual string TypeCode { get; set; }
     }
 }

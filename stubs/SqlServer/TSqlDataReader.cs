@@ -1,6 +1,7 @@
 // Part of the SQL Server stand-in (see TSqlDriver.cs): the data reader wrapper.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
@@ -12,17 +13,19 @@ namespace XManager.Stubs.SqlServer
     /// <summary>
     /// Reads SQLite results as SQL Server would type them: a column's CLR type comes from its
     /// declared type (DECIMAL → decimal, DATETIME → DateTime, BIT → bool, UNIQUEIDENTIFIER → Guid,
-    /// INT → int); a computed column takes its type from the first row (REAL → decimal, INTEGER →
-    /// long, text in the stored datetime form → DateTime).
+    /// INT → int); a computed column takes its type from its first value that is not NULL (REAL →
+    /// decimal, INTEGER → long, text in the stored datetime form → DateTime), reading rows ahead
+    /// when the type is asked before them (as NHibernate does).
     /// </summary>
     public class TSqlDataReader : DbDataReader
     {
         private static readonly Regex StoredDateTime = new Regex(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\.\d{3}$");
 
         private readonly SqliteDataReader _inner;
+        private readonly Queue<object[]> _ahead = new Queue<object[]>();
         private Type[] _types;
-        private bool _onRow;
-        private bool _peeked;
+        private object[] _row;
+        private bool _done;
 
         public TSqlDataReader(SqliteDataReader inner)
         {
@@ -41,7 +44,7 @@ namespace XManager.Stubs.SqlServer
 
         public override bool HasRows
         {
-            get { return _inner.HasRows; }
+            get { return _row != null || _ahead.Count > 0 || _inner.HasRows; }
         }
 
         public override bool IsClosed
@@ -66,20 +69,29 @@ namespace XManager.Stubs.SqlServer
 
         public override bool Read()
         {
-            if (_peeked)
+            _row = _ahead.Count > 0 ? _ahead.Dequeue() : Fetch();
+            return _row != null;
+        }
+
+        /// <summary>The next row of the SQLite reader as its raw values, or null at the end.</summary>
+        private object[] Fetch()
+        {
+            if (_done || !_inner.Read())
             {
-                _peeked = false;
-                return _onRow;
+                _done = true;
+                return null;
             }
-            _onRow = _inner.Read();
-            return _onRow;
+            object[] values = new object[_inner.FieldCount];
+            _inner.GetValues(values);
+            return values;
         }
 
         public override bool NextResult()
         {
             _types = null;
-            _onRow = false;
-            _peeked = false;
+            _row = null;
+            _ahead.Clear();
+            _done = false;
             return _inner.NextResult();
         }
 
@@ -127,27 +139,38 @@ namespace XManager.Stubs.SqlServer
         }
 
         /// <summary>
-        /// The declared type, or else the first row's: asked before any row is read (as
-        /// NHibernate does), the reader reads the first row ahead and hands it to the next Read.
+        /// The declared type; for a computed column (SQLite names only its storage class) the
+        /// type of its first value that is not NULL, from the current row or rows read ahead.
         /// </summary>
         private Type TypeOf(int ordinal)
         {
-            string declared;
+            string declared = null;
             try
             {
                 declared = _inner.GetDataTypeName(ordinal).ToUpperInvariant();
             }
             catch (InvalidOperationException)
             {
-                if (_onRow || _peeked)
-                {
-                    return typeof(string);
-                }
-                _onRow = _inner.Read();
-                _peeked = true;
-                return _onRow ? TypeOf(ordinal) : typeof(string);
             }
-            if (declared.Contains("DECIMAL") || declared.Contains("NUMERIC") || declared.Contains("MONEY") || declared == "REAL")
+            if (declared == null || declared == "INTEGER" || declared == "REAL" || declared == "TEXT" || declared == "BLOB")
+            {
+                object value = FirstValue(ordinal);
+                if (value is long)
+                {
+                    return typeof(long);
+                }
+                if (value is double)
+                {
+                    return typeof(decimal);
+                }
+                if (value is byte[])
+                {
+                    return typeof(byte[]);
+                }
+                string text = value as string;
+                return text != null && StoredDateTime.IsMatch(text) ? typeof(DateTime) : typeof(string);
+            }
+            if (declared.Contains("DECIMAL") || declared.Contains("NUMERIC") || declared.Contains("MONEY"))
             {
                 return typeof(decimal);
             }
@@ -175,30 +198,57 @@ namespace XManager.Stubs.SqlServer
             {
                 return typeof(double);
             }
-            if (declared == "BLOB")
-            {
-                return _inner.IsDBNull(ordinal) ? typeof(string) : typeof(byte[]);
-            }
-            if (declared == "TEXT" && StoredDateTime.IsMatch(_inner.GetString(ordinal)))
-            {
-                return typeof(DateTime);
-            }
             return typeof(string);
+        }
+
+        /// <summary>The column's first value that is not NULL, reading rows ahead as needed.</summary>
+        private object FirstValue(int ordinal)
+        {
+            if (_row != null && !(_row[ordinal] is DBNull))
+            {
+                return _row[ordinal];
+            }
+            foreach (object[] row in _ahead)
+            {
+                if (!(row[ordinal] is DBNull))
+                {
+                    return row[ordinal];
+                }
+            }
+            object[] next;
+            while ((next = Fetch()) != null)
+            {
+                _ahead.Enqueue(next);
+                if (!(next[ordinal] is DBNull))
+                {
+                    return next[ordinal];
+                }
+            }
+            return null;
+        }
+
+        private object Raw(int ordinal)
+        {
+            if (_row == null)
+            {
+                throw new InvalidOperationException("No data exists for the row/column.");
+            }
+            return _row[ordinal];
         }
 
         public override bool IsDBNull(int ordinal)
         {
-            return _inner.IsDBNull(ordinal);
+            return Raw(ordinal) is DBNull;
         }
 
         public override object GetValue(int ordinal)
         {
-            if (_inner.IsDBNull(ordinal))
+            object value = Raw(ordinal);
+            if (value is DBNull)
             {
                 return DBNull.Value;
             }
             Type type = GetFieldType(ordinal);
-            object value = _inner.GetValue(ordinal);
             if (type == typeof(string))
             {
                 return value as string ?? Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -237,76 +287,91 @@ namespace XManager.Stubs.SqlServer
 
         public override bool GetBoolean(int ordinal)
         {
-            return Convert.ToBoolean(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToBoolean(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override byte GetByte(int ordinal)
         {
-            return Convert.ToByte(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToByte(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length)
         {
-            return _inner.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
+            byte[] bytes = (byte[])Raw(ordinal);
+            if (buffer == null)
+            {
+                return bytes.Length;
+            }
+            int count = (int)Math.Max(0, Math.Min(length, bytes.Length - dataOffset));
+            Array.Copy(bytes, dataOffset, buffer, bufferOffset, count);
+            return count;
         }
 
         public override char GetChar(int ordinal)
         {
-            return _inner.GetChar(ordinal);
+            return GetString(ordinal)[0];
         }
 
         public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length)
         {
-            return _inner.GetChars(ordinal, dataOffset, buffer, bufferOffset, length);
+            string text = GetString(ordinal);
+            if (buffer == null)
+            {
+                return text.Length;
+            }
+            int count = (int)Math.Max(0, Math.Min(length, text.Length - dataOffset));
+            text.CopyTo((int)dataOffset, buffer, bufferOffset, count);
+            return count;
         }
 
         public override DateTime GetDateTime(int ordinal)
         {
-            object value = _inner.GetValue(ordinal);
+            object value = Raw(ordinal);
             string text = value as string;
             return text != null ? TSqlFunctions.ParseDate(text) : Convert.ToDateTime(value, CultureInfo.InvariantCulture);
         }
 
         public override decimal GetDecimal(int ordinal)
         {
-            return Convert.ToDecimal(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToDecimal(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override double GetDouble(int ordinal)
         {
-            return Convert.ToDouble(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToDouble(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override float GetFloat(int ordinal)
         {
-            return Convert.ToSingle(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToSingle(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override Guid GetGuid(int ordinal)
         {
-            object value = _inner.GetValue(ordinal);
+            object value = Raw(ordinal);
             byte[] bytes = value as byte[];
             return bytes != null ? new Guid(bytes) : new Guid(Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
         public override short GetInt16(int ordinal)
         {
-            return Convert.ToInt16(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToInt16(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override int GetInt32(int ordinal)
         {
-            return Convert.ToInt32(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToInt32(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override long GetInt64(int ordinal)
         {
-            return Convert.ToInt64(_inner.GetValue(ordinal), CultureInfo.InvariantCulture);
+            return Convert.ToInt64(Raw(ordinal), CultureInfo.InvariantCulture);
         }
 
         public override string GetString(int ordinal)
         {
-            return _inner.GetString(ordinal);
+            object value = Raw(ordinal);
+            return value as string ?? Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         protected override void Dispose(bool disposing)

@@ -2,6 +2,7 @@
 // SQLite lacks, registered on every connection the driver opens.
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace XManager.Stubs.SqlServer
@@ -19,6 +20,9 @@ namespace XManager.Stubs.SqlServer
             "yyyy-MM-ddTHH:mm:ss.FFFFFFF", "yyyy-MM-ddTHH:mm:ss", "yyyyMMdd", "yyyyMMdd HH:mm:ss",
             "yyyy/MM/dd HH:mm:ss.FFFFFFF", "yyyy/MM/dd HH:mm:ss", "yyyy/MM/dd", "yyyy-M-d H:m:s", "yyyy-M-d", "yyyy/M/d H:m:s", "yyyy/M/d"
         };
+
+        private static readonly Regex DateBlanks = new Regex(@" *([-/]) *");
+        private static readonly Regex StoredDateTime = new Regex(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\.\d{3}$");
 
         public static void Register(SqliteConnection connection)
         {
@@ -66,7 +70,9 @@ namespace XManager.Stubs.SqlServer
 
         private static bool TryParseDate(string text, out DateTime result)
         {
-            return DateTime.TryParseExact(text.Trim(), DateFormats, Invariant, DateTimeStyles.None, out result);
+            // Blanks beside a separator are allowed, as in '2000-3 -5 ' built from char(2) parts.
+            string trimmed = DateBlanks.Replace(text.Trim(), "$1");
+            return DateTime.TryParseExact(trimmed, DateFormats, Invariant, DateTimeStyles.None, out result);
         }
 
         private static DateTime? ToDate(object value)
@@ -274,7 +280,7 @@ namespace XManager.Stubs.SqlServer
             switch (t)
             {
                 case "varchar": case "nvarchar": case "char": case "nchar": case "text": case "ntext":
-                    string s = ToText(value, styleNumber, IsNull(style));
+                    string s = ToText(value, styleNumber);
                     if (length < 0 && (t == "varchar" || t == "nvarchar" || t == "char" || t == "nchar"))
                     {
                         length = open >= 0 ? length : 30;
@@ -328,7 +334,7 @@ namespace XManager.Stubs.SqlServer
 
         private static readonly string[] Months = { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
 
-        private static string ToText(object value, int style, bool noStyle)
+        private static string ToText(object value, int style)
         {
             string text = value as string;
             if (text == null)
@@ -339,8 +345,9 @@ namespace XManager.Stubs.SqlServer
                 }
                 return Convert.ToString(value, Invariant);
             }
+            // Only a datetime value (stored as text in one form) takes a style; text stays as it is.
             DateTime d;
-            if (!TryParseDate(text, out d) || (noStyle && text.Length != TSqlCommand.DateTimeFormat.Length))
+            if (!StoredDateTime.IsMatch(text) || !TryParseDate(text, out d))
             {
                 return text;
             }

@@ -406,9 +406,10 @@ namespace XManager.Stubs.SqlServer
                     case "getdate":
                         break;
                 }
-                if ((name == "datepart" || name == "datediff" || name == "dateadd") && args.Count > 0 && Flat(args[0]).All(char.IsLetter))
+                string part = args.Count > 0 ? Flat(args[0]).Trim('[', ']') : "";
+                if ((name == "datepart" || name == "datediff" || name == "dateadd") && part.Length > 0 && part.All(char.IsLetter))
                 {
-                    args[0] = new List<Node> { new Node(Kind.String, "'" + Flat(args[0]) + "'") };
+                    args[0] = new List<Node> { new Node(Kind.String, "'" + part + "'") };
                     group.Children = Join(args);
                 }
                 if (IntegerFunctions.Contains(name))
@@ -444,11 +445,17 @@ namespace XManager.Stubs.SqlServer
                 call.Add(new Node(Kind.Op, ","));
                 call.AddRange(style);
             }
-            return new List<Node>
+            List<Node> converted = new List<Node>
             {
                 Word("cast"),
                 Group(new List<Node> { Word("tsql_convert"), Group(call), Word(" as " + affinity) })
             };
+            if (t == "date" || t.StartsWith("datetime") || t == "smalldatetime")
+            {
+                // A converted date compares with a 'yyyy-MM-dd' literal as a date, like a datetime column.
+                converted.Add(Word(" collate TSQLDATE"));
+            }
+            return converted;
         }
 
         private static bool Mentions(List<Node> nodes, HashSet<string> columns)
@@ -743,21 +750,37 @@ namespace XManager.Stubs.SqlServer
         }
 
         /// <summary>
-        /// A text column compared with a number literal is compared as a number, as SQL Server
-        /// converts the column: Code = 1 matches '01'.
+        /// A text column compared with a number literal (or a list of them after IN) is compared
+        /// as a number, as SQL Server converts the column: Code = 1 matches '01'.
         /// </summary>
         private static void NumberComparisons(List<Node> nodes, SchemaInfo schema)
         {
             for (int i = 0; i < nodes.Count; i++)
             {
-                if (nodes[i].Kind != Kind.Op || !Comparisons.Contains(nodes[i].Text) || !InCondition(nodes, i))
+                bool isIn = nodes[i].Is("in");
+                if (!isIn && (nodes[i].Kind != Kind.Op || !Comparisons.Contains(nodes[i].Text) || !InCondition(nodes, i)))
                 {
                     continue;
                 }
                 int left = Previous(nodes, i);
+                if (isIn && left >= 0 && nodes[left].Is("not"))
+                {
+                    left = Previous(nodes, left);
+                }
                 int right = Next(nodes, i);
                 if (left < 0 || right < 0)
                 {
+                    continue;
+                }
+                if (isIn)
+                {
+                    // Code in (1, 2): a list of numbers compares the column as a number too.
+                    List<Node> list = right >= 0 && nodes[right].Kind == Kind.Group ? nodes[right].Children.Where(n => n.Significant).ToList() : null;
+                    if (list != null && list.Count > 0 && list.All(n => n.Kind == Kind.Number || n.IsOp(",")) && IsColumn(nodes, left, schema))
+                    {
+                        nodes[left] = Group(new List<Node> { nodes[left], new Node(Kind.Op, "+0") });
+                        RemoveQualifier(nodes, left);
+                    }
                     continue;
                 }
                 if (nodes[right].Kind == Kind.Number && IsColumn(nodes, left, schema))
