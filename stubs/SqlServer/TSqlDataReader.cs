@@ -24,6 +24,7 @@ namespace XManager.Stubs.SqlServer
         private readonly SqliteDataReader _inner;
         private readonly Queue<object[]> _ahead = new Queue<object[]>();
         private Type[] _types;
+        private string[] _declared;
         private object[] _row;
         private bool _done;
 
@@ -129,11 +130,23 @@ namespace XManager.Stubs.SqlServer
         {
             if (_types == null)
             {
+                // The declared names are read before any row is read ahead.
                 _types = new Type[_inner.FieldCount];
+                _declared = new string[_types.Length];
+                for (int i = 0; i < _types.Length; i++)
+                {
+                    try
+                    {
+                        _declared[i] = _inner.GetDataTypeName(i).ToUpperInvariant();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
+                }
             }
             if (_types[ordinal] == null)
             {
-                _types[ordinal] = TypeOf(ordinal);
+                _types[ordinal] = TypeOf(ordinal, _declared[ordinal]);
             }
             return _types[ordinal];
         }
@@ -142,16 +155,8 @@ namespace XManager.Stubs.SqlServer
         /// The declared type; for a computed column (SQLite names only its storage class) the
         /// type of its first value that is not NULL, from the current row or rows read ahead.
         /// </summary>
-        private Type TypeOf(int ordinal)
+        private Type TypeOf(int ordinal, string declared)
         {
-            string declared = null;
-            try
-            {
-                declared = _inner.GetDataTypeName(ordinal).ToUpperInvariant();
-            }
-            catch (InvalidOperationException)
-            {
-            }
             if (declared == null || declared == "INTEGER" || declared == "REAL" || declared == "TEXT" || declared == "BLOB")
             {
                 object value = FirstValue(ordinal);

@@ -78,6 +78,7 @@ namespace XManager.Stubs.SqlServer
             }
             List<Node> nodes = Parse(Tokenize(sql));
             Transform(nodes, schema ?? new SchemaInfo());
+            Batch(nodes);
             StringBuilder text = new StringBuilder(sql.Length + 32);
             Write(nodes, text);
             return text.ToString();
@@ -311,6 +312,7 @@ namespace XManager.Stubs.SqlServer
             Functions(nodes, schema);
             SelectLists(nodes);
             Top(nodes);
+            BracketedSelects(nodes);
             Concatenation(nodes, schema);
             NumberComparisons(nodes, schema);
         }
@@ -558,6 +560,55 @@ namespace XManager.Stubs.SqlServer
                 {
                     nodes.InsertRange(i, select);
                     i += select.Count - 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// "union (select ...)" and "(select ...) union": SQLite takes no parentheses around a
+        /// member of a compound select, so the member selects from them.
+        /// </summary>
+        private static void BracketedSelects(List<Node> nodes)
+        {
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (nodes[i].Kind != Kind.Group || !nodes[i].Children.Where(n => n.Significant).Take(1).Any(n => n.Is("select")))
+                {
+                    continue;
+                }
+                int before = Previous(nodes, i);
+                int after = Next(nodes, i);
+                bool member = before >= 0 ? IsSetOperator(nodes[before]) || nodes[before].Is("all") : after >= 0 && IsSetOperator(nodes[after]);
+                if (member)
+                {
+                    nodes.Insert(i, Word("select * from "));
+                    i++;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A T-SQL batch may run statements one after another with no ';' between them: a select
+        /// that starts a new statement after a select, update or delete gets one.
+        /// </summary>
+        private static void Batch(List<Node> nodes)
+        {
+            int start = Next(nodes, -1);
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (nodes[i].IsOp(";"))
+                {
+                    start = Next(nodes, i);
+                }
+                if (!nodes[i].Is("select") || start < 0 || !(nodes[start].Is("select") || nodes[start].Is("update") || nodes[start].Is("delete")))
+                {
+                    continue;
+                }
+                int before = Previous(nodes, i);
+                if (before >= 0 && !IsSetOperator(nodes[before]) && !nodes[before].Is("all") && !nodes[before].IsOp(";"))
+                {
+                    nodes.Insert(i, new Node(Kind.Op, ";"));
+                    start = ++i;
                 }
             }
         }
