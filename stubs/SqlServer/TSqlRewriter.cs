@@ -11,7 +11,8 @@ namespace XManager.Stubs.SqlServer
     /// Rewrites T-SQL for SQLite on tokens, never inside string literals, comments or [names]:
     /// CONVERT/CAST, ISNULL, LEN/LEFT/RIGHT/SUBSTRING and the date functions, TOP N, WITH(NOLOCK),
     /// dbo., N'..', DELETE without FROM, string + as ||, "alias = expr" in a select list, a string
-    /// column compared with a number, and a number run into a keyword (0and).
+    /// column compared with a number, a number run into a keyword (0and), a number in quotes among
+    /// CASE results, parenthesized UNION members and statements of a batch with no ';' between.
     /// </summary>
     public static class TSqlRewriter
     {
@@ -310,6 +311,7 @@ namespace XManager.Stubs.SqlServer
             }
             Simple(nodes, schema);
             Functions(nodes, schema);
+            CaseResults(nodes);
             SelectLists(nodes);
             Top(nodes);
             BracketedSelects(nodes);
@@ -470,6 +472,60 @@ namespace XManager.Stubs.SqlServer
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// A CASE whose results mix numbers and a number in quotes ("else '0'") gives numbers,
+        /// as SQL Server converts the text to the higher-ranked numeric type.
+        /// </summary>
+        private static void CaseResults(List<Node> nodes)
+        {
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (!nodes[i].Is("case"))
+                {
+                    continue;
+                }
+                List<int> results = new List<int>();
+                int depth = 0;
+                for (int j = i; j < nodes.Count; j++)
+                {
+                    if (nodes[j].Is("case"))
+                    {
+                        depth++;
+                    }
+                    else if (nodes[j].Is("end") && --depth == 0)
+                    {
+                        break;
+                    }
+                    else if (depth == 1 && (nodes[j].Is("then") || nodes[j].Is("else")) && Next(nodes, j) >= 0)
+                    {
+                        results.Add(Next(nodes, j));
+                    }
+                }
+                bool real = results.Any(r => (nodes[r].Kind == Kind.Number && nodes[r].Text.Contains(".")) || CastsTo(nodes, r, "real"));
+                if (!real && !results.Any(r => nodes[r].Kind == Kind.Number || CastsTo(nodes, r, "integer")))
+                {
+                    continue;
+                }
+                foreach (int r in results)
+                {
+                    string text = nodes[r].Kind == Kind.String ? nodes[r].Text.Trim('\'') : null;
+                    int after = Next(nodes, r);
+                    decimal number;
+                    if (text != null && after >= 0 && (nodes[after].Is("when") || nodes[after].Is("else") || nodes[after].Is("end"))
+                        && decimal.TryParse(text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out number))
+                    {
+                        nodes[r] = new Node(Kind.Number, real && !text.Contains(".") ? text + ".0" : text);
+                    }
+                }
+            }
+        }
+
+        private static bool CastsTo(List<Node> nodes, int i, string affinity)
+        {
+            int g = Next(nodes, i);
+            return nodes[i].Is("cast") && g >= 0 && nodes[g].Kind == Kind.Group && nodes[g].Children.Any(n => n.Kind == Kind.Word && n.Text.Trim() == "as " + affinity);
         }
 
         /// <summary>"alias = expr" items of a select list become "expr as alias".</summary>
