@@ -9,7 +9,15 @@ namespace XManager.Model
     /// </summary>
     public class GoodsChangeNoteRegister : BasicInfo
     {
+        public virtual DateTime AddDate { get; set; }
+
         public virtual string ConsumptionCode { get; set; }
+
+        public virtual string GoodsCode { get; set; }
+
+        public virtual string OperateType { get; set; }
+
+        public virtual string ShopCode { get; set; }
 
         public virtual string Ticket { get; set; }
 
@@ -57,5 +65,6 @@ namespace XManager.Model
         public virtual string Memo { get; set; }
 
         public virtual DateTime AddDate { get; set; }
+        public virtual decimal Total { get; set; }
     }
 }

@@ -67,5 +67,6 @@ namespace XManager.Model
         public virtual bool DeleteState { get; set; }
 
         public virtual DateTime AddDate { get; set; }
+        public virtual string TypeCode { get; set; }
     }
 }

@@ -11,7 +11,8 @@ namespace XManager.Stubs.SqlServer
     /// Rewrites T-SQL for SQLite on tokens, never inside string literals, comments or [names]:
     /// CONVERT/CAST, ISNULL, LEN/LEFT/RIGHT/SUBSTRING and the date functions, TOP N, WITH(NOLOCK),
     /// dbo., N'..', DELETE without FROM, string + as ||, "alias = expr" in a select list, a string
-    /// column compared with a number, and a number run into a keyword (0and).
+    /// column compared with a number, a number run into a keyword (0and), a number in quotes among
+    /// CASE results, parenthesized UNION members and statements of a batch with no ';' between.
     /// </summary>
     public static class TSqlRewriter
     {
@@ -78,6 +79,7 @@ namespace XManager.Stubs.SqlServer
             }
             List<Node> nodes = Parse(Tokenize(sql));
             Transform(nodes, schema ?? new SchemaInfo());
+            Batch(nodes);
             StringBuilder text = new StringBuilder(sql.Length + 32);
             Write(nodes, text);
             return text.ToString();
@@ -309,8 +311,10 @@ namespace XManager.Stubs.SqlServer
             }
             Simple(nodes, schema);
             Functions(nodes, schema);
+            CaseResults(nodes);
             SelectLists(nodes);
             Top(nodes);
+            BracketedSelects(nodes);
             Concatenation(nodes, schema);
             NumberComparisons(nodes, schema);
         }
@@ -406,9 +410,10 @@ namespace XManager.Stubs.SqlServer
                     case "getdate":
                         break;
                 }
-                if ((name == "datepart" || name == "datediff" || name == "dateadd") && args.Count > 0 && Flat(args[0]).All(char.IsLetter))
+                string part = args.Count > 0 ? Flat(args[0]).Trim('[', ']') : "";
+                if ((name == "datepart" || name == "datediff" || name == "dateadd") && part.Length > 0 && part.All(char.IsLetter))
                 {
-                    args[0] = new List<Node> { new Node(Kind.String, "'" + Flat(args[0]) + "'") };
+                    args[0] = new List<Node> { new Node(Kind.String, "'" + part + "'") };
                     group.Children = Join(args);
                 }
                 if (IntegerFunctions.Contains(name))
@@ -444,11 +449,17 @@ namespace XManager.Stubs.SqlServer
                 call.Add(new Node(Kind.Op, ","));
                 call.AddRange(style);
             }
-            return new List<Node>
+            List<Node> converted = new List<Node>
             {
                 Word("cast"),
                 Group(new List<Node> { Word("tsql_convert"), Group(call), Word(" as " + affinity) })
             };
+            if (t == "date" || t.StartsWith("datetime") || t == "smalldatetime")
+            {
+                // A converted date compares with a 'yyyy-MM-dd' literal as a date, like a datetime column.
+                converted.Add(Word(" collate TSQLDATE"));
+            }
+            return converted;
         }
 
         private static bool Mentions(List<Node> nodes, HashSet<string> columns)
@@ -461,6 +472,60 @@ namespace XManager.Stubs.SqlServer
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// A CASE whose results mix numbers and a number in quotes ("else '0'") gives numbers,
+        /// as SQL Server converts the text to the higher-ranked numeric type.
+        /// </summary>
+        private static void CaseResults(List<Node> nodes)
+        {
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (!nodes[i].Is("case"))
+                {
+                    continue;
+                }
+                List<int> results = new List<int>();
+                int depth = 0;
+                for (int j = i; j < nodes.Count; j++)
+                {
+                    if (nodes[j].Is("case"))
+                    {
+                        depth++;
+                    }
+                    else if (nodes[j].Is("end") && --depth == 0)
+                    {
+                        break;
+                    }
+                    else if (depth == 1 && (nodes[j].Is("then") || nodes[j].Is("else")) && Next(nodes, j) >= 0)
+                    {
+                        results.Add(Next(nodes, j));
+                    }
+                }
+                bool real = results.Any(r => (nodes[r].Kind == Kind.Number && nodes[r].Text.Contains(".")) || CastsTo(nodes, r, "real"));
+                if (!real && !results.Any(r => nodes[r].Kind == Kind.Number || CastsTo(nodes, r, "integer")))
+                {
+                    continue;
+                }
+                foreach (int r in results)
+                {
+                    string text = nodes[r].Kind == Kind.String ? nodes[r].Text.Trim('\'') : null;
+                    int after = Next(nodes, r);
+                    decimal number;
+                    if (text != null && after >= 0 && (nodes[after].Is("when") || nodes[after].Is("else") || nodes[after].Is("end"))
+                        && decimal.TryParse(text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out number))
+                    {
+                        nodes[r] = new Node(Kind.Number, real && !text.Contains(".") ? text + ".0" : text);
+                    }
+                }
+            }
+        }
+
+        private static bool CastsTo(List<Node> nodes, int i, string affinity)
+        {
+            int g = Next(nodes, i);
+            return nodes[i].Is("cast") && g >= 0 && nodes[g].Kind == Kind.Group && nodes[g].Children.Any(n => n.Kind == Kind.Word && n.Text.Trim() == "as " + affinity);
         }
 
         /// <summary>"alias = expr" items of a select list become "expr as alias".</summary>
@@ -551,6 +616,55 @@ namespace XManager.Stubs.SqlServer
                 {
                     nodes.InsertRange(i, select);
                     i += select.Count - 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// "union (select ...)" and "(select ...) union": SQLite takes no parentheses around a
+        /// member of a compound select, so the member selects from them.
+        /// </summary>
+        private static void BracketedSelects(List<Node> nodes)
+        {
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (nodes[i].Kind != Kind.Group || !nodes[i].Children.Where(n => n.Significant).Take(1).Any(n => n.Is("select")))
+                {
+                    continue;
+                }
+                int before = Previous(nodes, i);
+                int after = Next(nodes, i);
+                bool member = before >= 0 ? IsSetOperator(nodes[before]) || nodes[before].Is("all") : after >= 0 && IsSetOperator(nodes[after]);
+                if (member)
+                {
+                    nodes.Insert(i, Word("select * from "));
+                    i++;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A T-SQL batch may run statements one after another with no ';' between them: a select
+        /// that starts a new statement after a select, update or delete gets one.
+        /// </summary>
+        private static void Batch(List<Node> nodes)
+        {
+            int start = Next(nodes, -1);
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (nodes[i].IsOp(";"))
+                {
+                    start = Next(nodes, i);
+                }
+                if (!nodes[i].Is("select") || start < 0 || !(nodes[start].Is("select") || nodes[start].Is("update") || nodes[start].Is("delete")))
+                {
+                    continue;
+                }
+                int before = Previous(nodes, i);
+                if (before >= 0 && !IsSetOperator(nodes[before]) && !nodes[before].Is("all") && !nodes[before].IsOp(";"))
+                {
+                    nodes.Insert(i, new Node(Kind.Op, ";"));
+                    start = ++i;
                 }
             }
         }
@@ -743,21 +857,37 @@ namespace XManager.Stubs.SqlServer
         }
 
         /// <summary>
-        /// A text column compared with a number literal is compared as a number, as SQL Server
-        /// converts the column: Code = 1 matches '01'.
+        /// A text column compared with a number literal (or a list of them after IN) is compared
+        /// as a number, as SQL Server converts the column: Code = 1 matches '01'.
         /// </summary>
         private static void NumberComparisons(List<Node> nodes, SchemaInfo schema)
         {
             for (int i = 0; i < nodes.Count; i++)
             {
-                if (nodes[i].Kind != Kind.Op || !Comparisons.Contains(nodes[i].Text) || !InCondition(nodes, i))
+                bool isIn = nodes[i].Is("in");
+                if (!isIn && (nodes[i].Kind != Kind.Op || !Comparisons.Contains(nodes[i].Text) || !InCondition(nodes, i)))
                 {
                     continue;
                 }
                 int left = Previous(nodes, i);
+                if (isIn && left >= 0 && nodes[left].Is("not"))
+                {
+                    left = Previous(nodes, left);
+                }
                 int right = Next(nodes, i);
                 if (left < 0 || right < 0)
                 {
+                    continue;
+                }
+                if (isIn)
+                {
+                    // Code in (1, 2): a list of numbers compares the column as a number too.
+                    List<Node> list = right >= 0 && nodes[right].Kind == Kind.Group ? nodes[right].Children.Where(n => n.Significant).ToList() : null;
+                    if (list != null && list.Count > 0 && list.All(n => n.Kind == Kind.Number || n.IsOp(",")) && IsColumn(nodes, left, schema))
+                    {
+                        nodes[left] = Group(new List<Node> { nodes[left], new Node(Kind.Op, "+0") });
+                        RemoveQualifier(nodes, left);
+                    }
                     continue;
                 }
                 if (nodes[right].Kind == Kind.Number && IsColumn(nodes, left, schema))
