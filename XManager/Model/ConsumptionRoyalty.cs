@@ -20,12 +20,8 @@ namespace XManager.Model
 
         public virtual decimal MoneyOfRoyalty { get; set; }
 
-        public virtual DateTime AddDate { get; set; }
-
         public virtual string ShopCode { get; set; }
         public virtual decimal Price { get; set; }
-
-        public virtual string ShopCode { get; set; }
 
         public virtual int TurnOrAppoint { get; set; }
     }

@@ -40,10 +40,6 @@ namespace XManager.Model
         /// <summary>再次入职时，前一条员工信息的编号</summary>
         public virtual string PreEmployeeNum { get; set; }
 
-        public virtual string JobCode { get; set; }
-
-        public virtual string JobName { get; set; }
-
         public virtual string DepartmentCode { get; set; }
 
         /// <summary>直属负责人编号</summary>

@@ -21,11 +21,6 @@ namespace XManager.Model
 
         public virtual string Ticket { get; set; }
 
-        /// <summary>入库、出库、退货、调拨、盘点、前台销售、耗用、作废…</summary>
-        public virtual string OperateType { get; set; }
-
-        public virtual string GoodsCode { get; set; }
-
         public virtual string GoodsName { get; set; }
 
         public virtual string HouseCode { get; set; }
@@ -58,13 +53,8 @@ namespace XManager.Model
 
         public virtual string OperatorName { get; set; }
 
-        public virtual string ShopCode { get; set; }
-
         public virtual string ShopName { get; set; }
 
         public virtual string Memo { get; set; }
-
-        public virtual DateTime AddDate { get; set; }
-        public virtual decimal Total { get; set; }
     }
 }

@@ -67,6 +67,5 @@ namespace XManager.Model
         public virtual bool DeleteState { get; set; }
 
         public virtual DateTime AddDate { get; set; }
-        public virtual string TypeCode { get; set; }
     }
 }

@@ -16,14 +16,5 @@ namespace XManager.Model
         public virtual string ShopCode { get; set; }
 
         public virtual bool DeleteState { get; set; }
-        public virtual bool DeleteState { get; set; }
-
-        public virtual int Level { get; set; }
-
-        public virtual string Name { get; set; }
-
-        public virtual string ParentCode { get; set; }
-
-        public virtual string ShopCode { get; set; }
     }
 }
