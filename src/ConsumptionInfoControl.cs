@@ -71,7 +71,7 @@ namespace XManager.Logic
             IList<MemberTimesCardItem> cancellationTimesCardItem,
             IList<GoodsStorageInfo> cancellationStorage,
             IList<GoodsChangeNoteRegister> cancellationStorageChange,
-            IList<TotalRoyalty> cancellationTotalRoyaltyList, IList<MemberTimesCardServiceMatter> cancellationToTimesCardServiceMatter, LargessInfo largessInfo, IList<MemberIntegralDetailInfo> memberIntegralDetailInfoList, GetTimesCardItemBalanceValueHandle getTimesCardItemBalanceValueHandle)
+            IList<TotalRoyalty> cancellationTotalRoyaltyList, IList<MemberTimesCardServiceMatter> cancellationToTimesCardServiceMatter, LargessInfo largessInfo, IList<XManager.Model.MemberIntegralDetailInfo> memberIntegralDetailInfoList, GetTimesCardItemBalanceValueHandle getTimesCardItemBalanceValueHandle)
         {
             return _consumptionInfoDAL.BillCancellation(memberData, memberCard, cancellationConsumption, cancellationRoyalty, cancellationPayMatter, cancellationSubscription, cancellationArrearage, cancellationArrearageDetail, cancellationTimesCard, cancellationTimesCardItem, cancellationStorage, cancellationStorageChange, cancellationTotalRoyaltyList, cancellationToTimesCardServiceMatter, largessInfo, memberIntegralDetailInfoList, getTimesCardItemBalanceValueHandle);
         }
@@ -250,9 +250,7 @@ namespace XManager.Logic
         /// <returns></returns>
         public IList<ConsumptionRoyalty> LoadConsumptionRoyaltyList(string consumptionType, string memberCode, string ciKaNumber)
         {
-            // ciKaNumber is accepted but not passed to the data layer, so it does not affect the
-            // result.
-            return _consumptionInfoDAL.LoadConsumptionRoyaltyList(consumptionType, memberCode);
+            return _consumptionInfoDAL.LoadConsumptionRoyaltyList(consumptionType, memberCode, ciKaNumber);
         }
 
         /// <summary>

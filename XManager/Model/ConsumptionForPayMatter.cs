@@ -1,3 +1,5 @@
+using System;
+
 namespace XManager.Model
 {
     public class ConsumptionForPayMatter : BasicInfo
@@ -11,5 +13,11 @@ namespace XManager.Model
         public virtual string PayTypeName { get; set; }
 
         public virtual string WeiXinTicketCode { get; set; }
+
+        /// <summary>分店编码</summary>
+        public virtual string ShopCode { get; set; }
+
+        /// <summary>录入时间</summary>
+        public virtual DateTime AddDate { get; set; }
     }
 }

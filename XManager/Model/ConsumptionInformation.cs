@@ -18,13 +18,13 @@ namespace XManager.Model
 
         public virtual string ConsumptionCode { get; set; }
 
-        public virtual string ConsumptionDate { get; set; }
+        public virtual DateTime ConsumptionDate { get; set; }
 
         public virtual string ConsumptionOrder { get; set; }
 
         public virtual string ConsumptionType { get; set; }
 
-        public virtual string Discount { get; set; }
+        public virtual decimal Discount { get; set; }
 
         public virtual int GetAppoint { get; set; }
 
@@ -50,13 +50,13 @@ namespace XManager.Model
 
         public virtual string Memo { get; set; }
 
-        public virtual string Number { get; set; }
+        public virtual decimal Number { get; set; }
 
         public virtual string OperatorCode { get; set; }
 
         public virtual string OperatorName { get; set; }
 
-        public virtual string Price { get; set; }
+        public virtual decimal Price { get; set; }
 
         public virtual decimal Sales { get; set; }
 

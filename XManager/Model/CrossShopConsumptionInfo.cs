@@ -18,7 +18,7 @@ namespace XManager.Model
 
         public virtual string ConsumptionCode { get; set; }
 
-        public virtual string ConsumptionDate { get; set; }
+        public virtual DateTime ConsumptionDate { get; set; }
 
         public virtual string ConsumptionOrder { get; set; }
 
@@ -28,7 +28,7 @@ namespace XManager.Model
 
         public virtual string CrossShopName { get; set; }
 
-        public virtual string Discount { get; set; }
+        public virtual decimal Discount { get; set; }
 
         public virtual int GetAppoint { get; set; }
 
@@ -52,13 +52,13 @@ namespace XManager.Model
 
         public virtual string Memo { get; set; }
 
-        public virtual string Number { get; set; }
+        public virtual decimal Number { get; set; }
 
         public virtual string OperatorCode { get; set; }
 
         public virtual string OperatorName { get; set; }
 
-        public virtual string Price { get; set; }
+        public virtual decimal Price { get; set; }
 
         public virtual decimal Sales { get; set; }
 

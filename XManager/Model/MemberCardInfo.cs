@@ -45,5 +45,8 @@ namespace XManager.Model
         public virtual DateTime TransactCardDate { get; set; }
 
         public virtual int UnitRebate { get; set; }
+
+        /// <summary>已删除</summary>
+        public virtual bool DeleteState { get; set; }
     }
 }

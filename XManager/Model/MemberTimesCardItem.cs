@@ -29,5 +29,8 @@ namespace XManager.Model
         public virtual string UnitTypeCode { get; set; }
 
         public virtual string UnitTypeName { get; set; }
+
+        /// <summary>会员编码</summary>
+        public virtual string MemberCode { get; set; }
     }
 }

@@ -1,6 +1,13 @@
+using System;
+
 namespace XManager.Model
 {
     public class Refundment : BasicInfo
     {
+        /// <summary>分店编码</summary>
+        public virtual string ShopCode { get; set; }
+
+        /// <summary>退卡时间</summary>
+        public virtual DateTime AddDate { get; set; }
     }
 }

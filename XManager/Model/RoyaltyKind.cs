@@ -5,5 +5,7 @@ namespace XManager.Model
     /// </summary>
     public class RoyaltyKind : BasicInfo
     {
+        /// <summary>分店编码</summary>
+        public virtual string ShopCode { get; set; }
     }
 }

@@ -6,27 +6,27 @@ namespace XManager.Model
 
         public virtual string EmployeeName { get; set; }
 
-        public virtual int MultiRoaylty { get; set; }
+        public virtual decimal MultiRoaylty { get; set; }
 
-        public virtual int SavingRoyalty { get; set; }
+        public virtual decimal SavingRoyalty { get; set; }
 
         public virtual string SavingRoyaltyCode { get; set; }
 
         public virtual string SavingRoyaltyName { get; set; }
 
-        public virtual int SavingTotal { get; set; }
+        public virtual decimal SavingTotal { get; set; }
 
-        public virtual int SellGoodsRoyalty { get; set; }
+        public virtual decimal SellGoodsRoyalty { get; set; }
 
         public virtual string SellGoodsRoyaltyCode { get; set; }
 
         public virtual string SellGoodsRoyaltyName { get; set; }
 
-        public virtual int SellGoodsTotal { get; set; }
+        public virtual decimal SellGoodsTotal { get; set; }
 
-        public virtual int SellTimesCardRoyalty { get; set; }
+        public virtual decimal SellTimesCardRoyalty { get; set; }
 
-        public virtual int SellTimesCardTotal { get; set; }
+        public virtual decimal SellTimesCardTotal { get; set; }
 
         public virtual string SellTimesRoyaltyCode { get; set; }
 
@@ -36,12 +36,15 @@ namespace XManager.Model
 
         public virtual string TheYear { get; set; }
 
-        public virtual int UnitRoyalty { get; set; }
+        public virtual decimal UnitRoyalty { get; set; }
 
         public virtual string UnitRoyaltyCode { get; set; }
 
         public virtual string UnitRoyaltyName { get; set; }
 
-        public virtual int UnitTotal { get; set; }
+        public virtual decimal UnitTotal { get; set; }
+
+        /// <summary>分店编码</summary>
+        public virtual string ShopCode { get; set; }
     }
 }
