@@ -175,13 +175,20 @@ namespace XManager.Stubs.SqlServer
             {
                 return typeof(double);
             }
-            if (declared == "BLOB")
+            try
             {
-                return _inner.IsDBNull(ordinal) ? typeof(string) : typeof(byte[]);
+                if (declared == "BLOB")
+                {
+                    return _inner.IsDBNull(ordinal) ? typeof(string) : typeof(byte[]);
+                }
+                if (declared == "TEXT" && StoredDateTime.IsMatch(_inner.GetString(ordinal)))
+                {
+                    return typeof(DateTime);
+                }
             }
-            if (declared == "TEXT" && StoredDateTime.IsMatch(_inner.GetString(ordinal)))
+            catch (InvalidOperationException)
             {
-                return typeof(DateTime);
+                // A result without rows has no value to look at.
             }
             return typeof(string);
         }
