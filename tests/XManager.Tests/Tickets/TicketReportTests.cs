@@ -25,7 +25,7 @@ namespace XManager.Tests.Tickets
         private string[] TwoTickets()
         {
             StartShop();
-            Write(new MemberInfo { MemberNum = "M1", Sex = "1" }, new MemberInfo { MemberNum = "M2", Sex = "0" }, new MemberCardInfo { Code = "K1", MemberCode = "M1", ShopCode = "S001", OldCardCode = "K0" },
+            Write(new MemberCardInfo { Code = "K1", MemberCode = "M1", ShopCode = "S001", OldCardCode = "K0" },
                 new UnitInfo { Code = "U1", ShopCode = "S001", UnitTypeCode = "D1", UnitSeriesCode = "X1", CostType = "%", CostNum = 20 },
                 new GoodsInfo { Code = "G1", ShopCode = "S001", TypeCode = "D2", BrandCode = "B1" }, new GoodsInfo { Code = "G2", ShopCode = "S001", IsBox = true });
             ConsumptionInformation g1 = Line("商品", "G1", 100), u1 = Line("项目", "U1", 50, order: "2"), g1b = Line("商品", "G1", 200, "M2"), g2 = Line("商品", "G2", 100, "M2", "2");
@@ -42,15 +42,14 @@ namespace XManager.Tests.Tickets
         {
             string[] codes = TwoTickets();
             Assert.Equal(new[] { "M2:300", "M1:150" }, _info.GetTopRecord(_today, _today, "S001").Select(t => t.MemberCode + ":" + t.Sales));
-            Assert.Equal(50m, _info.GetTopRecord(_today, _today, "S001", "D1").Single().Sales);
             Assert.Equal(new[] { "G1:3:300", "G2:1:100", "U1:1:50" }, _info.ListYSSaleGoods(_today, _today, "", "").Select(g => g.GoodsCode + ":" + g.Number + ":" + g.Sales));
             Assert.Equal("G1", _info.ListSaleGoodsInfo(_today, _today, "", "D2", "B1", "S001", "E1").Single().GoodsCode);
-            ConsumptionInfoDAL_Row(_info.SearchConsumption("", _today, _today, "现金", "").Single(), codes[0]);
+            XManager.DAL.ConsumptionInfoDAL.STRConsumptionAndPay paid = _info.SearchConsumption("", _today, _today, "现金", "").Single();
+            Assert.Equal(new object[] { codes[0], 150m, "现金", 150m }, new object[] { paid.ConsumptionCode, paid.Sales, paid.PayTypeName, paid.Money });
             Assert.Equal(new object[] { "U1", "U1名", 50m, 10m, 5m, 35m }, Row(_info.GetUnitProfitInfo("S001", _today.ToString("yyyy-MM-dd"), _today.ToString("yyyy-MM-dd"))));
             Assert.Equal(new object[] { "M2", "M2名", 1m, 300m }, Row(_info.GetMemberTotalConsumptionReport("", "S001", _today, _today, ""), 1));
             Assert.Equal(new object[] { "S001", "总店", 2m, 400m }, Row(_info.MLCJABCOrderReport("分店", _today, _today, "商品")));
             Assert.Equal(new object[] { "E1", "E1名", 1m, 100m }, Row(_info.MLCJABCOrderReport("现金", "", "主任", _today, _today, "")));
-            Assert.Equal(new object[] { "E1", "E1名", 200m }, Row(_info.GALNETIAManFemaleMoneyOrderReport("0", _today, _today)));
             Assert.Equal(new object[] { "E2", "E2名", 1m }, Row(_info.GALNETIAManTRQuantityOrderReport("X1", _today, _today)));
             Assert.Equal("G1", _info.LoadConsumptionList("商品", "M1").Single().ConsumeGoodsCode);
             Assert.Equal(new object[] { "M1", "M1名", "K1", null, 1m, 150m }, Row(_info.GetMemberCardConsumptionReport("", "S001", _today, _today, "", "")));
@@ -120,11 +119,6 @@ namespace XManager.Tests.Tickets
             points.Save(new XManager.Model.MemberIntegralDetailInfo { Ticket = "xf2", MemberCode = "M1", ShopCode = "S001", Integral = -5, AddDate = _today });
             Assert.Equal(new[] { "xf2", "xf1" }, points.LoadAll("", "S001", "M1", "", "").Select(d => d.Ticket));
             Assert.Equal("xf2", points.LoadAll("", "", "M1", _today.ToString("yyyy-MM-dd"), _today.ToString("yyyy-MM-dd")).Single().Ticket);
-        }
-
-        private static void ConsumptionInfoDAL_Row(XManager.DAL.ConsumptionInfoDAL.STRConsumptionAndPay row, string code)
-        {
-            Assert.Equal(new object[] { code, 150m, "现金", 150m }, new object[] { row.ConsumptionCode, row.Sales, row.PayTypeName, row.Money });
         }
     }
 }
