@@ -368,9 +368,8 @@ namespace XManager.Logic
             {
                 i.ConsumptionCode = consumptionCode;
 
-                // Arrearage and gift payments match on the CodeName code. Cash and subscription
-                // below match on the PayType name text. A payment matches a branch only if its
-                // PayTypeCode uses that same form.
+                // Arrearage and gift payments match on the CodeName code, cash and subscription on
+                // the PayType text, which is the same code.
                 if (i.PayTypeCode == ((CodeName)PayType.Arrearage).Code.ToString())
                 {
                     // This and the other payment branches use _memberData without a null check, so
