@@ -1,3 +1,5 @@
+using System;
+
 namespace XManager.Model
 {
     public class ConsumptionForPayMatter : BasicInfo
@@ -13,5 +15,8 @@ namespace XManager.Model
         public virtual string ShopCode { get; set; }
 
         public virtual string WeiXinTicketCode { get; set; }
+
+        /// <summary>录入时间</summary>
+        public virtual DateTime AddDate { get; set; }
     }
 }

@@ -24,7 +24,7 @@ namespace XManager.Model
 
         public virtual string ConsumptionType { get; set; }
 
-        public virtual string Discount { get; set; }
+        public virtual decimal Discount { get; set; }
 
         public virtual int GetAppoint { get; set; }
 
@@ -50,7 +50,7 @@ namespace XManager.Model
 
         public virtual string Memo { get; set; }
 
-        public virtual string Number { get; set; }
+        public virtual decimal Number { get; set; }
 
         public virtual string OperatorCode { get; set; }
 

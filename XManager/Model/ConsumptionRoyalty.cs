@@ -24,5 +24,14 @@ namespace XManager.Model
         public virtual decimal Price { get; set; }
 
         public virtual int TurnOrAppoint { get; set; }
+
+        /// <summary>消费内容（补扣行以补扣类型开头，如业绩补扣）</summary>
+        public virtual string ConsumptionName { get; set; }
+
+        /// <summary>职务编码</summary>
+        public virtual string JobCode { get; set; }
+
+        /// <summary>职务名称</summary>
+        public virtual string JobName { get; set; }
     }
 }
