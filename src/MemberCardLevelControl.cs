@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
-using XManager.Common.Persistence;
-using XControl = XManager.Common.Persistence.X3Generic;
-using CustomSearch = XManager.Common.Persistence.X3Generic.Extends.MultiSearchSession;
-using SearchBehavior = XManager.Common.Persistence.X3Generic.Extends.MultiSearchSessionBehavior;
+using XControl = XManager.Model;
 using XManager.Model;
 using NHibernate;
 using NHibernate.Criterion;
 using System.Collections;
 using XManager.Common;
-using XManager.Common.Utility;
-using XManager.Logic.Utility;
 
 namespace XManager.Logic
 {

@@ -5,7 +5,6 @@ using XManager.DAL;
 using XManager.Model;
 using System.Collections;
 using XManager.Common;
-using XManager.Common.Persistence;
 using NHibernate;
 using NHibernate.Util;
 
@@ -1004,9 +1003,8 @@ a.CardFollowUpState ,a.memberCode from tbMemberTimesCard as a inner join tbmembe
         public void updateMemberTimeCardResidualTimes(MemberTimesCard mtc)
         {
             XControl_Writer w = new XControl_Writer();
-            // This queues an insert, not an update, even though the name is about updating
-            // remaining counts.
-            w.AddInsertObject(mtc);
+            // The card's remaining counts are written back as an update of its row.
+            w.AddUpdateObject(mtc);
             w.SaveAndCommit();
         }
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using XManager.Common;
 using XManager.DAL;
 using XManager.Model;
-using XManager.Model.Extent.View;
-using XManager.Model.Manager;
 
 namespace XManager.Logic
 {

@@ -20,7 +20,13 @@ namespace XManager.DAL
             { "MemberSource", "mMemberSource" },
             { "MemberCardLevelSetup", "mMemberCardLevelSetup" },
             { "ELROLINMemberCode", "mELROLINMemberCode" },
+            { "ViewMemberTimesCard", "v_MemberTimesCard" },
         };
+
+        /// <summary>
+        /// Entities read from a view of Views.sql: they get no table.
+        /// </summary>
+        private static readonly HashSet<string> _views = new HashSet<string> { "ViewMemberTimesCard" };
 
         public static IEnumerable<Type> EntityTypes
         {
@@ -51,6 +57,10 @@ namespace XManager.DAL
             {
                 map.Table(TableName(type));
                 map.Lazy(false);
+                if (_views.Contains(type.Name))
+                {
+                    map.SchemaAction(SchemaAction.None);
+                }
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
             return mapper.CompileMappingFor(EntityTypes);

@@ -11,5 +11,9 @@ namespace XManager.Model
         public virtual string UnitTypeCode { get; set; }
 
         public virtual string UnitTypeName { get; set; }
+
+        public virtual string UnitCode { get; set; }
+
+        public virtual string ShopCode { get; set; }
     }
 }

@@ -45,5 +45,17 @@ namespace XManager.Model
         public virtual DateTime TransactCardDate { get; set; }
 
         public virtual int UnitRebate { get; set; }
+
+        public virtual bool DeleteState { get; set; }
+
+        /// <summary>
+        /// 挂失
+        /// </summary>
+        public virtual bool IsCardOutage { get; set; }
+
+        /// <summary>
+        /// 贵宾卡：valued by its validity period rather than a stored balance
+        /// </summary>
+        public virtual bool ValidDateCard { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace XManager.Model
     {
         public virtual int AllTimes { get; set; }
 
-        public virtual string BalanceValue { get; set; }
+        public virtual decimal BalanceValue { get; set; }
 
         public virtual string CardTypeCode { get; set; }
 
@@ -37,5 +37,21 @@ namespace XManager.Model
         public virtual string Source { get; set; }
 
         public virtual DateTime StartDate { get; set; }
+
+        public virtual DateTime AddDate { get; set; }
+
+        public virtual bool DeleteState { get; set; }
+
+        /// <summary>
+        /// 可用
+        /// </summary>
+        public virtual bool CardState { get; set; }
+
+        /// <summary>
+        /// 需要跟进
+        /// </summary>
+        public virtual bool CardFollowUpState { get; set; }
+
+        public virtual string Nid { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace XManager.Model
     {
         public virtual long AllTimes { get; set; }
 
-        public virtual string BalanceValue { get; set; }
+        public virtual decimal BalanceValue { get; set; }
 
         public virtual string CardTypeCode { get; set; }
 
@@ -29,5 +29,9 @@ namespace XManager.Model
         public virtual string UnitTypeCode { get; set; }
 
         public virtual string UnitTypeName { get; set; }
+
+        public virtual bool DeleteState { get; set; }
+
+        public virtual string MemberCode { get; set; }
     }
 }

@@ -38,7 +38,7 @@ namespace XManager.Model
 
         public virtual string OperatorName { get; set; }
 
-        public virtual string Price { get; set; }
+        public virtual decimal Price { get; set; }
 
         public virtual string RoayltyValue { get; set; }
 
@@ -48,7 +48,7 @@ namespace XManager.Model
 
         public virtual string ServiceStamp { get; set; }
 
-        public virtual string ServiceTime { get; set; }
+        public virtual DateTime ServiceTime { get; set; }
 
         public virtual string ShopCode { get; set; }
 

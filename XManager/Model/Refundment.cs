@@ -1,6 +1,19 @@
+using System;
+
 namespace XManager.Model
 {
     public class Refundment : BasicInfo
     {
+        public virtual string TicketCode { get; set; }
+
+        public virtual string CardCode { get; set; }
+
+        public virtual string MemberCode { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual decimal RefundmentMoney { get; set; }
+
+        public virtual DateTime AddDate { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace XManager.Model
 {
     public class TimesCardChangeInfo : BasicInfo
@@ -9,5 +11,9 @@ namespace XManager.Model
         public virtual string OperaterName { get; set; }
 
         public virtual string TimesCardCode { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual DateTime AddDate { get; set; }
     }
 }

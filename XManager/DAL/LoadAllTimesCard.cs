@@ -1,0 +1,21 @@
+namespace XManager.DAL
+{
+    /// <summary>
+    /// 计次卡显示行：one item of a times card as text (card code, card name, item name, end date
+    /// yyyy-MM-dd, all and remaining times); the Logic class of this name shows it.
+    /// </summary>
+    public class LoadAllTimesCard
+    {
+        public string CardType { get; set; }
+
+        public string CardTypeName { get; set; }
+
+        public string UnitTypeName { get; set; }
+
+        public string EndDate { get; set; }
+
+        public string AllTimes { get; set; }
+
+        public string ResidualTimes { get; set; }
+    }
+}
