@@ -28,7 +28,15 @@ namespace XManager.DAL
         /// </summary>
         private static readonly HashSet<string> _views = new HashSet<string> { "ViewMemberTimesCard" };
 
+        /// <summary>
+        /// The entities stored in tables (those read from a view left out).
+        /// </summary>
         public static IEnumerable<Type> EntityTypes
+        {
+            get { return MappedTypes.Where(t => !_views.Contains(t.Name)); }
+        }
+
+        private static IEnumerable<Type> MappedTypes
         {
             get { return typeof(BasicInfo).Assembly.GetTypes().Where(IsEntity).OrderBy(t => t.FullName); }
         }
@@ -63,7 +71,7 @@ namespace XManager.DAL
                 }
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
-            return mapper.CompileMappingFor(EntityTypes);
+            return mapper.CompileMappingFor(MappedTypes);
         }
     }
 }
