@@ -6,18 +6,17 @@ namespace XManager.Model
     {
         public virtual string Code { get; set; }
 
+        public virtual string ShopCode { get; set; }
+
+        public virtual string UnitTypeCode { get; set; }
+
+        public virtual string UnitTypeName { get; set; }
+
         public virtual string Name { get; set; }
 
         public virtual string InputCode { get; set; }
 
-        public virtual string ShopCode { get; set; }
-
         public virtual bool DeleteState { get; set; }
-
-        /// <summary>
-        /// 部门 (department) of the card type
-        /// </summary>
-        public virtual string UnitTypeCode { get; set; }
 
         public virtual int RestrictCode { get; set; }
 

@@ -1,8 +1,8 @@
 namespace XManager.Model
 {
     /// <summary>
-    /// 销售与服务计算包含项目：an item (ItemCode, e.g. a card level) included in a calculation
-    /// (Code) of a type and item kind.
+    /// 提成计算包含的项目：an item (ItemCode) of a kind (Item) that a sale or service calculation
+    /// (Code, Type) covers.
     /// </summary>
     public class SaleAndServiceCulationContainItems : BasicInfo
     {
@@ -13,6 +13,8 @@ namespace XManager.Model
         public virtual string Item { get; set; }
 
         public virtual string ItemCode { get; set; }
+
+        public virtual string ItemName { get; set; }
 
         public virtual string ShopCode { get; set; }
 
