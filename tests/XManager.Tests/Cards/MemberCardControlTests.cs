@@ -50,6 +50,27 @@ namespace XManager.Tests.Cards
         }
 
         [Fact]
+        public void EntityCardHistoryIsTheHistoryOfItsMembers()
+        {
+            Member("M1", "张三");
+            Member("M2", "李四");
+            Store(new ArrearageInfo { MemberCode = "M1", ShopCode = "S001", TheMoney = 30m, AddDate = DateTime.Now });
+            Store(new ArrearageInfo { MemberCode = "M2", ShopCode = "S001", TheMoney = 40m, AddDate = DateTime.Now });
+            Service("ck1", "M1", "U1", "T1", DateTime.Now);
+            MemberCardInfo card = Card("hyk1", "M1");
+            card.SavingNum = 3;
+            MemberCardControl control = new MemberCardControl();
+            control.Update(card);
+            control.SaveChangeOpenCardDateLog(new CardModifiedLog { MemberCode = "M1", Opertaion = "次卡项目调整", ShopCode = "S001" });
+
+            Assert.Equal(30m, control.LoadArrearageInfoByEntityCode("EM1", "S001").Cast<ArrearageInfo>().Single().TheMoney);
+            Assert.Equal("T1", control.LoadMemberTimesCardServiceMatterByEntityCardCode("EM1", "S001").Cast<MemberTimesCardServiceMatter>().Single().TicketNum);
+            Assert.Empty(control.LoadRefundmentByEntityCode("EM1", "S001"));
+            Assert.True(control.GetMemberUpCard("hyk1"));
+            Assert.Single(new TimesCardControl().LoadCardModifiedLog("M1"));
+        }
+
+        [Fact]
         public void InitMemberCardStoresMemberDataCardAndGiftCardsWithCodes()
         {
             MemberCardInfo card = new MemberCardInfo { Code = "", MemberCode = "M1", ShopCode = "S001", MemberCardTypeCode = "001", CardState = true, NullificationDate = DateTime.Today.AddYears(1), TransactCardDate = DateTime.Now };
