@@ -11,3 +11,12 @@ select c.*, coalesce(
     '') as DepartMentCode
 from tbConsumptionInformation c
 GO
+
+CREATE VIEW v_MemberTimesCard AS
+SELECT t.Id, t.SID, t.Code AS TimesCardCode, t.EntityCardCode, t.ShopCode, t.MemberCode,
+       m.Name AS MemberName, m.Mobile, t.CardTypeCode, t.CardTypeName, t.AllTimes, t.ResidualTimes,
+       t.BalanceValue, t.EndDate, t.CardState
+FROM tbMemberTimesCard t
+LEFT JOIN tbMemberInfo m ON m.MemberNum = t.MemberCode AND m.ShopCode = t.ShopCode AND m.DeleteState = 0
+WHERE t.DeleteState = 0
+GO

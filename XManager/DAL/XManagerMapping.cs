@@ -20,9 +20,23 @@ namespace XManager.DAL
             { "MemberSource", "mMemberSource" },
             { "MemberCardLevelSetup", "mMemberCardLevelSetup" },
             { "ELROLINMemberCode", "mELROLINMemberCode" },
+            { "ViewMemberTimesCard", "v_MemberTimesCard" },
         };
 
+        /// <summary>
+        /// Entities read from a view of Views.sql: they get no table.
+        /// </summary>
+        private static readonly HashSet<string> _views = new HashSet<string> { "ViewMemberTimesCard" };
+
+        /// <summary>
+        /// The entities stored in tables (those read from a view left out).
+        /// </summary>
         public static IEnumerable<Type> EntityTypes
+        {
+            get { return MappedTypes.Where(t => !_views.Contains(t.Name)); }
+        }
+
+        private static IEnumerable<Type> MappedTypes
         {
             get { return typeof(BasicInfo).Assembly.GetTypes().Where(IsEntity).OrderBy(t => t.FullName); }
         }
@@ -51,9 +65,13 @@ namespace XManager.DAL
             {
                 map.Table(TableName(type));
                 map.Lazy(false);
+                if (_views.Contains(type.Name))
+                {
+                    map.SchemaAction(SchemaAction.None);
+                }
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
-            return mapper.CompileMappingFor(EntityTypes);
+            return mapper.CompileMappingFor(MappedTypes);
         }
     }
 }

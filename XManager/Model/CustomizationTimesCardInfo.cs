@@ -1,3 +1,5 @@
+using System;
+
 namespace XManager.Model
 {
     public class CustomizationTimesCardInfo : BasicInfo
@@ -9,5 +11,21 @@ namespace XManager.Model
         public virtual string UnitTypeCode { get; set; }
 
         public virtual string UnitTypeName { get; set; }
+
+        public virtual string Name { get; set; }
+
+        public virtual string InputCode { get; set; }
+
+        public virtual bool DeleteState { get; set; }
+
+        public virtual int RestrictCode { get; set; }
+
+        public virtual string RestrictName { get; set; }
+
+        public virtual decimal Price { get; set; }
+
+        public virtual int AllTimes { get; set; }
+
+        public virtual DateTime AddDate { get; set; }
     }
 }

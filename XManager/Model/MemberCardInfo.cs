@@ -48,5 +48,16 @@ namespace XManager.Model
 
         /// <summary>已删除</summary>
         public virtual bool DeleteState { get; set; }
+        public virtual bool DeleteState { get; set; }
+
+        /// <summary>
+        /// 挂失
+        /// </summary>
+        public virtual bool IsCardOutage { get; set; }
+
+        /// <summary>
+        /// 贵宾卡：valued by its validity period rather than a stored balance
+        /// </summary>
+        public virtual bool ValidDateCard { get; set; }
     }
 }

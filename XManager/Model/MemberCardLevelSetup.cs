@@ -16,5 +16,9 @@ namespace XManager.Model
         public virtual string Name { get; set; }
 
         public virtual string ShopCode { get; set; }
+
+        public virtual string InputCode { get; set; }
+
+        public virtual bool SpecalTag { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace XManager.Model
     {
         public virtual long AllTimes { get; set; }
 
-        public virtual string BalanceValue { get; set; }
+        public virtual decimal BalanceValue { get; set; }
 
         public virtual string CardTypeCode { get; set; }
 
@@ -31,6 +31,8 @@ namespace XManager.Model
         public virtual string UnitTypeName { get; set; }
 
         /// <summary>会员编码</summary>
+        public virtual bool DeleteState { get; set; }
+
         public virtual string MemberCode { get; set; }
     }
 }

@@ -8,6 +8,16 @@ namespace XManager.Model
         public virtual string ShopCode { get; set; }
 
         /// <summary>退卡时间</summary>
+        public virtual string TicketCode { get; set; }
+
+        public virtual string CardCode { get; set; }
+
+        public virtual string MemberCode { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual decimal RefundmentMoney { get; set; }
+
         public virtual DateTime AddDate { get; set; }
     }
 }

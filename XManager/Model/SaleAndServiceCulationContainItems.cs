@@ -17,5 +17,7 @@ namespace XManager.Model
         public virtual string ItemName { get; set; }
 
         public virtual string ShopCode { get; set; }
+
+        public virtual bool DeleteState { get; set; }
     }
 }
