@@ -153,7 +153,7 @@ namespace XManager.DAL
                         }
                         if (getTimesCardItemBalanceValueHandle != null)
                         {
-                            item.BalanceValue = getTimesCardItemBalanceValueHandle(item).ToString("0.##");
+                            item.BalanceValue = getTimesCardItemBalanceValueHandle(item);
                         }
                         session.Merge(item);
                     }

@@ -48,7 +48,6 @@ namespace XManager.Model
 
         /// <summary>已删除</summary>
         public virtual bool DeleteState { get; set; }
-        public virtual bool DeleteState { get; set; }
 
         /// <summary>
         /// 挂失

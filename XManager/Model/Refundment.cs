@@ -14,8 +14,6 @@ namespace XManager.Model
 
         public virtual string MemberCode { get; set; }
 
-        public virtual string ShopCode { get; set; }
-
         public virtual decimal RefundmentMoney { get; set; }
 
         public virtual DateTime AddDate { get; set; }

@@ -119,7 +119,7 @@ namespace XManager.Tests.Tickets
             Assert.Equal(500m, Reload<MemberCardInfo>(_card.Id).CardBalance);
             Assert.Equal(10, new StoreroomControl().LoadStoreage("G1", "H1").StorageNum);
             MemberTimesCardItem item = Reload<MemberTimesCardItem>(used.Id);
-            Assert.Equal(new object[] { 4, "40" }, new object[] { item.ResidualTimes, item.BalanceValue });
+            Assert.Equal(new object[] { 4, 40m }, new object[] { item.ResidualTimes, item.BalanceValue });
             Assert.Equal(new[] { 0m, 0m }, new[] { Reload<TotalRoyalty>(total.Id).SellGoodsTotal, Reload<TotalRoyalty>(total.Id).SellGoodsRoyalty });
             Assert.Null(Reload<ArrearageInfo>(debt.Id));
             Assert.Null(Reload<XManager.Model.MemberIntegralDetailInfo>(points.Id));
