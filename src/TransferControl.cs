@@ -1,5 +1,5 @@
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using System.Text;
 using System;
 using System.Collections.Generic;

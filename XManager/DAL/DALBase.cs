@@ -267,7 +267,7 @@ namespace XManager.DAL
             }
         }
 
-        private static IQuery Bind(IQuery query, object[] parameters)
+        protected static IQuery Bind(IQuery query, object[] parameters)
         {
             for (int i = 0; i + 1 < parameters.Length; i += 2)
             {

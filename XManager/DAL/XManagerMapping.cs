@@ -22,6 +22,11 @@ namespace XManager.DAL
             { "ELROLINMemberCode", "mELROLINMemberCode" },
         };
 
+        /// <summary>
+        /// Entities whose table has no SID column (src/'s SQL reads them without one).
+        /// </summary>
+        private static readonly HashSet<string> _withoutSID = new HashSet<string> { "TransTable" };
+
         public static IEnumerable<Type> EntityTypes
         {
             get { return typeof(BasicInfo).Assembly.GetTypes().Where(IsEntity).OrderBy(t => t.FullName); }
@@ -53,7 +58,12 @@ namespace XManager.DAL
                 map.Lazy(false);
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
-            return mapper.CompileMappingFor(EntityTypes);
+            HbmMapping mapping = mapper.CompileMappingFor(EntityTypes);
+            foreach (HbmClass map in mapping.RootClasses.Where(c => _withoutSID.Contains(c.Name)))
+            {
+                map.Items = map.Items.Where(item => !(item is HbmProperty && ((HbmProperty)item).Name == "SID")).ToArray();
+            }
+            return mapping;
         }
     }
 }

@@ -1,6 +1,6 @@
 namespace XManager.Model
 {
-    public class ConsumptionForPayMatter : BasicInfo
+    public class ConsumptionForPayMatter : BasicInfo, IChain
     {
         public virtual string ConsumptionCode { get; set; }
 

@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class ConsumptionInformation : BasicInfo
+    public class ConsumptionInformation : BasicInfo, IChain
     {
         public virtual DateTime AddDate { get; set; }
 

@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberCardInfo : BasicInfo
+    public class MemberCardInfo : BasicInfo, IChain
     {
         public virtual DateTime AddDate { get; set; }
 

@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberData : BasicInfo
+    public class MemberData : BasicInfo, IChain
     {
         public virtual DateTime AddDate { get; set; }
 

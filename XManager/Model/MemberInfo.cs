@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberInfo : BasicInfo
+    public class MemberInfo : BasicInfo, IChain
     {
         public virtual DateTime AddDate { get; set; }
 

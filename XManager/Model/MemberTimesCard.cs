@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberTimesCard : BasicInfo
+    public class MemberTimesCard : BasicInfo, IChain
     {
         public virtual int AllTimes { get; set; }
 

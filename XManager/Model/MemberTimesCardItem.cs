@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberTimesCardItem : BasicInfo
+    public class MemberTimesCardItem : BasicInfo, IChain
     {
         public virtual long AllTimes { get; set; }
 

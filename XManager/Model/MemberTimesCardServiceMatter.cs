@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberTimesCardServiceMatter : BasicInfo
+    public class MemberTimesCardServiceMatter : BasicInfo, IChain
     {
         public virtual DateTime AddDate { get; set; }
 

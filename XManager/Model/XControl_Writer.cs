@@ -48,6 +48,16 @@ namespace XManager.Model
             return Add((session, o) => Update(session, o, true), target);
         }
 
+        /// <summary>
+        /// Queues an insert or update decided by the database: a row stored with the same SID is
+        /// updated (the object takes its Id), any other is inserted. dbName is the database's
+        /// name; an empty one is the writer's own target.
+        /// </summary>
+        public XControl_Writer AddInsertOrUpdateWithDB(string dbName, object target)
+        {
+            return Add((session, o) => InsertOrUpdateBySID(session, (BasicInfo)o), target);
+        }
+
         public XControl_Writer AddDeleteObject(object target)
         {
             return Add((session, o) => session.Delete(session.Contains(o) ? o : session.Merge(o)), target);
@@ -90,6 +100,21 @@ namespace XManager.Model
             {
                 // Another instance of the same row is already in this transaction.
                 session.Merge(target);
+            }
+        }
+
+        private static void InsertOrUpdateBySID(ISession session, BasicInfo target)
+        {
+            IList<long> ids = session.CreateQuery("select t.Id from " + target.GetType().FullName + " t where t.SID = :sid")
+                .SetParameter("sid", target.SID).List<long>();
+            target.Id = ids.Count > 0 ? ids[0] : 0;
+            if (ids.Count > 0)
+            {
+                session.Merge(target);
+            }
+            else
+            {
+                session.Save(target);
             }
         }
 
