@@ -1,3 +1,4 @@
+using System;
 using NHibernate;
 using XManager.DAL;
 
@@ -15,7 +16,8 @@ namespace XManager.Common
     }
 
     /// <summary>
-    /// 持久化：the persistence entry points callers reach as Persistence.Factory.
+    /// 持久化：the persistence entry points callers reach as Persistence.Factory, and what they
+    /// read from the mapping.
     /// </summary>
     public static class Persistence
     {
@@ -25,6 +27,18 @@ namespace XManager.Common
             {
                 return Common.Factory.OpenSession();
             }
+        }
+
+        /// <summary>
+        /// The table an entity is mapped to; a type that is not mapped throws.
+        /// </summary>
+        public static string GetTableNameFormEntity(Type type)
+        {
+            if (!XManagerMapping.IsEntity(type))
+            {
+                throw new ArgumentException("未映射的实体：" + type, "type");
+            }
+            return XManagerMapping.TableName(type);
         }
     }
 }

@@ -29,6 +29,11 @@ namespace XManager.DAL
         private static readonly HashSet<string> _views = new HashSet<string> { "ViewMemberTimesCard" };
 
         /// <summary>
+        /// Entities whose table has no SID column (src/'s SQL reads them without one).
+        /// </summary>
+        private static readonly HashSet<string> _withoutSID = new HashSet<string> { "TransTable" };
+
+        /// <summary>
         /// The entities stored in tables (those read from a view left out).
         /// </summary>
         public static IEnumerable<Type> EntityTypes
@@ -71,7 +76,12 @@ namespace XManager.DAL
                 }
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
-            return mapper.CompileMappingFor(MappedTypes);
+            HbmMapping mapping = mapper.CompileMappingFor(MappedTypes);
+            foreach (HbmClass map in mapping.RootClasses.Where(c => _withoutSID.Contains(c.Name)))
+            {
+                map.Items = map.Items.Where(item => !(item is HbmProperty && ((HbmProperty)item).Name == "SID")).ToArray();
+            }
+            return mapping;
         }
     }
 }

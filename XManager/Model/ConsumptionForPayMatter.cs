@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class ConsumptionForPayMatter : BasicInfo
+    public class ConsumptionForPayMatter : BasicInfo, IChain
     {
         public virtual string ConsumptionCode { get; set; }
 
