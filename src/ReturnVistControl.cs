@@ -4,8 +4,6 @@ using XManager.Common;
 using XManager.DAL;
 using XManager.Model;
 using System.Collections;
-using XManager.Model.StatisticalAnalysis;
-using XManager.SMSInterface;
 
 
 namespace XManager.Logic

@@ -2,6 +2,10 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 预约：one row per booked time slot; the rows of one booking share ReservationsNum. TheDate
+    /// is the day, ReservationDate the slot's time.
+    /// </summary>
     public class Reservations : BasicInfo
     {
         public virtual string EmployeeCode { get; set; }
@@ -18,6 +22,7 @@ namespace XManager.Model
 
         public virtual DateTime ReservationDate { get; set; }
 
+        /// <summary>0 取消，1 未到，2 已到</summary>
         public virtual string ReservationState { get; set; }
 
         public virtual string ReservationsNum { get; set; }
@@ -29,6 +34,10 @@ namespace XManager.Model
         public virtual DateTime TheDate { get; set; }
 
         public virtual string TimePeriodArea { get; set; }
+
+        public virtual int TimePeriodId { get; set; }
+
+        public virtual string UnitCode { get; set; }
 
         public virtual string UnitName { get; set; }
     }

@@ -19,5 +19,7 @@ namespace XManager.Model
         public virtual bool SendState { get; set; }
 
         public virtual string SendTel { get; set; }
+
+        public virtual string ShopCode { get; set; }
     }
 }
