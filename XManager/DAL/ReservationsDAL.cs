@@ -19,6 +19,7 @@ namespace XManager.DAL
         private const string Booked = " and r.ReservationState <> '0'";
         private const string ByTime = " order by r.ReservationDate, r.Id";
         private const string OnDay = "r.TheDate = :day";
+        private const string InDay = "r.ReservationDate >= :from and r.ReservationDate < :to";
         private const string FirstSlot = " and r.ReservationDate = (select min(x.ReservationDate) from Reservations x where x.ReservationsNum = r.ReservationsNum and x.ReservationState <> '0')";
 
         #region 获取预约集合
@@ -334,8 +335,6 @@ namespace XManager.DAL
         }
 
         #endregion
-
-        private const string InDay = "r.ReservationDate >= :from and r.ReservationDate < :to";
 
         private static object[] Day(DateTime date, bool blSecondDay, string startTime, params object[] more)
         {
