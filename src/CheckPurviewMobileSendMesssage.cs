@@ -270,7 +270,6 @@ namespace XManager.Logic
             else
             {
                 // On a failed send the same records are saved with IsSend false and RetryTimes 0.
-                // Here content is stored as given, without the per-recipient fallback.
                 IList<MessageInfo> messageInfoList = new List<MessageInfo>();
                 foreach (GeTuiService.SendMobile item in newmobileList)
                 {
@@ -295,7 +294,7 @@ namespace XManager.Logic
                     messageInfo.SID = Guid.NewGuid(); ;
                     messageInfo.ShopCode = shopCode;
                     messageInfo.ShopName = shopName;
-                    messageInfo.MessageContent = content;
+                    messageInfo.MessageContent = content == "" ? item.MessageContent : content;
                     messageInfo.MobilePoint = item.PointType.ToString();
                     messageInfo.Code = "";
                     messageInfo.Batch = "";
@@ -530,7 +529,7 @@ namespace XManager.Logic
                             IDictionary<string, object> dicAdd = new Dictionary<string, object>();
                             dicAdd.Add("nourl", true);
                             postValues.Add("Add", SerialHelper.Serialiaze_JSON(dicAdd));
-                            byte[] responseData = http.UploadValues("http://weixin.notify.example/Admin/Api/SendTemplate.ashx", postValues);
+                            byte[] responseData = http.UploadValues(UserConfig.WeChatNotifyUrl, postValues);
                             IDictionary<string, string> obj = Newtonsoft.Json.JsonConvert.DeserializeObject<IDictionary<string, string>>(System.Text.Encoding.UTF8.GetString(responseData));
                             // A reply whose r is not "0" is only logged and the loop continues; a
                             // reply without an r key throws and ends the loop with false.
@@ -582,7 +581,7 @@ namespace XManager.Logic
                             dicAdd.Add("Push", content);
                             dicAdd.Add("ticketCode", ticketCode);
                             postValues.Add("Add", SerialHelper.Serialiaze_JSON(dicAdd));
-                            byte[] responseData = http.UploadValues("http://weixin.notify.example/Admin/Api/SendTemplate.ashx", postValues);
+                            byte[] responseData = http.UploadValues(UserConfig.WeChatNotifyUrl, postValues);
                             // The decoded reply is discarded; only exceptions count as failure.
                             System.Text.Encoding.UTF8.GetString(responseData);
                         }

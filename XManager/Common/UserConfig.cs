@@ -15,6 +15,7 @@ namespace XManager.Common
         private static readonly object _sync = new object();
         private static string _dataFolder;
         private static Dictionary<ConnectionTargetType, string> _files;
+        private static string _weChatNotifyUrl;
 
         /// <summary>
         /// 数据目录：database files and the log live here.
@@ -30,6 +31,24 @@ namespace XManager.Common
             {
                 Load();
                 _dataFolder = Path.GetFullPath(value);
+            }
+        }
+
+        /// <summary>
+        /// 微信通知地址：where WeChat template messages are posted; the setting WeChatNotifyUrl,
+        /// else the service's own address. Tests point it at their own endpoint.
+        /// </summary>
+        public static string WeChatNotifyUrl
+        {
+            get
+            {
+                Load();
+                return _weChatNotifyUrl;
+            }
+            set
+            {
+                Load();
+                _weChatNotifyUrl = value;
             }
         }
 
@@ -70,6 +89,8 @@ namespace XManager.Common
                 {
                     files[(ConnectionTargetType)Enum.Parse(typeof(ConnectionTargetType), connection.GetAttribute("target"))] = connection.GetAttribute("file");
                 }
+                XmlNode weChatNotifyUrl = settings.SelectSingleNode("/XManagerSettings/WeChatNotifyUrl");
+                _weChatNotifyUrl = weChatNotifyUrl == null ? "http://weixin.notify.example/Admin/Api/SendTemplate.ashx" : weChatNotifyUrl.InnerText.Trim();
                 _dataFolder = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, settings.SelectSingleNode("/XManagerSettings/DataFolder").InnerText));
                 _files = files;
             }

@@ -39,7 +39,7 @@ namespace XManager.Logic.SendMessageInfo
                     List<XManager.WebService.GeTuiService.SendMobile> Mobilelist = new List<XManager.WebService.GeTuiService.SendMobile>();
                     Mobilelist.Add(s);
                     if (new GeTuiControl().SendMessageByMobile(info.TicketCode, Mobilelist.ToArray(),
-                        (XManager.WebService.GeTuiService.EnuMessageType)Enum.Parse(typeof(XManager.WebService.GeTuiService.EnuMessageType), info.MessageType), info.ShopCode, info.ShopName, info.MessageTitle, info.MessageContent, 1, info.EmployeeName, info.EmployeeCode, info.MemberCode, info.MemberName))
+                        (XManager.WebService.GeTuiService.EnuMessageType)Enum.Parse(typeof(XManager.WebService.GeTuiService.EnuMessageType), info.MessageType), info.ShopCode, info.ShopName, info.MessageTitle, info.MessageContent, 1, info.EmployeeName, info.EmployeeCode, info.MemberName, info.MemberCode))
                     {
                         // Only a successful send sets IsSend, so failed messages are picked up
                         // again next run.

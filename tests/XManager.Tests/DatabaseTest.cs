@@ -12,7 +12,8 @@ namespace XManager.Tests
 {
     /// <summary>
     /// Gives each test a data folder of its own, so every database file it opens starts empty
-    /// with the schema, and clears what the caller would set at start-up.
+    /// with the schema, clears what the caller would set at start-up, and starts the outside
+    /// services' stand-ins afresh.
     /// </summary>
     public abstract class DatabaseTest : IDisposable
     {
@@ -25,6 +26,7 @@ namespace XManager.Tests
             RunTimeData.Instance.CurrentOperator = null;
             RunTimeData.Instance.RoyaltyKind = null;
             RunTimeData.Instance.IsELROLINClient = false;
+            XManager.Stubs.OutsideServices.Reset();
         }
 
         /// <summary>
