@@ -1,10 +1,10 @@
 // Stand-in for NVelocity, the .NET port of the Apache Velocity template engine, which no registry
 // here serves: VelocityEngine and VelocityContext with the members XManager calls. It renders the
 // part of the template language the SQLConfig templates use: references $name, $!name (quiet),
-// $name.Property and $name.Method("literal", ...), and #if/#elseif/#else/#end on conditions built
-// from references and literals with ==, !=, !, && and ||. As in Velocity, an unset or null
-// reference renders as written ($!name as nothing), and == compares numbers by value and values
-// of different types by their text.
+// $name.Property and $name.Method("literal", ...), and #if/#elseif/#else/#end on a reference (set
+// and not false) or on "operand == operand" (references and whole numbers). As in Velocity, an unset or
+// null reference renders as written ($!name as nothing), and == compares numbers by value and
+// values of different types by their text.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,13 +39,11 @@ namespace NVelocity
 namespace NVelocity.App
 {
     /// <summary>
-    /// Renders template text against a context. Properties are kept but not needed: Evaluate takes
-    /// the template text itself, so no resource loader or properties file is read.
+    /// Renders template text against a context. Evaluate takes the template text itself, so no
+    /// resource loader, property or properties file is needed: Init and SetProperty do nothing.
     /// </summary>
     public class VelocityEngine
     {
-        private readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
-
         public void Init()
         {
         }
@@ -56,7 +54,6 @@ namespace NVelocity.App
 
         public void SetProperty(string key, object value)
         {
-            _properties[key] = value;
         }
 
         /// <summary>
@@ -123,12 +120,13 @@ namespace NVelocity.App
                         {
                             return "elseif";
                         }
-                        foreach (string end in new[] { "else", "end" })
+                        if (Directive("#else"))
                         {
-                            if (Directive("#" + end) || Directive("#{" + end + "}"))
-                            {
-                                return end;
-                            }
+                            return "else";
+                        }
+                        if (Directive("#end"))
+                        {
+                            return "end";
                         }
                     }
                     if (emit)
@@ -167,7 +165,7 @@ namespace NVelocity.App
                     return false;
                 }
                 int after = _pos + word.Length;
-                if (!word.EndsWith("(") && !word.EndsWith("}") && after < _text.Length && char.IsLetterOrDigit(_text[after]))
+                if (!word.EndsWith("(") && after < _text.Length && char.IsLetterOrDigit(_text[after]))
                 {
                     return false;
                 }
@@ -176,103 +174,44 @@ namespace NVelocity.App
             }
 
             /// <summary>
-            /// Reads the condition up to its closing parenthesis; it is evaluated when needed.
+            /// Reads "operand [== operand])": an operand is a reference or a number; the condition
+            /// holds when the comparison does, or when the lone reference is set (and not false).
             /// </summary>
             private bool Condition(bool evaluate)
             {
-                object value = Or(evaluate);
-                Skip();
-                Expect(')');
-                return evaluate && Truth(value);
-            }
-
-            private object Or(bool evaluate)
-            {
-                object left = And(evaluate);
-                while (Operator("||"))
-                {
-                    bool truth = Truth(left);
-                    object right = And(evaluate && !truth);
-                    left = truth || Truth(right);
-                }
-                return left;
-            }
-
-            private object And(bool evaluate)
-            {
-                object left = Comparison(evaluate);
-                while (Operator("&&"))
-                {
-                    bool truth = Truth(left);
-                    object right = Comparison(evaluate && truth);
-                    left = truth && Truth(right);
-                }
-                return left;
-            }
-
-            private object Comparison(bool evaluate)
-            {
-                object left = Unary(evaluate);
+                object value = Operand(evaluate);
                 if (Operator("=="))
                 {
-                    return Same(left, Unary(evaluate));
-                }
-                if (Operator("!="))
-                {
-                    return !Same(left, Unary(evaluate));
-                }
-                return left;
-            }
-
-            private object Unary(bool evaluate)
-            {
-                if (Operator("!"))
-                {
-                    return !Truth(Unary(evaluate));
+                    value = Same(value, Operand(evaluate));
                 }
                 Skip();
-                if (Operator("("))
+                Expect(')');
+                return evaluate && (value is bool ? (bool)value : value != null);
+            }
+
+            private object Operand(bool evaluate)
+            {
+                Skip();
+                object value;
+                bool quiet;
+                if (_pos < _text.Length && _text[_pos] == '$' && Reference(out value, out quiet, evaluate))
                 {
-                    object value = Or(evaluate);
-                    Skip();
-                    Expect(')');
                     return value;
                 }
-                char c = _pos < _text.Length ? _text[_pos] : '\0';
-                object result;
-                bool quiet;
-                if (c == '$' && Reference(out result, out quiet, evaluate))
-                {
-                    return result;
-                }
-                if (c == '"' || c == '\'')
-                {
-                    return Literal();
-                }
                 int start = _pos;
-                while (_pos < _text.Length && (char.IsLetterOrDigit(_text[_pos]) || _text[_pos] == '.' || _text[_pos] == '-'))
+                while (_pos < _text.Length && char.IsDigit(_text[_pos]))
                 {
                     _pos++;
                 }
-                string word = _text.Substring(start, _pos - start);
-                decimal number;
-                if (word == "true" || word == "false")
+                if (_pos > start)
                 {
-                    return word == "true";
+                    return decimal.Parse(_text.Substring(start, _pos - start), CultureInfo.InvariantCulture);
                 }
-                if (word == "null")
-                {
-                    return null;
-                }
-                if (decimal.TryParse(word, NumberStyles.Number, CultureInfo.InvariantCulture, out number))
-                {
-                    return number;
-                }
-                throw new InvalidOperationException("Unexpected '" + word + "' in a condition at " + start);
+                throw new InvalidOperationException("A reference or number expected in a condition at " + start);
             }
 
             /// <summary>
-            /// $name, $!name, ${name}, $!{name}, then .Member or .Method("literal", ...) steps.
+            /// $name or $!name, then .Property or .Method("literal", ...) steps.
             /// False (nothing read) when no name follows the $.
             /// </summary>
             private bool Reference(out object value, out bool quiet, bool evaluate)
@@ -284,19 +223,14 @@ namespace NVelocity.App
                 {
                     _pos++;
                 }
-                bool braced = _pos < _text.Length && _text[_pos] == '{';
-                if (braced)
-                {
-                    _pos++;
-                }
                 string name = Name();
-                if (name == null || braced && !Operator("}", false))
+                if (name == null)
                 {
                     _pos = start;
                     return false;
                 }
                 value = evaluate ? _context.Get(name) : null;
-                while (!braced && _pos + 1 < _text.Length && _text[_pos] == '.' && char.IsLetter(_text[_pos + 1]))
+                while (_pos + 1 < _text.Length && _text[_pos] == '.' && char.IsLetter(_text[_pos + 1]))
                 {
                     _pos++;
                     string member = Name();
@@ -352,12 +286,11 @@ namespace NVelocity.App
             }
 
             /// <summary>
-            /// A quoted string literal, taken as written.
+            /// A string literal in double quotes, taken as written.
             /// </summary>
             private string Literal()
             {
-                char quote = _pos < _text.Length ? _text[_pos] : '\0';
-                int end = quote == '"' || quote == '\'' ? _text.IndexOf(quote, _pos + 1) : -1;
+                int end = _pos < _text.Length && _text[_pos] == '"' ? _text.IndexOf('"', _pos + 1) : -1;
                 if (end < 0)
                 {
                     throw new InvalidOperationException("String literal expected at " + _pos);
@@ -373,7 +306,7 @@ namespace NVelocity.App
                 {
                     Skip();
                 }
-                if (string.CompareOrdinal(_text, _pos, op, 0, op.Length) != 0 || op == "!" && _pos + 1 < _text.Length && _text[_pos + 1] == '=')
+                if (string.CompareOrdinal(_text, _pos, op, 0, op.Length) != 0)
                 {
                     return false;
                 }
@@ -398,11 +331,6 @@ namespace NVelocity.App
                 }
             }
 
-            private static bool Truth(object value)
-            {
-                return value is bool ? (bool)value : value != null;
-            }
-
             private static bool Same(object left, object right)
             {
                 if (left == null || right == null)
@@ -413,7 +341,7 @@ namespace NVelocity.App
                 {
                     return Convert.ToDecimal(left, CultureInfo.InvariantCulture) == Convert.ToDecimal(right, CultureInfo.InvariantCulture);
                 }
-                return left.GetType() == right.GetType() ? left.Equals(right) : Convert.ToString(left, CultureInfo.InvariantCulture) == Convert.ToString(right, CultureInfo.InvariantCulture);
+                return Convert.ToString(left, CultureInfo.InvariantCulture) == Convert.ToString(right, CultureInfo.InvariantCulture);
             }
 
             private static bool IsNumber(object value)
