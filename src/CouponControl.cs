@@ -171,10 +171,9 @@ namespace XManager.Logic
             tempCouponInfo.CouponCode = couponcode;
             tempCouponInfo.DeleteState = deleteState;
             // These two assignments overwrite the OptionName and OptionCode arguments set above
-            // with the current operator, taking EmployeeNum into OptionName and Name into
-            // OptionCode.
-            tempCouponInfo.OptionName = RunTimeData.Instance.CurrentOperator.EmployeeNum;
-            tempCouponInfo.OptionCode = RunTimeData.Instance.CurrentOperator.Name;
+            // with the current operator, as SaveCouponInfo records it.
+            tempCouponInfo.OptionName = RunTimeData.Instance.CurrentOperator.Name;
+            tempCouponInfo.OptionCode = RunTimeData.Instance.CurrentOperator.EmployeeNum;
             tempCouponInfo.CousumpTicket = "";
             return tempCouponInfo;
         }

@@ -1,7 +1,6 @@
 using System;
 using XManager.Common;
 using XManager.Model;
-using XManager.RunTime;
 using XManager.DAL;
 using NHibernate;
 

@@ -2,6 +2,11 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 欠款单：a sale's arrears (Ticket = the sale's code, or a "qk" ticket for arrears entered
+    /// by hand) or a repayment (Kind 还欠款, an "HQK" ticket with its payments and detail lines).
+    /// TheMoney is the amount owed or repaid.
+    /// </summary>
     public class ArrearageInfo : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

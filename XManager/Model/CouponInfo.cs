@@ -47,5 +47,17 @@ namespace XManager.Model
         public virtual string UseMemberCode { get; set; }
 
         public virtual string UseMemberName { get; set; }
+
+        public virtual long LastModifiedTicks { get; set; }
+
+        public virtual string ShopCode { get; set; }
+
+        public virtual string ShopName { get; set; }
+
+        public virtual string CheckCode { get; set; }
+
+        public virtual string LastModifiedShopName { get; set; }
+
+        public virtual string LastModifiedShopCode { get; set; }
     }
 }

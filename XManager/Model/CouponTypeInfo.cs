@@ -21,5 +21,7 @@ namespace XManager.Model
         public virtual decimal Price { get; set; }
 
         public virtual string ZJM { get; set; }
+
+        public virtual string ShopCode { get; set; }
     }
 }

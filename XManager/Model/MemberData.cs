@@ -34,6 +34,6 @@ namespace XManager.Model
 
         public virtual string ShopName { get; set; }
 
-        public virtual int Subscription { get; set; }
+        public virtual decimal Subscription { get; set; }
     }
 }

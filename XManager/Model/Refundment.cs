@@ -17,5 +17,8 @@ namespace XManager.Model
         public virtual decimal RefundmentMoney { get; set; }
 
         public virtual DateTime AddDate { get; set; }
+
+        /// <summary>退款类型</summary>
+        public virtual string Type { get; set; }
     }
 }
