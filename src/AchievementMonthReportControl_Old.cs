@@ -31,7 +31,7 @@ namespace XManager.Logic
         {
             get
             {
-                return typeof(AchievementMonthReport);
+                return typeof(Model.AchievementMonthReport);
             }
         }
 
@@ -3174,7 +3174,7 @@ where info.UnitSeriesCode='{2}' and royalty.shopcode='{3}' and info.shopcode='{3
          }
 
 
-        public IList<AchievementMonthReport> LoadList(int year, int month, string employeeCode)
+        public IList<Model.AchievementMonthReport> LoadList(int year, int month, string employeeCode)
         {
             // new DateTime throws ArgumentOutOfRangeException when month is outside 1–12 or year
             // outside 1–9999.
@@ -3185,27 +3185,27 @@ where info.UnitSeriesCode='{2}' and royalty.shopcode='{3}' and info.shopcode='{3
             string hql = string.Format("from XManager.Model.AchievementMonthReport where ReportDate >= '{0}' and ReportDate < '{1}' and EmployeeCode='{2}'",
                 reportDate.ToString("yyyy-MM-dd"),
                 reportDate.AddMonths(1).ToString("yyyy-MM-dd"), EscapeSql(employeeCode));
-            return LoadListFromHQL<AchievementMonthReport>(hql);
+            return LoadListFromHQL<Model.AchievementMonthReport>(hql);
         }
 
-         public IList<AchievementMonthReport> LoadList(int year, int month, string employeeCode,string shopcode)
+         public IList<Model.AchievementMonthReport> LoadList(int year, int month, string employeeCode,string shopcode)
          {
              DateTime reportDate = new DateTime(year, month, 1);
              // ShopCode is format item {3}, although it appears first in the text.
              string hql = string.Format("from XManager.Model.AchievementMonthReport where ShopCode = '{3}' and ReportDate >= '{0}' and ReportDate < '{1}' and EmployeeCode='{2}'",
                  reportDate.ToString("yyyy-MM-dd"),
                  reportDate.AddMonths(1).ToString("yyyy-MM-dd"), EscapeSql(employeeCode), EscapeSql(shopcode));
-             return LoadListFromHQL<AchievementMonthReport>(hql);
+             return LoadListFromHQL<Model.AchievementMonthReport>(hql);
          }
 
-         public void Save(AchievementMonthReport achievementOfMonth)
+         public void Save(Model.AchievementMonthReport achievementOfMonth)
          {
              // Looks up an existing row by ReportDate, formatted as a bare date, and EmployeeCode.
              // ShopCode is not part of the match.
              string hql = string.Format("from XManager.Model.AchievementMonthReport where ReportDate = '{0}' and EmployeeCode='{1}' ", achievementOfMonth.ReportDate.ToString("yyyy-MM-dd"), EscapeSql(achievementOfMonth.EmployeeCode));
              // as gives null for any result that is not an AchievementMonthReport, and that case
              // takes the insert path.
-             AchievementMonthReport maor = LoadObjectFromHQL(hql) as AchievementMonthReport;
+             Model.AchievementMonthReport maor = LoadObjectFromHQL(hql) as Model.AchievementMonthReport;
              if (maor != null)
              {
                  // Only NewData is copied onto the stored row; every other field of

@@ -4,7 +4,6 @@ using System.Text;
 using XManager.Common;
 using XManager.DAL;
 using NHibernate;
-using NHibernate.Expression;
 using XManager.Model;
 using System.Data;
 using System.Collections;

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using XManager.Common;
 using XManager.DAL;
 using XManager.Model;
-using XManager.DAL.MallManagementDAL;
 using Newtonsoft.Json;
-using XManager.RecordLogClient;
 
 namespace XManager.Logic
 {

@@ -67,5 +67,10 @@ namespace XManager.Model
         public virtual string UnitsCode { get; set; }
 
         public virtual string UnitsName { get; set; }
+
+        /// <summary>
+        /// 成本价
+        /// </summary>
+        public virtual decimal CostPrice { get; set; }
     }
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace XManager.Model
 {
-    public class MemberTimesCardServiceMatter : BasicInfo, IChain
+    public class MemberTimesCardServiceMatter : BasicInfo, IChain, XManager.Common.Interface.IMemberTimesCardServiceMatter
     {
         public virtual DateTime AddDate { get; set; }
 

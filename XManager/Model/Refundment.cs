@@ -17,5 +17,10 @@ namespace XManager.Model
         public virtual decimal RefundmentMoney { get; set; }
 
         public virtual DateTime AddDate { get; set; }
+
+        /// <summary>
+        /// 操作员
+        /// </summary>
+        public virtual string OperatorCode { get; set; }
     }
 }

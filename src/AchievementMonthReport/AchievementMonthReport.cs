@@ -749,5 +749,190 @@ namespace XManager.Logic.AchievementMonthReport
         }
 
         #endregion 
+
+        #region 新报表项
+
+        // The figures below were added to the report after this class: each is one of the figures
+        // above under another name, or a sum of them. This report knows no gift card, so its
+        // "Send" figures are the number of tickets behind the member-card figure they pair with.
+
+        public override IList<decimal> GetMemberOfWoman()
+        {
+            // The false argument selects women. Row layout: [0] day, [2] count.
+            return PerDay(achievementMonthReportControl.GetMemberOfManOrWoman1(StartDate, EndDate, EmployeeCode, false, ShopCode), 0, 2);
+        }
+
+        /// <summary>
+        /// 会员消费：member cards opened and topped up; 办理会员卡附加卡：top-ups.
+        /// </summary>
+        public override IList<decimal> MemberAchievement()
+        {
+            return Add(MemberAchievement("办会员卡"), MemberAchievement("充值"));
+        }
+
+        public override IList<decimal> MemberAchievementCount()
+        {
+            return Add(MemberAchievementCount("办会员卡"), MemberAchievementCount("充值"));
+        }
+
+        public override IList<decimal> AddCardAchievement()
+        {
+            return MemberAchievement("充值");
+        }
+
+        public override IList<decimal> AddCardCount()
+        {
+            return MemberAchievementCount("充值");
+        }
+
+        /// <summary>
+        /// 计次卡：times cards sold.
+        /// </summary>
+        public override IList<decimal> GetTimesCard()
+        {
+            return MemberAchievement("办次卡");
+        }
+
+        /// <summary>
+        /// 商品销售合计：goods and goods boxes paid by cash, bank card or deposit; GoodsCount() the
+        /// tickets of both; GoodsAchievementManOrWoman() 产品销售: goods that are not boxes.
+        /// </summary>
+        public override IList<decimal> GoodsAchievement()
+        {
+            return Add(GoodsAchievement("现金", false), GoodsAchievement("现金", true));
+        }
+
+        public override IList<decimal> GoodsCount()
+        {
+            return Add(GoodsCount(false), GoodsCount(true));
+        }
+
+        public override IList<decimal> GoodsAchievementManOrWoman()
+        {
+            return GoodsAchievement("现金", false);
+        }
+
+        /// <summary>
+        /// 会员卡牌：goods (boxes) paid by member card, and the number of those tickets.
+        /// </summary>
+        public override IList<decimal> GetGoodsCardAchievement()
+        {
+            return GoodsAchievement("会员卡", false);
+        }
+
+        public override IList<decimal> GetBoxCardAchievement()
+        {
+            return GoodsAchievement("会员卡", true);
+        }
+
+        public override IList<decimal> GetGoodsSendCardAchievement()
+        {
+            return TicketsPerDay(achievementMonthReportControl.GetGoodsAchievement(StartDate, EndDate, EmployeeCode, ShopCode, "会员卡", false));
+        }
+
+        public override IList<decimal> GetBoxSendCardAchievement()
+        {
+            return TicketsPerDay(achievementMonthReportControl.GetGoodsAchievement(StartDate, EndDate, EmployeeCode, ShopCode, "会员卡", true));
+        }
+
+        /// <summary>
+        /// The tickets behind the service and the member-card figures.
+        /// </summary>
+        public override IList<decimal> GetSendServiceAchievement()
+        {
+            return TicketsPerDay(achievementMonthReportControl.GetServiceAchievement(StartDate, EndDate, EmployeeCode, ShopCode));
+        }
+
+        public override IList<decimal> GetSendCardAchievement()
+        {
+            return TicketsPerDay(achievementMonthReportControl.GetCardAchievement(StartDate, EndDate, EmployeeCode, ShopCode));
+        }
+
+        /// <summary>
+        /// 单客消费：goods (cash, bank card, deposit) and services of men, of women; 客单价 both.
+        /// </summary>
+        public override IList<decimal> GetSingleCustomerValue()
+        {
+            return Add(ServiceAchievementManOrWoman(true), GoodsAchievementManOrWoman("现金", true));
+        }
+
+        public override IList<decimal> GetWomanSingleCustomerValue()
+        {
+            return Add(ServiceAchievementManOrWoman(false), GoodsAchievementManOrWoman("现金", false));
+        }
+
+        public override IList<decimal> GetCustomerValue()
+        {
+            return Add(GetSingleCustomerValue(), GetWomanSingleCustomerValue());
+        }
+
+        /// <summary>
+        /// 单品系列：the series paid by cash, bank card or deposit; by member card; the member-card tickets.
+        /// </summary>
+        public override IList<decimal> UnitSeriesAchievement(string SeriesCode)
+        {
+            return UnitSeriesAchievement("现金", SeriesCode);
+        }
+
+        public override IList<decimal> UnitSeriesAchievement1(string SeriesCode)
+        {
+            return UnitSeriesAchievement("会员卡", SeriesCode);
+        }
+
+        public override IList<decimal> UnitSeriesAchievement2(string SeriesCode)
+        {
+            return TicketsPerDay(achievementMonthReportControl.GetUnitSeriesAchievement(StartDate, EndDate, EmployeeCode, ShopCode, "会员卡", SeriesCode));
+        }
+
+        public override IList<decimal> GetTest()
+        {
+            return new List<decimal>(new decimal[31]);
+        }
+
+        /// <summary>
+        /// 31 day values: the value column of the rows whose day column is that day, summed.
+        /// </summary>
+        private static IList<decimal> PerDay(IList list, int dayColumn, int valueColumn)
+        {
+            decimal[] days = new decimal[31];
+            foreach (object[] result in list)
+            {
+                int day = Convert.ToInt32(result[dayColumn]);
+                if (day >= 1 && day <= 31)
+                {
+                    days[day - 1] += Convert.ToDecimal(result[valueColumn]);
+                }
+            }
+            return new List<decimal>(days);
+        }
+
+        /// <summary>
+        /// 31 day values: the different tickets ([2]) of the rows of each day ([1]).
+        /// </summary>
+        private static IList<decimal> TicketsPerDay(IList list)
+        {
+            IList rows = new ArrayList();
+            HashSet<string> seen = new HashSet<string>();
+            foreach (object[] result in list)
+            {
+                if (seen.Add(result[1] + "/" + result[2]))
+                {
+                    rows.Add(new object[] { result[1], 1m });
+                }
+            }
+            return PerDay(rows, 0, 1);
+        }
+
+        private static IList<decimal> Add(IList<decimal> first, IList<decimal> second)
+        {
+            IList<decimal> sum = new List<decimal>();
+            for (int i = 0; i < first.Count; ++i)
+            {
+                sum.Add(first[i] + second[i]);
+            }
+            return sum;
+        }
+
+        #endregion
     }
 }

@@ -2314,6 +2314,50 @@ namespace XManager.Logic.AchievementMonthReport
         }
         #endregion
 
+        #region 商品销售区分男女
+        /// <summary>
+        /// 商品销售区分男女：the goods part of the tickets of men (Sex true) or women, paid by cash,
+        /// bank card or deposit (PayTypeName 现金) or else by member card, as the old report reads PayTypeName.
+        /// </summary>
+        public override IList<decimal> GoodsAchievementManOrWoman(string PayTypeName, bool Sex)
+        {
+            IList<decimal> list = new List<decimal>();
+            IList result = Sex ? new ConsumptionCodeDAL().GetManSingleCustomerValue(StartDate, EndDate, EmployeeCode, ShopCode)
+                : new ConsumptionCodeDAL().GetWomanSingleCustomerValue(StartDate, EndDate, EmployeeCode, ShopCode);
+            string[] payTypes = PayTypeName == "现金" ? new[] { "现金", "银行卡", "订金" } : new[] { "会员卡" };
+            for (int i = 1; i <= (EndDate - StartDate).TotalDays; i++)
+            {
+                decimal sum = 0;
+                foreach (IList o in result)
+                {
+                    if (int.Parse(o[1].ToString()) == i)
+                    {
+                        foreach (string payType in payTypes)
+                        {
+                            foreach (IMemberCardPerformanceResult_EmployeeMatter matter in this.MemberCardPerformanceManager.GetPerformance_ConsumptionCode_ShopCode(o[0].ToString(), this.ShopCode, ConsumptionType.商品, payType).EmployeeList)
+                            {
+                                if (matter.EmployeeCode == this.EmployeeCode)
+                                {
+                                    sum += matter.Performance;
+                                }
+                            }
+                        }
+                    }
+                }
+                list.Add(sum);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 产品销售业绩：the goods figure of this report (GoodsAchievement).
+        /// </summary>
+        public override IList<decimal> GoodsAchievementManOrWoman()
+        {
+            return GoodsAchievement();
+        }
+        #endregion
+
         #endregion
 
         #region 单品系列月统计:统计每个系列下的会员数目
