@@ -3297,7 +3297,7 @@ where info.UnitSeriesCode='{2}' and royalty.shopcode='{3}' and info.shopcode='{3
                                         (select top 1 ConsumptionDate from tbConsumptionInformation as con11 where con11.ConsumptionCode
                                         = royalty.ConsumptionCode and con11.shopcode='{3}')
                                         ,120) as ConsumptionDateOnly from tbConsumptionRoyalty as royalty 
-                                        where royalty.shopcode='{3}' and Royalty.ConsumptionCode not like '%-' and right(Royalty.ConsumptionCode,1)!='-' and Royalty.ConsumptionCode not in
+                                        where royalty.shopcode='{3}' and royalty.EmployeeCode='{2}' and Royalty.ConsumptionCode not like '%-' and right(Royalty.ConsumptionCode,1)!='-' and Royalty.ConsumptionCode not in
                                          (select substring(ConsumptionCode,0 ,len(ConsumptionCode)) from tbConsumptionRoyalty where right(ConsumptionCode,1)='-' and EmployeeCode='{2}' and shopcode='{3}' and AddDate between '{0}' and '{1}' ) 
                                         ) as t1 
                                         where ConsumptionDateOnly  between '{0}' and  '{1}' 

@@ -120,10 +120,10 @@ namespace XManager.DAL
 
         private IList Services(string count, DateTime start, DateTime end, string employeeCode, string shopCode)
         {
-            HqlFilter filter = new HqlFilter("select " + count + ", day(s.AddDate) from MemberTimesCardServiceMatter s where s.AddDate >= :start and s.AddDate < :end and s.TicketNum not like '%-'"
+            HqlFilter filter = new HqlFilter("select " + count + ", day(s.ServiceTime) from MemberTimesCardServiceMatter s where s.ServiceTime >= :start and s.ServiceTime < :end and s.TicketNum not like '%-'"
                 + " and not exists (from MemberTimesCardServiceMatter x where x.TicketNum = concat(s.TicketNum, '-'))", "start", start, "end", end)
                 .And("s.ShopCode = :shop", "shop", shopCode).And("s.EmployeeNum = :emp", "emp", employeeCode);
-            return (IList)Query<object[]>(filter.Text("group by day(s.AddDate) order by day(s.AddDate)"), filter.Args);
+            return (IList)Query<object[]>(filter.Text("group by day(s.ServiceTime) order by day(s.ServiceTime)"), filter.Args);
         }
 
         private static IList Swap(IList rows)
@@ -280,7 +280,7 @@ namespace XManager.DAL
 
         private IList<MemberTimesCardServiceMatter> TimesCardServices(DateTime start, DateTime end, string shopCode, string gift)
         {
-            HqlFilter filter = new HqlFilter("from MemberTimesCardServiceMatter s where s.AddDate >= :start and s.AddDate < :end and s.TicketNum not like '%-'"
+            HqlFilter filter = new HqlFilter("from MemberTimesCardServiceMatter s where s.ServiceTime >= :start and s.ServiceTime < :end and s.TicketNum not like '%-'"
                 + " and not exists (from MemberTimesCardServiceMatter x where x.TicketNum = concat(s.TicketNum, '-'))"
                 + " and s.TimesCardCode " + gift + " (select t.Code from MemberTimesCard t where t.Source like '赠送%')", "start", start, "end", end)
                 .And("s.ShopCode = :shop", "shop", shopCode);

@@ -82,7 +82,7 @@ namespace XManager.DAL
 
         public IList<MemberTimesCardServiceMatter> LoadTimesCardService(string shopcode, DateTime start, DateTime end, string DepartMentCode)
         {
-            return Between<MemberTimesCardServiceMatter>("from MemberTimesCardServiceMatter x", "AddDate", start, end, "x.ShopCode = :shop", "shop", shopcode,
+            return Between<MemberTimesCardServiceMatter>("from MemberTimesCardServiceMatter x", "ServiceTime", start, end, "x.ShopCode = :shop", "shop", shopcode,
                 "x.UnitCode in (select u.Code from UnitInfo u where u.UnitTypeCode in (:dept))", "dept", ConsumptionInfoDAL.Codes(DepartMentCode),
                 "x.TicketNum not like :mirror and not exists (from MemberTimesCardServiceMatter y where y.TicketNum = concat(x.TicketNum, '-'))", "mirror", "%-");
         }

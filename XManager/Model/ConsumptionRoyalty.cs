@@ -33,5 +33,8 @@ namespace XManager.Model
 
         /// <summary>职务名称</summary>
         public virtual string JobName { get; set; }
+
+        /// <summary>计算业绩金额</summary>
+        public virtual decimal CalculateMoney { get; set; }
     }
 }

@@ -28,5 +28,8 @@ namespace XManager.Model
         public virtual string SubName { get; set; }
 
         public virtual string TypeName { get; set; }
+
+        /// <summary>录入时间</summary>
+        public virtual DateTime AddDate { get; set; }
     }
 }
