@@ -14,13 +14,11 @@ namespace XManager.Model
 
         public virtual string MemberCode { get; set; }
 
+        /// <summary>操作员</summary>
+        public virtual string OperatorCode { get; set; }
+
         public virtual decimal RefundmentMoney { get; set; }
 
         public virtual DateTime AddDate { get; set; }
-
-        /// <summary>
-        /// 操作员
-        /// </summary>
-        public virtual string OperatorCode { get; set; }
     }
 }
