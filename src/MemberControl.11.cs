@@ -14,19 +14,6 @@ namespace XManager.Logic
     public partial class MemberControl : LogicBase
     {
         /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        /// <param name="value"></param>
-        /// <returns></returns>
-        private static string EscapeSqlText(string value)
-        {
-            // Only single quotes are doubled, so values stay safe inside a quoted SQL literal but
-            // this does nothing for unquoted numbers. A null input returns null, which
-            // string.Format then writes as an empty string.
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// 获取在指定周期内欠账激活会员
         /// </summary>
         /// <param name="shopCode">欠账发生门店</param>

@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using XManager.Common;
-using XManager.Common.Persistence;
 using XManager.DAL;
 using XManager.Model;
 using XManager.SMSInterface;
@@ -613,7 +612,7 @@ namespace XManager.Logic
                         IList<MemberTimesCardItem> metterList, MemberData memberData, ConsumptionInformation consumption,
                         IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payMatterList,
                         IList<TimesCardChangeInfo> changeList, IList<MemberCardInfo> largessList,
-                        IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList
+                        IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList
                         , OperationSuspend suspendObject,r_MemberTimesCard r_memtimescard)
         {
             XControl_Writer cw = new XControl_Writer();

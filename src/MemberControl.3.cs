@@ -5,17 +5,10 @@ using XManager.Model;
 using XManager.Common;
 using XManager.SMSInterface;
 using System.Data.SqlTypes;
-using XMANAGER.WebService;
 using XManager.DAL;
 using NHibernate;
-using NVelocity.Runtime;
 using XManager.Model.ServiceModel;
-using XManager.Logic.WebService;
-using XManager.Logic.SMSInterface;
-using XManager.RecordLogClient;
 using Newtonsoft.Json;
-using XManager.RunTime;
-using XManager.Common.StrHelper;
 
 namespace XManager.Logic
 {   
@@ -44,7 +37,7 @@ namespace XManager.Logic
         /// <param name="royaltyLog"></param>
         /// <param name="r_memtimescard"></param>
         /// <returns></returns>
-        public bool NewApplyCard(MemberCardInfo memberCard, MemberTimesCard timesCard, IList<MemberTimesCardItem> metterList, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payMatterList, IList<TimesCardChangeInfo> changeList, IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList, CouponInfo couponInfo, CouponLogInfo couponLogInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo, RoyaltyLog royaltyLog, r_MemberTimesCard r_memtimescard)
+        public bool NewApplyCard(MemberCardInfo memberCard, MemberTimesCard timesCard, IList<MemberTimesCardItem> metterList, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payMatterList, IList<TimesCardChangeInfo> changeList, IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList, CouponInfo couponInfo, CouponLogInfo couponLogInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo, RoyaltyLog royaltyLog, r_MemberTimesCard r_memtimescard)
         {
             // All rows go through one writer, so the sale, the card and its related records are
             // written together by the SaveAndCommit at the end.
@@ -230,7 +223,7 @@ namespace XManager.Logic
         /// <param name="r_memtimescard">次卡和组合卡关系表</param>
         /// <param name="prt">第3方银行卡POS卡信息</param>
         /// <returns></returns>
-        public bool POSApplyCard(MemberCardInfo memberCard, MemberTimesCard timesCard, IList<MemberTimesCardItem> metterList, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payMatterList, IList<TimesCardChangeInfo> changeList, IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList, CouponInfo couponInfo, CouponLogInfo couponLogInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo, RoyaltyLog royaltyLog,r_MemberTimesCard r_memtimescard,POSTicketEntity prt)
+        public bool POSApplyCard(MemberCardInfo memberCard, MemberTimesCard timesCard, IList<MemberTimesCardItem> metterList, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payMatterList, IList<TimesCardChangeInfo> changeList, IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList, CouponInfo couponInfo, CouponLogInfo couponLogInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo, RoyaltyLog royaltyLog,r_MemberTimesCard r_memtimescard,POSTicketEntity prt)
         {
             XControl_Writer writer = new XControl_Writer();
 
@@ -438,7 +431,7 @@ namespace XManager.Logic
         /// <param name="totalRoyaltyList"></param>
         /// <param name="arrearage"></param>
         /// <param name="_memberIntegralDetailInfo"></param>
-        public bool ApplyCard(MemberCardInfo memberCard, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, IList<MemberCardInfo> largessList, LargessInfo largessInfo, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo)
+        public bool ApplyCard(MemberCardInfo memberCard, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, IList<MemberCardInfo> largessList, LargessInfo largessInfo, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo)
         {
             // Unlike the times-card version, this one always needs a non-null consumption and
             // memberCard, because both are used without checks.
@@ -515,7 +508,7 @@ namespace XManager.Logic
         ///<param name="couponInfo">优惠券表</param>
         ///<param name="suspendObject">挂单表</param>
         /// <returns></returns>
-        public bool NewApplyCard(MemberCardInfo memberCard, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, IList<MemberCardInfo> largessList, LargessInfo largessInfo, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo, CouponLogInfo couponLogInfo, CouponInfo couponInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo)
+        public bool NewApplyCard(MemberCardInfo memberCard, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, IList<MemberCardInfo> largessList, LargessInfo largessInfo, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo, CouponLogInfo couponLogInfo, CouponInfo couponInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo)
         {
             XControl_Writer writer = new XControl_Writer();
             //保存等级卡基本信息
@@ -604,7 +597,7 @@ namespace XManager.Logic
         }
 
         
-     public bool POSApplyCard(MemberCardInfo memberCard, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, IList<MemberCardInfo> largessList, LargessInfo largessInfo, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo, CouponLogInfo couponLogInfo, CouponInfo couponInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo, POSTicketEntity pte) 
+     public bool POSApplyCard(MemberCardInfo memberCard, MemberData memberData, ConsumptionInformation consumption, IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, IList<MemberCardInfo> largessList, LargessInfo largessInfo, IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo, CouponLogInfo couponLogInfo, CouponInfo couponInfo, OperationSuspend suspendObject, SubscriptionInfo subscriptionInfo, POSTicketEntity pte) 
      {
             XControl_Writer writer = new XControl_Writer();
             //保存等级卡基本信息

@@ -13,7 +13,7 @@ namespace XManager.Logic
         public bool ConsumptionNoCard(MemberData memberData, MemberCardInfo memberCard, IList<ConsumptionInformation> infoList,
             IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList,SubscriptionInfo subscription,ArrearageInfo arrearage,IList<MemberTimesCard> boxCardList,
            IList<MemberTimesCardItem> boxCardListItem, IList<GoodsStorageInfo> goodsStorageList, IList<GoodsChangeNoteRegister> goodsChangeList,IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, OperationSuspend suspendObject,
-           IList<MemberIntegralDetailInfo> memberIntegralDetailInfoList, IList<ConsumptionSaleEmployee> saleList)
+           IList<XManager.Model.MemberIntegralDetailInfo> memberIntegralDetailInfoList, IList<ConsumptionSaleEmployee> saleList)
         {
             // Writes a whole member purchase as one unit. Everything is queued on one writer and
             // committed at the end; returns false when any step or the commit fails. infoList must
@@ -139,7 +139,7 @@ namespace XManager.Logic
             //会员积分详细写入
             if (memberIntegralDetailInfoList != null && memberIntegralDetailInfoList.Count > 0)
             {
-                foreach (MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
+                foreach (XManager.Model.MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
                 {
                     d.Ticket = ticket;
                     xControlWriter.AddInsertOrUpdateObject(d);
@@ -157,7 +157,7 @@ namespace XManager.Logic
         public bool NewConsumptionNoCard(MemberData memberData, MemberCardInfo memberCard, IList<ConsumptionInformation> infoList,
             IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList, SubscriptionInfo subscription, ArrearageInfo arrearage, 
             IList<MemberTimesCard> boxCardList, IList<MemberTimesCardItem> boxCardListItem, IList<GoodsStorageInfo> goodsStorageList, IList<GoodsChangeNoteRegister> goodsChangeList,
-            IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, OperationSuspend suspendObject, IList<MemberIntegralDetailInfo> memberIntegralDetailInfoList, 
+            IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, OperationSuspend suspendObject, IList<XManager.Model.MemberIntegralDetailInfo> memberIntegralDetailInfoList, 
             IList<ConsumptionSaleEmployee> saleList, CouponLogInfo couponLoginfo,CouponInfo couponinfo)
         {
             // Same flow as ConsumptionNoCard, and it also links a WeChat payment order and a
@@ -301,7 +301,7 @@ namespace XManager.Logic
             //会员积分详细写入
             if (memberIntegralDetailInfoList != null && memberIntegralDetailInfoList.Count > 0)
             {
-                foreach (MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
+                foreach (XManager.Model.MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
                 {
                     d.Ticket = ticket;
                     xControlWriter.AddInsertOrUpdateObject(d);
@@ -319,7 +319,7 @@ namespace XManager.Logic
         public bool POSConsumptionNoCard(MemberData memberData, MemberCardInfo memberCard, IList<ConsumptionInformation> infoList,
            IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList,SubscriptionInfo subscription,ArrearageInfo arrearage,IList<MemberTimesCard> boxCardList,
            IList<MemberTimesCardItem> boxCardListItem, IList<GoodsStorageInfo> goodsStorageList, IList<GoodsChangeNoteRegister> goodsChangeList, IList<MemberCardInfo> largessList, IList<TotalRoyalty> totalRoyaltyList, OperationSuspend suspendObject,
-           IList<MemberIntegralDetailInfo> memberIntegralDetailInfoList, IList<ConsumptionSaleEmployee> saleList, CouponLogInfo couponLoginfo, CouponInfo couponinfo, XManager.Model.ServiceModel.POSTicketEntity pte)
+           IList<XManager.Model.MemberIntegralDetailInfo> memberIntegralDetailInfoList, IList<ConsumptionSaleEmployee> saleList, CouponLogInfo couponLoginfo, CouponInfo couponinfo, XManager.Model.ServiceModel.POSTicketEntity pte)
         {
             // POS version of NewConsumptionNoCard; when a bank-card payment number is given, it
             // also stores a row linking that number to the ticket and the local shop.
@@ -458,7 +458,7 @@ namespace XManager.Logic
             //会员积分详细写入
             if (memberIntegralDetailInfoList != null && memberIntegralDetailInfoList.Count > 0)
             {
-                foreach (MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
+                foreach (XManager.Model.MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
                 {
                     d.Ticket = ticket;
                     xControlWriter.AddInsertOrUpdateObject(d);
@@ -495,7 +495,7 @@ namespace XManager.Logic
         public bool ConsumptionNoCardCross(MemberData memberData, MemberCardInfo memberCard, IList<ConsumptionInformation> infoList,
            IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payDailyList,SubscriptionInfo subscription,ArrearageInfo arrearage,IList<MemberTimesCard> boxCardList,
           IList<MemberTimesCardItem> boxCardListItem, IList<GoodsStorageInfo> goodsStorageList, IList<GoodsChangeNoteRegister> goodsChangeList,
-          IList<MemberCardInfo> largessList,IList<TotalRoyalty> totalRoyaltyList, OperationSuspend suspendObject,IList<MemberIntegralDetailInfo> memberIntegralDetailInfoList,
+          IList<MemberCardInfo> largessList,IList<TotalRoyalty> totalRoyaltyList, OperationSuspend suspendObject,IList<XManager.Model.MemberIntegralDetailInfo> memberIntegralDetailInfoList,
           IList<ConsumptionSaleEmployee> saleList)
         {
             // Cross-shop version of ConsumptionNoCard. It uses SaveCross, stops when no ticket
@@ -604,7 +604,7 @@ namespace XManager.Logic
             //会员积分详细写入
             if (memberIntegralDetailInfoList != null && memberIntegralDetailInfoList.Count > 0)
             {
-                foreach (MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
+                foreach (XManager.Model.MemberIntegralDetailInfo d in memberIntegralDetailInfoList)
                 {
                     d.Ticket = ticket;
                     xControlWriter.AddInsertOrUpdateObject(d);

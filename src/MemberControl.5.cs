@@ -12,7 +12,6 @@ using System.Data.SqlClient;
 using XManager.Common;
 using NHibernate.SqlCommand;
 using XManager.SMSInterface;
-using XManager.WebService.Model;
 
 namespace XManager.Logic
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using XManager.Logic;
 using NHibernate;
 using XManager.Model;
-using XManager.Logic.AccessControl;
 using XManager.Common;
 using XManager.DAL;
 using System.Linq;
@@ -860,18 +859,6 @@ namespace XManager.Logic
             {
                 member.LastServerEmployeeName = GetLastServiceEmployeeName(member.MemberNum, member.ShopCode);
             }
-        }
-
-        /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        /// <param name="value"></param>
-        /// <returns></returns>
-        private static string EscapeSqlText(string value)
-        {
-            // Doubles single quotes so the value stays inside a quoted SQL literal; for example,
-            // O'Neil becomes O''Neil. null is returned unchanged.
-            return value == null ? null : value.Replace("'", "''");
         }
     }
 }

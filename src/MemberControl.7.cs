@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using XManager.Common;
 using XManager.DAL;
 using XManager.Model;
@@ -917,50 +917,6 @@ Union (select Max(AddDate) from tbMemberTimesCardServiceMatter as m where Member
             {
                 throw exc;
             }
-        }
-
-        /// <summary>
-        /// Doubles every single quote so the value can sit inside a '...' SQL literal; a null input
-        /// is returned unchanged as null.
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
-        /// Turns a comma-separated list into a SQL IN list. Each item is trimmed; an item that
-        /// parses as a long is emitted as a bare number, anything else is quoted and escaped. For
-        /// example, "1, 02,'a''b',x" gives 1,2,'a''b','x'. A null input gives an empty string,
-        /// which leaves "in ()" in the caller's query.
-        /// </summary>
-        private static string ToSqlInList(string values)
-        {
-            if (values == null)
-            {
-                return "";
-            }
-            var items = new List<string>();
-            foreach (string part in values.Split(','))
-            {
-                string item = part.Trim();
-                long number;
-                // The value is re-emitted through number.ToString(), so leading zeros are lost:
-                // "02" becomes 2, not '02'.
-                if (long.TryParse(item, out number))
-                {
-                    items.Add(number.ToString());
-                    continue;
-                }
-                // An item already wrapped in quotes is unwrapped and un-doubled first, so that the
-                // escape below does not double its quotes a second time.
-                if (item.Length >= 2 && item.StartsWith("'") && item.EndsWith("'"))
-                {
-                    item = item.Substring(1, item.Length - 2).Replace("''", "'");
-                }
-                items.Add("'" + EscapeSqlLiteral(item) + "'");
-            }
-            return string.Join(",", items);
         }
     }
 }

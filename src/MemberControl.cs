@@ -226,7 +226,7 @@ namespace XManager.Logic
         public bool CardBalanceChange(MemberCardInfo memberCard, IList<CardModifiedLog> loglist, MemberData memberData,
             ConsumptionInformation consumption, IList<ConsumptionForPayMatter> payDailylist, LargessInfo largessInfo,
             IList<ConsumptionRoyalty> royaltyList, IList<TotalRoyalty> totalRoyaltyList,
-             SubscriptionInfo subscript,ArrearageInfo arrearage,MemberIntegralDetailInfo memberIntegralDetailInfo,
+             SubscriptionInfo subscript,ArrearageInfo arrearage,XManager.Model.MemberIntegralDetailInfo memberIntegralDetailInfo,
              OperationSuspend suspendObject)
         {
             XControl_Writer writer = new XControl_Writer();
@@ -326,7 +326,7 @@ namespace XManager.Logic
         public bool NewCardBalanceChange(MemberCardInfo memberCard, IList<CardModifiedLog> loglist, MemberData memberData,
          ConsumptionInformation consumption, IList<ConsumptionForPayMatter> payDailylist, LargessInfo largessInfo,
          IList<ConsumptionRoyalty> royaltyList, IList<TotalRoyalty> totalRoyaltyList,
-          SubscriptionInfo subscript, ArrearageInfo arrearage, MemberIntegralDetailInfo memberIntegralDetailInfo,
+          SubscriptionInfo subscript, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo memberIntegralDetailInfo,
           CouponInfo couponInfo, CouponLogInfo couponLogInfo, OperationSuspend suspendObject)
         {
             XControl_Writer writer = new XControl_Writer();
@@ -447,7 +447,7 @@ namespace XManager.Logic
         public bool POSCardBalanceChange(MemberCardInfo memberCard, IList<CardModifiedLog> loglist, MemberData memberData,
          ConsumptionInformation consumption, IList<ConsumptionForPayMatter> payDailylist, LargessInfo largessInfo,
          IList<ConsumptionRoyalty> royaltyList, IList<TotalRoyalty> totalRoyaltyList,
-          SubscriptionInfo subscript, ArrearageInfo arrearage, MemberIntegralDetailInfo memberIntegralDetailInfo,
+          SubscriptionInfo subscript, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo memberIntegralDetailInfo,
           CouponInfo couponInfo, CouponLogInfo couponLogInfo, OperationSuspend suspendObject,XManager.Model.ServiceModel.POSTicketEntity pte)
         {
             XControl_Writer writer = new XControl_Writer();

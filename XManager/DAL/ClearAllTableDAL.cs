@@ -32,7 +32,7 @@ namespace XManager.DAL
         /// </summary>
         public void ClearThreeTable()
         {
-            Clear(XManagerMapping.EntityTypes.Where(t => t.Name == "MemberInfo" || t.Name == "MemberData" || t.Name == "MemberCardInfo"));
+            Clear(new[] { typeof(MemberInfo), typeof(MemberData), typeof(MemberCardInfo) });
         }
 
         private void Clear(IEnumerable<Type> entities)
