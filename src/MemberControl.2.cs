@@ -157,6 +157,7 @@ namespace XManager.Logic
                     extentMember.LastModifiedShopCode = memberInfo.LastModifiedShopCode;
                     extentMember.LastModifiedShopName = memberInfo.LastModifiedShopName;
                     extentMember.LastModifiedTicks = memberInfo.LastModifiedTicks;
+                    extentMember.LastServerEmployeeName = memberInfo.LastServerEmployeeName;
                     extentMember.LastServiceEmployeeName = memberInfo.LastServiceEmployeeName;
                     extentMember.LastServiceEmployeeCode = memberInfo.LastServiceEmployeeCode;
                     extentMember.Lunar = memberInfo.Lunar;
@@ -367,11 +368,10 @@ namespace XManager.Logic
                         break;
                     }
                 }
-                // When no cached entry matches, the new member is added only to the local list,
-                // which is discarded when the method returns, so the cache does not gain it.
+                // When no cached entry matches, the member is added to the cache.
                 if (!isExt)
                 {
-                    extentMemberList.Add(extentMember);
+                    _extentMemberList.Add(extentMember);
                 }
             }
         }
@@ -451,7 +451,7 @@ namespace XManager.Logic
                 }
                 if (!isExt)
                 {
-                    extentMemberList.Add(extentMember);
+                    _extentMemberList.Add(extentMember);
                 }
             }
         }

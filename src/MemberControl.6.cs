@@ -696,8 +696,8 @@ namespace XManager.Logic
 
         public MemberData GetMemberDataByEntityCodeAndMobile(string entityCardCode)
         {
-            string hql = string.Format("select md.* from tbmemberdata md inner join tbmemberinfo mi  ( md.entitycardcode='{0}' or mi.mobile='{0}') and mi.membernum=md.membercode", EscapeSqlText(entityCardCode));
-            return (object)LoadListFroSQL(hql) as MemberData;
+            string hql = string.Format("select md.* from tbmemberdata md inner join tbmemberinfo mi on ( md.entitycardcode='{0}' or mi.mobile='{0}') and mi.membernum=md.membercode", EscapeSqlText(entityCardCode));
+            return LoadObjectFromSQL<MemberData>(hql, "md");
         }
 
         /// <summary>

@@ -30,6 +30,9 @@ namespace XManager.Model
         /// <summary>允许登录</summary>
         public virtual bool IsLogin { get; set; }
 
+        /// <summary>允许登录：the name MemberControl.Login's HQL uses, kept equal to IsLogin</summary>
+        public virtual bool CanLogin { get { return IsLogin; } set { IsLogin = value; } }
+
         public virtual bool DeleteState { get; set; }
 
         /// <summary>离职</summary>

@@ -35,5 +35,12 @@ namespace XManager.Model
         public virtual string ShopName { get; set; }
 
         public virtual decimal Subscription { get; set; }
+
+        /// <summary>
+        /// 会员档案编号（空或"0"为没有档案）
+        /// </summary>
+        public virtual string ArchivesBookCode { get; set; }
+
+        public virtual long LastModifiedTicks { get; set; }
     }
 }

@@ -79,5 +79,10 @@ namespace XManager.Model
         public virtual string Unit9 { get; set; }
 
         public virtual string Zjm { get; set; }
+
+        /// <summary>
+        /// 介绍人（会员编号）
+        /// </summary>
+        public virtual string ParentMemberCode { get; set; }
     }
 }

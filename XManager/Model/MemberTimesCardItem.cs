@@ -34,5 +34,8 @@ namespace XManager.Model
         public virtual bool DeleteState { get; set; }
 
         public virtual string MemberCode { get; set; }
+
+        /// <summary>实体卡号</summary>
+        public virtual string EntityCardCode { get; set; }
     }
 }
