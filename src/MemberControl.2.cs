@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using XManager.Common;
-using XManager.Common.Persistence;
 using XManager.DAL;
 using XManager.Model;
 using XManager.SMSInterface;
@@ -158,6 +157,7 @@ namespace XManager.Logic
                     extentMember.LastModifiedShopCode = memberInfo.LastModifiedShopCode;
                     extentMember.LastModifiedShopName = memberInfo.LastModifiedShopName;
                     extentMember.LastModifiedTicks = memberInfo.LastModifiedTicks;
+                    extentMember.LastServerEmployeeName = memberInfo.LastServerEmployeeName;
                     extentMember.LastServiceEmployeeName = memberInfo.LastServiceEmployeeName;
                     extentMember.LastServiceEmployeeCode = memberInfo.LastServiceEmployeeCode;
                     extentMember.Lunar = memberInfo.Lunar;
@@ -368,11 +368,10 @@ namespace XManager.Logic
                         break;
                     }
                 }
-                // When no cached entry matches, the new member is added only to the local list,
-                // which is discarded when the method returns, so the cache does not gain it.
+                // When no cached entry matches, the member is added to the cache.
                 if (!isExt)
                 {
-                    extentMemberList.Add(extentMember);
+                    _extentMemberList.Add(extentMember);
                 }
             }
         }
@@ -452,7 +451,7 @@ namespace XManager.Logic
                 }
                 if (!isExt)
                 {
-                    extentMemberList.Add(extentMember);
+                    _extentMemberList.Add(extentMember);
                 }
             }
         }
@@ -613,7 +612,7 @@ namespace XManager.Logic
                         IList<MemberTimesCardItem> metterList, MemberData memberData, ConsumptionInformation consumption,
                         IList<ConsumptionRoyalty> royaltyList, IList<ConsumptionForPayMatter> payMatterList,
                         IList<TimesCardChangeInfo> changeList, IList<MemberCardInfo> largessList,
-                        IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList
+                        IList<TotalRoyalty> totalRoyaltyList, ArrearageInfo arrearage, XManager.Model.MemberIntegralDetailInfo _memberIntegralDetailInfo, IList<MemberTimesCardServiceMatter> serviceMatterList
                         , OperationSuspend suspendObject,r_MemberTimesCard r_memtimescard)
         {
             XControl_Writer cw = new XControl_Writer();
