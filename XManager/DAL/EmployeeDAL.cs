@@ -30,7 +30,7 @@ namespace XManager.DAL
             if (QueryFirst<EmployeeInfo>(Valid + InShop + " and e.EmployeeNum = :a", "shop", shopcode, "a", ServerA) == null)
             {
                 // No one logs in as A until its password is set (UpdateEmployeeAPassword).
-                Save((object)new EmployeeInfo { EmployeeNum = ServerA, Number = ServerA, Name = shopname, ShopCode = shopcode, ShopName = shopname, IsLogin = true, Password = Guid.NewGuid().ToString("N") });
+                Save((object)new EmployeeInfo { EmployeeNum = ServerA, Number = ServerA, Name = shopname, ShopCode = shopcode, ShopName = shopname, CanLogin = true, Password = Guid.NewGuid().ToString("N") });
             }
         }
 
@@ -232,7 +232,7 @@ namespace XManager.DAL
 
         public IList<EmployeeInfo> LoadLoginList()
         {
-            return Query<EmployeeInfo>(Working + " and e.IsLogin = true" + Order);
+            return Query<EmployeeInfo>(Working + " and e.CanLogin = true" + Order);
         }
 
         public IList<EmployeeInfo> GetEmployeeWage()
@@ -286,7 +286,7 @@ namespace XManager.DAL
         /// </summary>
         public EmployeeInfo Login(string name, string password, string shopcode)
         {
-            IList<EmployeeInfo> list = Query<EmployeeInfo>(Working + " and e.IsLogin = true and (e.Name = :name or e.Number = :name) and (:shop is null or e.ShopCode = :shop)" + Order,
+            IList<EmployeeInfo> list = Query<EmployeeInfo>(Working + " and e.CanLogin = true and (e.Name = :name or e.Number = :name) and (:shop is null or e.ShopCode = :shop)" + Order,
                 "name", name, "shop", shopcode);
             return list.FirstOrDefault(e => PasswordMatches(e, password));
         }

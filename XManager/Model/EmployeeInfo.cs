@@ -28,10 +28,7 @@ namespace XManager.Model
         public virtual string Password { get; set; }
 
         /// <summary>允许登录</summary>
-        public virtual bool IsLogin { get; set; }
-
-        /// <summary>允许登录：the name MemberControl.Login's HQL uses, kept equal to IsLogin</summary>
-        public virtual bool CanLogin { get { return IsLogin; } set { IsLogin = value; } }
+        public virtual bool CanLogin { get; set; }
 
         public virtual bool DeleteState { get; set; }
 

@@ -26,7 +26,7 @@ namespace Example
 
             // 3. Create an employee who may log in, log them in and set them as the operator.
             EmployeeControl employees = new EmployeeControl();
-            employees.Save(new EmployeeInfo { Name = "张三", Number = "001", Password = "123456", IsLogin = true, ShopCode = RunTimeData.Instance.LocalShop.ShopCode, ShopName = RunTimeData.Instance.LocalShop.ShopName });
+            employees.Save(new EmployeeInfo { Name = "张三", Number = "001", Password = "123456", CanLogin = true, ShopCode = RunTimeData.Instance.LocalShop.ShopCode, ShopName = RunTimeData.Instance.LocalShop.ShopName });
             RunTimeData.Instance.CurrentOperator = employees.Login("张三", "123456", RunTimeData.Instance.LocalShop.ShopCode);
             Console.WriteLine("Operator: " + RunTimeData.Instance.CurrentOperator.EmployeeNum + " " + RunTimeData.Instance.CurrentOperator.Name);
 

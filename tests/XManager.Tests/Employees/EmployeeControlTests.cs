@@ -12,7 +12,7 @@ namespace XManager.Tests.Employees
     {
         internal static EmployeeInfo Hire(string name, string number = "", string password = "", bool login = false, string job = "", string shop = "S001")
         {
-            EmployeeInfo e = new EmployeeInfo { Name = name, Number = number, Password = password, IsLogin = login, JobCode = job, ShopCode = shop, Phone = "139" + name };
+            EmployeeInfo e = new EmployeeInfo { Name = name, Number = number, Password = password, CanLogin = login, JobCode = job, ShopCode = shop, Phone = "139" + name };
             Assert.True(new EmployeeControl().Save(e));
             return e;
         }
