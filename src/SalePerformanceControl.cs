@@ -65,7 +65,7 @@ namespace XManager.Logic
         /// <param name="typeCode"></param>
         /// <param name="employeeCode"></param>
         /// <returns></returns>
-        public IList<EmployeeServicePerformanceEarningTotal.SalePerformanceResult> GetServiceEarningGoodsDetails(string typeCode, string employeeCode)
+        public IList<Model.EmployeeServicePerformanceEarningTotal.SalePerformanceResult> GetServiceEarningGoodsDetails(string typeCode, string employeeCode)
         {
             return _salePerformanceDAL.GetServiceEarningGoodsDetails(typeCode, employeeCode);
         }
@@ -74,12 +74,12 @@ namespace XManager.Logic
         /// </summary>
         /// <param name="target"></param>
 
-        public void SaveResult(IList<EmployeeServicePerformanceEarningTotal.SalePerformanceResult> target)
+        public void SaveResult(IList<Model.EmployeeServicePerformanceEarningTotal.SalePerformanceResult> target)
         {
             // All results go through one writer and are committed together, so a failure on any
             // row keeps the whole batch from being committed. An empty list commits nothing.
             XControl_Writer writer = new XControl_Writer();
-            foreach(EmployeeServicePerformanceEarningTotal.SalePerformanceResult obj in target)
+            foreach(Model.EmployeeServicePerformanceEarningTotal.SalePerformanceResult obj in target)
             {
                 writer.AddInsertObject(obj);
             }
@@ -104,7 +104,7 @@ namespace XManager.Logic
         /// 计算业绩
         /// </summary>
 
-        public IList<EmployeeServicePerformanceEarningTotal.SalePerformanceResult> GetPerforMance()
+        public IList<Model.EmployeeServicePerformanceEarningTotal.SalePerformanceResult> GetPerforMance()
         {
             return _salePerformanceDAL.GetPerforMance();
         }
@@ -317,7 +317,7 @@ namespace XManager.Logic
         /// </summary>
         /// <param name="consumptioncode"></param>
         /// <returns></returns>
-        public IList<EmployeeServicePerformanceEarningTotal.ConsumptioniPayTypePart> GetConsumptioniPayTypePart(string consumptioncode)
+        public IList<Model.EmployeeServicePerformanceEarningTotal.ConsumptioniPayTypePart> GetConsumptioniPayTypePart(string consumptioncode)
         { return _salePerformanceDAL.GetConsumptioniPayTypePart(consumptioncode); }
 
         /// <summary>
@@ -325,7 +325,7 @@ namespace XManager.Logic
         /// </summary>
         /// <param name="consumptioncode"></param>
         /// <returns></returns>
-        public IList<EmployeeServicePerformanceEarningTotal.ConsumptionRoyaltPart> GetConsumptionRoyaltPart(string consumptioncode)
+        public IList<Model.EmployeeServicePerformanceEarningTotal.ConsumptionRoyaltPart> GetConsumptionRoyaltPart(string consumptioncode)
         { return _salePerformanceDAL.GetConsumptionRoyaltPart(consumptioncode); }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace XManager.Logic
         /// </summary>
         /// <param name="consumptioncode"></param>
         /// <returns></returns>
-        public IList<EmployeeServicePerformanceEarningTotal.CompumptionPart> GetUnit(string consumptioncode)
+        public IList<Model.EmployeeServicePerformanceEarningTotal.CompumptionPart> GetUnit(string consumptioncode)
         {
             // Each project line's sales is divided by the total sales of its whole consumption, so
             // the result is that line's share of the bill. For example, project lines of 300 and
@@ -409,10 +409,10 @@ namespace XManager.Logic
             // Each row comes back as an object array whose columns are in the same order as the
             // select list above. The indexes below depend on that order.
             IList list = base.LoadListFroSQL(strSQL);
-            IList<EmployeeServicePerformanceEarningTotal.CompumptionPart> results = new List<EmployeeServicePerformanceEarningTotal.CompumptionPart>(list.Count);
+            IList<Model.EmployeeServicePerformanceEarningTotal.CompumptionPart> results = new List<Model.EmployeeServicePerformanceEarningTotal.CompumptionPart>(list.Count);
             foreach (object[] row in list)
             {
-                EmployeeServicePerformanceEarningTotal.CompumptionPart result = new EmployeeServicePerformanceEarningTotal.CompumptionPart();
+                Model.EmployeeServicePerformanceEarningTotal.CompumptionPart result = new Model.EmployeeServicePerformanceEarningTotal.CompumptionPart();
                 result.ConsumptionCode = row[0].ToString();
                 result.ConsumeGoodsCode = row[1].ToString();
                 result.ConsumeGoodsName = row[2].ToString();
@@ -431,16 +431,16 @@ namespace XManager.Logic
         /// </summary>
         /// <param name="consumptioncode"></param>
         /// <returns></returns>
-        public IList<EmployeeServicePerformanceEarningTotal.ServiceMatterPart> GetServiceMatter(string consumptioncode)
+        public IList<Model.EmployeeServicePerformanceEarningTotal.ServiceMatterPart> GetServiceMatter(string consumptioncode)
         {
             // The consumption code is matched against ticketnum, so the course-card service
             // records are looked up by the same ticket number as the consumption.
             string strSQL = @"select ticketnum,servicestamp,timescardcode,employeenum,unitcode from tbMemberTimesCardServiceMatter where ticketnum='" + EscapeSql(consumptioncode) + "'";
             IList list = base.LoadListFroSQL(strSQL);
-            IList<EmployeeServicePerformanceEarningTotal.ServiceMatterPart> results = new List<EmployeeServicePerformanceEarningTotal.ServiceMatterPart>();
+            IList<Model.EmployeeServicePerformanceEarningTotal.ServiceMatterPart> results = new List<Model.EmployeeServicePerformanceEarningTotal.ServiceMatterPart>();
             foreach (object[] row in list)
             {
-                EmployeeServicePerformanceEarningTotal.ServiceMatterPart result = new EmployeeServicePerformanceEarningTotal.ServiceMatterPart();
+                Model.EmployeeServicePerformanceEarningTotal.ServiceMatterPart result = new Model.EmployeeServicePerformanceEarningTotal.ServiceMatterPart();
                 result.TicketNum = row[0].ToString();
                 result.ServiceStamp = row[1].ToString();
                 result.TimeCardCode = row[2].ToString();

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using XManager.Common;
 using XManager.DAL;
-using XManager.DAL.HelpClass;
 using XManager.Model;
 using System.Collections;
-using XManager.Model.StatisticalAnalysis;
 using XManager.Model.EmployeeServicePerformanceEarningTotal;
 using Newtonsoft.Json.Linq;
 namespace XManager.Logic

@@ -8,7 +8,8 @@ using XManager.Model;
 namespace XManager.DAL
 {
     /// <summary>
-    /// 映射：every class of XManager.Model that derives from BasicInfo is mapped by convention to
+    /// 映射：every class of XManager.Model (and of its performance results namespace
+    /// EmployeeServicePerformanceEarningTotal) that derives from BasicInfo is mapped by convention to
     /// the table "tb" + class name (or the name src/'s SQL gives it below), with the identity key
     /// Id and every property a column of the same name.
     /// </summary>
@@ -48,7 +49,7 @@ namespace XManager.DAL
 
         public static bool IsEntity(Type type)
         {
-            return type.IsClass && !type.IsAbstract && type.Namespace == "XManager.Model" && typeof(BasicInfo).IsAssignableFrom(type) && type != typeof(BasicInfo);
+            return type.IsClass && !type.IsAbstract && (type.Namespace == "XManager.Model" || type.Namespace == "XManager.Model.EmployeeServicePerformanceEarningTotal") && typeof(BasicInfo).IsAssignableFrom(type) && type != typeof(BasicInfo);
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ namespace XManager.Model
 {
     public class MemberTimesCardItem : BasicInfo, IChain
     {
-        public virtual long AllTimes { get; set; }
+        public virtual int AllTimes { get; set; }
 
         public virtual decimal BalanceValue { get; set; }
 

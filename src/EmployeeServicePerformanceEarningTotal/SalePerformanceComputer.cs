@@ -2,17 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
-using XManager.DAL.Report;
-using XManager.Logic.Member;
-using XManager.Logic.Base;
-using XManager.DAL.EmployeeServiceRoyaltySet;
 using XManager.Model;
 using XManager.Common;
 using XManager.Model.EmployeeServicePerformanceEarningTotal;
-using XManager.DAL.Consumption;
-using XManager.Logic.Consumption;
-using XManager.Model.Member;
-using XManager.Logic.Member.MemberPreferential;
 
 namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using XManager.DAL;
-using XManager.DAL.Collections;
 using XManager.Model.EmployeeServicePerformanceEarningTotal;
 using XManager.Model;
 
