@@ -350,7 +350,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                         else if (item.销售类型 == "办次卡")
                         {
                             MemberCardControl ContrMemberTimesCard = new MemberCardControl();
-                            IList<MemberTimesCard> result2 = ContrMemberTimesCard.LoadMemberTimesCardListCode(item.商品编号, RunTimeData.Instance.CurrentOperator.ShopCode);
+                            IList<MemberTimesCard> result2 = ContrMemberTimesCard.LoadMemberTimesCardListCode(item.商品编号, _ShopCode);
                             if (set.SpecialTimesCard.Contains(result2[0].CardTypeCode))
                             {
                                 decimal money = ComputeOne(item);
@@ -611,7 +611,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                         else if (item.销售类型 == "办次卡")
                         {
                             MemberCardControl ContrMemberTimesCard = new MemberCardControl();
-                            IList<MemberTimesCard> result2 = ContrMemberTimesCard.LoadMemberTimesCardListCode(item.商品编号, RunTimeData.Instance.CurrentOperator.ShopCode);
+                            IList<MemberTimesCard> result2 = ContrMemberTimesCard.LoadMemberTimesCardListCode(item.商品编号, _ShopCode);
                             if (!set.SpecialTimesCard.Contains(result2[0].CardTypeCode))
                             {
                                 decimal money = ComputeOne(item);
@@ -950,7 +950,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list = SalePerComputerGoods.分类业绩计算(_customType, fullIns, "商品");
                             if (list != null && list.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.职位运算(list, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.职位运算(list, "商品", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }
@@ -972,7 +972,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list1 = SalePerComputerGoods.分类业绩计算(_customType, fullIns1, "项目");
                             if (list1 != null && list1.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist1 = SalePerComputerGoods.职位运算(list1, "", _ShopCode);
+                                IList<SalePerformanceResult> relist1 = SalePerComputerGoods.职位运算(list1, "项目", _ShopCode);
                                 sala.SaveResult(relist1);
                             }
                         }
@@ -994,7 +994,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list2 = SalePerComputerGoods.分类业绩计算(_customType, fullIns2, "办会员卡");
                             if (list2 != null && list2.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist2 = SalePerComputerGoods.职位运算(list2, "", _ShopCode);
+                                IList<SalePerformanceResult> relist2 = SalePerComputerGoods.职位运算(list2, "办会员卡", _ShopCode);
                                 sala.SaveResult(relist2);
                             }
                         }
@@ -1016,7 +1016,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list3 = SalePerComputerGoods.分类业绩计算(_customType, fullIns3, "办次卡");
                             if (list3 != null && list3.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist3 = SalePerComputerGoods.职位运算(list3, "", _ShopCode);
+                                IList<SalePerformanceResult> relist3 = SalePerComputerGoods.职位运算(list3, "办次卡", _ShopCode);
                                 sala.SaveResult(relist3);
                             }
                         }
@@ -1038,7 +1038,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list3 = SalePerComputerGoods.分类业绩计算(_customType, fullIns, "卡充值");
                             if (list3 != null && list3.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist3 = SalePerComputerGoods.职位运算(list3, "", _ShopCode);
+                                IList<SalePerformanceResult> relist3 = SalePerComputerGoods.职位运算(list3, "卡充值", _ShopCode);
                                 sala.SaveResult(relist3);
                             }
                         }
@@ -1060,7 +1060,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list3 = SalePerComputerGoods.分类业绩计算(_customType, fullIns, "套盒");
                             if (list3 != null && list3.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist3 = SalePerComputerGoods.职位运算(list3, "", _ShopCode);
+                                IList<SalePerformanceResult> relist3 = SalePerComputerGoods.职位运算(list3, "套盒", _ShopCode);
                                 sala.SaveResult(relist3);
                             }
                         }
@@ -1086,7 +1086,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list = SalePerComputerGoods.还欠款分类业绩计算(_customType, fullIns, "商品");
                             if (list != null && list.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "商品", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }
@@ -1108,7 +1108,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list1 = SalePerComputerGoods.还欠款分类业绩计算(_customType, fullIns, "项目");
                             if (list1 != null && list1.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list1, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list1, "项目", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }
@@ -1130,7 +1130,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list = SalePerComputerGoods.还欠款分类业绩计算(_customType, fullIns, "办会员卡");
                             if (list != null && list.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "办会员卡", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }
@@ -1152,7 +1152,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list = SalePerComputerGoods.还欠款分类业绩计算(_customType, fullIns, "办次卡");
                             if (list != null && list.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "办次卡", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }
@@ -1174,7 +1174,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list = SalePerComputerGoods.还欠款分类业绩计算(_customType, fullIns, "卡充值");
                             if (list != null && list.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "卡充值", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }
@@ -1196,7 +1196,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             IList<SalePerformanceResult> list = SalePerComputerGoods.还欠款分类业绩计算(_customType, fullIns, "套盒");
                             if (list != null && list.Count > 0)
                             {
-                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "", _ShopCode);
+                                IList<SalePerformanceResult> relist = SalePerComputerGoods.还欠款职位运算(list, "套盒", _ShopCode);
                                 sala.SaveResult(relist);
                             }
                         }

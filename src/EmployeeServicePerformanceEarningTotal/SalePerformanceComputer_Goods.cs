@@ -178,10 +178,9 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                         }
                         // In split mode each person's own 提成额 is divided by the number of staff on
                         // the row; the rates are not pooled. For example, rates of 30 and 20
-                        // across two staff become "15.00%" and "10.00%". decimal.Parse runs before
-                        // the empty check below, so in this mode an empty 提成额 throws
-                        // FormatException instead of reaching the zero branch.
-                        performanceResultListForTickets.职位业绩比率 = (decimal.Parse(EmployeeResultList[i].提成额) / EmployeeResultList.Count).ToString("0.00") + "%";
+                        // across two staff become "15.00%" and "10.00%". An empty 提成额 is read as 0
+                        // here, so it reaches the zero branch below.
+                        performanceResultListForTickets.职位业绩比率 = (decimal.Parse(EmployeeResultList[i].提成额 == "" ? "0" : EmployeeResultList[i].提成额) / EmployeeResultList.Count).ToString("0.00") + "%";
 
 
                         if (EmployeeResultList[i].提成额 == "" || EmployeeResultList[i].提成额 == "0")
@@ -342,9 +341,8 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             performanceResultListForTickets.职位名称 = employeeInfo.JobName;
                         }
                         // Split mode behaves as in 职位运算: the person's own 提成额 is divided by the
-                        // staff count, and an empty 提成额 throws FormatException before the zero
-                        // check.
-                        performanceResultListForTickets.职位业绩比率 = (decimal.Parse(EmployeeResultList[i].提成额) / EmployeeResultList.Count).ToString("0.00") + "%";
+                        // staff count, and an empty 提成额 is read as 0 and reaches the zero check.
+                        performanceResultListForTickets.职位业绩比率 = (decimal.Parse(EmployeeResultList[i].提成额 == "" ? "0" : EmployeeResultList[i].提成额) / EmployeeResultList.Count).ToString("0.00") + "%";
 
 
                         if (EmployeeResultList[i].提成额 == "" || EmployeeResultList[i].提成额 == "0")
@@ -498,9 +496,8 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             performanceResultListForTickets.职位名称 = employeeInfo.JobName;
                         }
                         // Split mode behaves as in 职位运算: the person's own 提成额 is divided by the
-                        // staff count, and an empty 提成额 throws FormatException before the zero
-                        // check.
-                        performanceResultListForTickets.职位业绩比率 = (decimal.Parse(EmployeeResultList[i].提成额) / EmployeeResultList.Count).ToString("0.00") + "%";
+                        // staff count, and an empty 提成额 is read as 0 and reaches the zero check.
+                        performanceResultListForTickets.职位业绩比率 = (decimal.Parse(EmployeeResultList[i].提成额 == "" ? "0" : EmployeeResultList[i].提成额) / EmployeeResultList.Count).ToString("0.00") + "%";
 
 
                         if (EmployeeResultList[i].提成额 == "" || EmployeeResultList[i].提成额 == "0")

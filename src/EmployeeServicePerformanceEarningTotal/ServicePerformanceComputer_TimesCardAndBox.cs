@@ -130,11 +130,9 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                     break;
                                 }
                             }
-                            // The dash position is read from strs[k1], the entry at this row's
-                            // position, and not from the matched entry. Matched entries and row
-                            // order must line up and their codes must be the same length. If no
-                            // entry matched, Substring on the empty string throws an exception.
-                            if (pr.服务员工编号 == strEmployeetypeString.Substring(0, strs[k1].ToString().IndexOf('-')))//等于服务工编号
+                            // The dash position is read from the matched entry itself. If no entry
+                            // matched, Substring on the empty string throws an exception.
+                            if (pr.服务员工编号 == strEmployeetypeString.Substring(0, strEmployeetypeString.IndexOf('-')))//等于服务工编号
                             {
                                
                                 if (!strEmployeetypeString.Contains("未选"))
@@ -159,8 +157,8 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                         // Everything after the dash is the configured percentage
                                         // text. Convert.ToDecimal below throws if that text is not
                                         // numeric.
-                                        string empNumber = strEmployeetypeString.ToString().Substring(strs[k1].ToString().IndexOf('-') + 1);//业绩额
-                                        pr.服务员工编号 = strEmployeetypeString.ToString().Substring(0, strs[k1].ToString().IndexOf('-'));
+                                        string empNumber = strEmployeetypeString.ToString().Substring(strEmployeetypeString.IndexOf('-') + 1);//业绩额
+                                        pr.服务员工编号 = strEmployeetypeString.ToString().Substring(0, strEmployeetypeString.IndexOf('-'));
                                         EmployeeInfo itemEmp = new EmployeeControl().Load(pr.服务员工编号);
                                         if (itemEmp != null)
                                         {
@@ -271,10 +269,9 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                 sum += (Convert.ToInt64(Unit.Price) * item.AllTimes);
                                 if (serviceMatter_Ticket.UnitCode == item.UnitTypeCode)
                                 {
-                                    // CountMoney is overwritten and not summed. If several items
-                                    // share the unit code, only the last item's money is used,
-                                    // while count adds up all of their visits.
-                                    CountMoney = (Convert.ToInt64(Unit.Price) * item.AllTimes);
+                                    // CountMoney and count both add up every item with the unit
+                                    // code.
+                                    CountMoney += (Convert.ToInt64(Unit.Price) * item.AllTimes);
                                     count = count + item.AllTimes;
                                 }                              
                             }
@@ -492,6 +489,10 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                             decimal sum = memberTimesCard.Sales;//存放整张次卡的实付总额
                             foreach (var item in memberTimesCardItems)
                             {
+                                if (item.UnitTypeCode != serviceMatter_Ticket.UnitCode)
+                                {
+                                    continue;
+                                }
                                 GoodsInfo Unit = service.GetGoodsInfo(item.UnitTypeCode);
                                 //判断是否为休费项目并且做数据运算
                                 if (Unit.BoxValidTimes > 0)
@@ -499,10 +500,9 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                     //判定休次休时的计件类型
                                     if (Unit.BoxServiceAchievementType== "平均值")
                                     {
-                                        // The loop overwrites Performance on each item, so only
-                                        // the last item's value survives. With the average type it
-                                        // is the card's sale amount divided by that item's visits;
-                                        // item.AllTimes = 0 throws.
+                                        // Only the serviced box's item is read. With the average
+                                        // type it is the card's sale amount divided by that item's
+                                        // visits; item.AllTimes = 0 throws.
                                         Performance = (sum / item.AllTimes);
                                     }
                                     else

@@ -113,7 +113,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                         // copied into a fresh row. Each copy takes the row's
                                         // current state, so later employees overwrite the input
                                         // row but not the rows already added.
-                                        performancePesult.服务员工编号 = strEmployeetypeString.Substring(0, strs[k1].ToString().IndexOf('-'));
+                                        performancePesult.服务员工编号 = strEmployeetypeString.Substring(0, strEmployeetypeString.IndexOf('-'));
                                         EmployeeInfo itemEmp = new EmployeeControl().Load(performancePesult.服务员工编号);
                                         if (itemEmp != null)
                                         {
@@ -145,8 +145,8 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                     }                                    
                                     else
                                     {
-                                        string empNumber = strEmployeetypeString.Substring(strs[k1].ToString().IndexOf('-') + 1);//业绩额
-                                        performancePesult.服务员工编号 = strEmployeetypeString.Substring(0, strs[k1].ToString().IndexOf('-'));
+                                        string empNumber = strEmployeetypeString.Substring(strEmployeetypeString.IndexOf('-') + 1);//业绩额
+                                        performancePesult.服务员工编号 = strEmployeetypeString.Substring(0, strEmployeetypeString.IndexOf('-'));
                                         EmployeeInfo itemEmp = new EmployeeControl().Load(performancePesult.服务员工编号);
                                         if (itemEmp != null)
                                         {
@@ -181,7 +181,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                 {
                                     // A not-chosen employee still gets a row, at 0%, so that they
                                     // appear in the report.
-                                    performancePesult.服务员工编号 = strEmployeetypeString.Substring(0, strs[k1].ToString().IndexOf('-'));
+                                    performancePesult.服务员工编号 = strEmployeetypeString.Substring(0, strEmployeetypeString.IndexOf('-'));
                                     PerformanceResult pr = new PerformanceResult();
                                     EmployeeInfo itemEmp = new EmployeeControl().Load(performancePesult.服务员工编号);
                                     if (itemEmp != null)
@@ -211,8 +211,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                     pr.职位业绩额 = performancePesult.职位业绩额;
                                     prList.Add(pr);
                                 }
-                                // k1 is the position of this royalty entry within the stamp. The
-                                // dash offset used above is read from strs at that position.
+                                // k1 is the position of this royalty entry within the stamp.
                                 k1++;
                                 #endregion
                             }
