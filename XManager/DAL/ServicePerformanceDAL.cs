@@ -18,9 +18,15 @@ namespace XManager.DAL
     /// </summary>
     public class ServicePerformanceDAL : DALBase
     {
-        internal const string Sale = "销售";
-        internal const string Service = "服务";
+        private const string Sale = "销售";
+        private const string Service = "服务";
         private static readonly string[] CoveredKinds = { "商品", "项目", "套盒" };
+        private const string CoveredItems = "select i.ItemCode from SaleAndServiceCulationContainItems i where i.Code = :calculation and i.Type = :type and i.Item = :kind and i.DeleteState = false and (i.ShopCode = :shop or :shop is null)";
+
+        private static string Blank(string value)
+        {
+            return string.IsNullOrEmpty(value) ? null : value;
+        }
 
         internal static DateTime From(string date)
         {
@@ -73,8 +79,6 @@ namespace XManager.DAL
                 .And("exists (from ConsumptionRoyalty j where j.ConsumptionCode = " + alias + ".ConsumptionCode and j.JobCode = :position)", "position", position);
         }
 
-        private const string CoveredItems = "select i.ItemCode from SaleAndServiceCulationContainItems i where i.Code = :calculation and i.Type = :type and i.Item = :kind and i.DeleteState = false and (i.ShopCode = :shop or :shop is null)";
-
         /// <summary>
         /// A ticket's lines of one kind with their share of the ticket's total (none when it is 0).
         /// </summary>
@@ -115,11 +119,6 @@ namespace XManager.DAL
                 ConsumptionCode = r.ConsumptionCode, ConsumeGoodsCode = r.ConsumeGoodsCode, ConsumeGoodsName = r.ConsumptionName, ConsumptionOrder = r.ConsumptionOrder,
                 MemberCardCode = "", Sales = r.Price / total, Price = r.Price, Number = "1", Addtime = r.AddDate,
             }).ToList();
-        }
-
-        private static string Blank(string value)
-        {
-            return string.IsNullOrEmpty(value) ? null : value;
         }
 
         internal IList<ConsumptionRoyaltPart> RoyaltyParts(string code, string shop, params string[] kinds)

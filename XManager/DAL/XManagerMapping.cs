@@ -78,7 +78,8 @@ namespace XManager.DAL
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
             HbmMapping mapping = mapper.CompileMappingFor(MappedTypes);
-            foreach (HbmClass map in mapping.RootClasses.Where(c => _withoutSID.Contains(c.Name)))
+            // Class names come namespace-qualified once the mapped types span two namespaces.
+            foreach (HbmClass map in mapping.RootClasses.Where(c => _withoutSID.Contains(c.Name.Split(',')[0].Split('.').Last())))
             {
                 map.Items = map.Items.Where(item => !(item is HbmProperty && ((HbmProperty)item).Name == "SID")).ToArray();
             }
