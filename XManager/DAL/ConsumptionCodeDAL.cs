@@ -1,74 +1,94 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using XManager.Model;
 
 namespace XManager.DAL
 {
     /// <summary>
-    /// 单据号：an employee's valid tickets (those with a commission row of the employee) from start's
-    /// day through end's day in a shop, as rows {ticket code, day number} where day 1 is start's
-    /// day; the member counts come as rows {day number, members}.
+    /// 业绩单据：the tickets of an employee (those carrying a commission row of theirs; all tickets
+    /// when the employee is "") in a shop that a performance figure is made of, and per-day counts.
+    /// The window is start inclusive, end exclusive. Ticket lists are rows [ticket code, day of
+    /// month]; count lists say their layout. Only valid tickets count (neither cancelled nor a
+    /// cancellation). A gift member card is one whose code holds "zs", a gift times card one whose
+    /// Source starts with 赠送, as ConsumptionInfoDAL reads them.
     /// </summary>
-    public class ConsumptionCodeDAL : DALBase
+    public partial class ConsumptionCodeDAL : DALBase
     {
-        private IList Tickets(DateTime startDate, DateTime endDate, string employeeCode, string shopCode, string condition, params object[] args)
+        internal const string ByCard = " and c.ConsumptionCode in (select p.ConsumptionCode from ConsumptionForPayMatter p where p.PayTypeCode = '020')";
+        internal const string NotGiftCard = " and (c.MemberCardCode is null or c.MemberCardCode not like '%zs%')";
+        internal const string GiftCard = " and c.MemberCardCode like '%zs%'";
+        internal const string Service = " and c.ConsumptionType = '项目'";
+
+        /// <summary>
+        /// "select …" over the valid lines c of the window, shop and employee (and more).
+        /// </summary>
+        internal static HqlFilter Lines(string select, DateTime start, DateTime end, string employeeCode, string shopCode, string more, params object[] args)
         {
-            List<object> all = new List<object> { "start", startDate.Date, "end", endDate.Date.AddDays(1), "employee", employeeCode, "shop", shopCode };
+            List<object> all = new List<object> { "start", start, "end", end };
             all.AddRange(args);
-            IList<object[]> rows = Query<object[]>("select distinct c.ConsumptionCode, c.ConsumptionDate from ConsumptionInformation c where c.ConsumptionDate >= :start and c.ConsumptionDate < :end and c.ShopCode = :shop"
-                + " and exists (from ConsumptionRoyalty r where r.ConsumptionCode = c.ConsumptionCode and r.EmployeeCode = :employee) and " + condition + ConsumptionInfoDAL.ValidLine + " order by c.ConsumptionDate, c.ConsumptionCode", all.ToArray());
-            return rows.GroupBy(r => (string)r[0]).Select(g => new object[] { g.Key, ((DateTime)g.First()[1]).Date.Subtract(startDate.Date).Days + 1 }).ToList();
-        }
-
-        private static string PaidBy(string payTypes)
-        {
-            return "exists (from ConsumptionForPayMatter p where p.ConsumptionCode = c.ConsumptionCode and p.PayTypeCode in (" + payTypes + "))";
+            return new HqlFilter(select + " from ConsumptionInformation c where c.ConsumptionDate >= :start and c.ConsumptionDate < :end" + more + ConsumptionInfoDAL.ValidLine, all.ToArray())
+                .And("c.ShopCode = :shop", "shop", shopCode)
+                .And("c.ConsumptionCode in (select r.ConsumptionCode from ConsumptionRoyalty r where r.EmployeeCode = :emp)", "emp", employeeCode);
         }
 
         /// <summary>
-        /// 现金消费：tickets with a payment other than a card, gift or arrears.
+        /// Rows [ticket code, day of month] of the tickets with a line matching more.
         /// </summary>
-        public IList GetComsumptionCode(DateTime startDate, DateTime endDate, string employeeCode, string shopCode)
+        internal IList Tickets(DateTime start, DateTime end, string employeeCode, string shopCode, string more, params object[] args)
         {
-            return Tickets(startDate, endDate, employeeCode, shopCode, "exists (from ConsumptionForPayMatter p where p.ConsumptionCode = c.ConsumptionCode and p.PayTypeCode not in (:card))", "card", new[] { "020", "050", "070" });
+            HqlFilter filter = Lines("select distinct c.ConsumptionCode, day(c.ConsumptionDate)", start, end, employeeCode, shopCode, more, args);
+            return (IList)Query<object[]>(filter.Text("order by c.ConsumptionCode"), filter.Args);
         }
 
         /// <summary>
-        /// 划会员卡：tickets paid from a member card.
+        /// Rows [count, day of month] of the tickets with a line matching more.
         /// </summary>
-        public IList GetConsumptionCodeHuaMemberCard(DateTime startDate, DateTime endDate, string employeeCode, string shopCode)
+        internal IList TicketCount(DateTime start, DateTime end, string employeeCode, string shopCode, string more)
         {
-            return Tickets(startDate, endDate, employeeCode, shopCode, PaidBy(":card"), "card", new[] { "020" });
+            HqlFilter filter = Lines("select count(distinct c.ConsumptionCode), day(c.ConsumptionDate)", start, end, employeeCode, shopCode, more);
+            return (IList)Query<object[]>(filter.Text("group by day(c.ConsumptionDate) order by day(c.ConsumptionDate)"), filter.Args);
         }
 
         /// <summary>
-        /// 划赠送金额：tickets paid with gift money.
+        /// 消费单：every ticket.
         /// </summary>
-        public IList GetConsumptionCodeHuaSendMemberCard(DateTime startDate, DateTime endDate, string employeeCode, string shopCode)
+        public IList GetComsumptionCode(DateTime start, DateTime end, string employeeCode, string shopCode)
         {
-            return Tickets(startDate, endDate, employeeCode, shopCode, PaidBy(":card"), "card", new[] { "050" });
+            return Tickets(start, end, employeeCode, shopCode, "");
         }
 
         /// <summary>
-        /// 赠送服务：tickets with a gifted service line (its card code marked "zs").
+        /// 划会员卡：tickets paid from a member card that is not a gift card.
         /// </summary>
-        public IList GetConsumptionCodeSendUnitServiceAchievement(DateTime startDate, DateTime endDate, string employeeCode, string shopCode)
+        public IList GetConsumptionCodeHuaMemberCard(DateTime start, DateTime end, string employeeCode, string shopCode)
         {
-            return Tickets(startDate, endDate, employeeCode, shopCode, "c.ConsumptionType = '项目' and c.MemberCardCode like '%zs%'");
+            return Tickets(start, end, employeeCode, shopCode, ByCard + NotGiftCard);
         }
 
         /// <summary>
-        /// 每日会员人数：members the employee served, per day.
+        /// 划赠送会员卡：tickets paid from a gift member card.
         /// </summary>
-        public IList GetMemberSum(DateTime startDate, DateTime endDate, string employeeCode, string shopCode)
+        public IList GetConsumptionCodeHuaSendMemberCard(DateTime start, DateTime end, string employeeCode, string shopCode)
         {
-            IList<object[]> rows = Query<object[]>("select distinct c.ConsumptionDate, c.MemberCode from ConsumptionInformation c where c.ConsumptionDate >= :start and c.ConsumptionDate < :end and c.ShopCode = :shop and c.MemberCode <> ''"
-                + " and exists (from ConsumptionRoyalty r where r.ConsumptionCode = c.ConsumptionCode and r.EmployeeCode = :employee)" + ConsumptionInfoDAL.ValidLine,
-                "start", startDate.Date, "end", endDate.Date.AddDays(1), "shop", shopCode, "employee", employeeCode);
-            return rows.GroupBy(r => ((DateTime)r[0]).Date).OrderBy(g => g.Key)
-                .Select(g => new object[] { g.Key.Subtract(startDate.Date).Days + 1, g.Select(r => r[1]).Distinct().Count() }).ToList();
+            return Tickets(start, end, employeeCode, shopCode, ByCard + GiftCard);
+        }
+
+        /// <summary>
+        /// 赠送服务：service tickets paid from a gift member card.
+        /// </summary>
+        public IList GetConsumptionCodeSendUnitServiceAchievement(DateTime start, DateTime end, string employeeCode, string shopCode)
+        {
+            return Tickets(start, end, employeeCode, shopCode, Service + ByCard + GiftCard);
+        }
+
+        /// <summary>
+        /// 每日会员人数：rows [day of month, members] (walk-ins, who have no member code, not counted).
+        /// </summary>
+        public IList GetMemberSum(DateTime start, DateTime end, string employeeCode, string shopCode)
+        {
+            HqlFilter filter = Lines("select day(c.ConsumptionDate), count(distinct c.MemberCode)", start, end, employeeCode, shopCode, " and c.MemberCode <> ''");
+            return (IList)Query<object[]>(filter.Text("group by day(c.ConsumptionDate) order by day(c.ConsumptionDate)"), filter.Args);
         }
     }
 }

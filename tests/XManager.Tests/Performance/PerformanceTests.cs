@@ -226,15 +226,16 @@ namespace XManager.Tests.Performance
             Assert.Equal(setting.Id.ToString("0000"), new ServicePerformanceControl().GetServicePerformanceByName("服务").Code);
 
             MemberCardPerformanceControl cards = new MemberCardPerformanceControl();
-            DateTime day = DateTime.Today;
-            foreach (IList tickets in new[] { cards.GetComsumptionCodeForCash(day, day, "0001", "S001"), cards.GetConsumptionCodeForHuaMemberCard(day, day, "0001", "S001"),
-                cards.GetConsumptionCodeForHuaSendMemberCard(day, day, "0001", "S001"), cards.GetConsumptionCodeForSendUnitServiceAchievement(day.AddDays(-1), day, "0001", "S001") })
+            DateTime day = DateTime.Today, next = day.AddDays(1);
+            foreach (IList tickets in new[] { cards.GetComsumptionCodeForCash(day, next, "0001", "S001"), cards.GetConsumptionCodeForHuaMemberCard(day, next, "0001", "S001"),
+                cards.GetConsumptionCodeForHuaSendMemberCard(day, next, "0001", "S001"), cards.GetConsumptionCodeForSendUnitServiceAchievement(day, next, "0001", "S001") })
             {
-                Assert.Equal(code, ((object[])tickets.Cast<object>().Single())[0]);
+                object[] row = (object[])tickets.Cast<object>().Single();
+                Assert.Equal(new object[] { code, day.Day }, new object[] { row[0], Convert.ToInt32(row[1]) });
             }
-            Assert.Equal(2, ((object[])cards.GetConsumptionCodeForSendUnitServiceAchievement(day.AddDays(-1), day, "0001", "S001")[0])[1]);
-            Assert.Equal(new object[] { 1, 1 }, (object[])cards.GetForMemberSum(day, day, "0001", "S001")[0]);
-            Assert.Empty(cards.GetComsumptionCodeForCash(day, day, "0002", "S001"));
+            object[] members = (object[])cards.GetForMemberSum(day, next, "0001", "S001")[0];
+            Assert.Equal(new object[] { day.Day, 1 }, new object[] { Convert.ToInt32(members[0]), Convert.ToInt32(members[1]) });
+            Assert.Empty(cards.GetComsumptionCodeForCash(day, next, "0002", "S001"));
         }
     }
 }
