@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,8 +84,8 @@ namespace XManager.DAL
             using (ISession session = OpenSession())
             {
                 return TablesWithColumns("ShopCode").Any(table =>
-                    session.CreateSQLQuery("select count(*) from " + table + " where ShopCode = :shopCode")
-                        .SetString("shopCode", shopcode).UniqueResult<long>() > 0);
+                    Convert.ToInt64(session.CreateSQLQuery("select count(*) from " + table + " where ShopCode = :shopCode")
+                        .SetString("shopCode", shopcode).UniqueResult()) > 0);
             }
         }
 

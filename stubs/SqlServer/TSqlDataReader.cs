@@ -137,10 +137,23 @@ namespace XManager.Stubs.SqlServer
                 {
                     try
                     {
-                        _declared[i] = _inner.GetDataTypeName(i).ToUpperInvariant();
+                        _declared[i] = _inner.GetDataTypeName(i);
                     }
                     catch (InvalidOperationException)
                     {
+                    }
+                }
+                // A storage-class name is also what a declared INTEGER column (an identity) gives:
+                // the schema tells a column from an expression.
+                if (Array.Exists(_declared, d => d == "INTEGER"))
+                {
+                    foreach (DataRow column in _inner.GetSchemaTable().Rows)
+                    {
+                        int i = (int)column["ColumnOrdinal"];
+                        if (_declared[i] == "INTEGER" && !(bool)column["IsExpression"])
+                        {
+                            _declared[i] = "BIGINT";
+                        }
                     }
                 }
             }
@@ -157,12 +170,14 @@ namespace XManager.Stubs.SqlServer
         /// </summary>
         private Type TypeOf(int ordinal, string declared)
         {
+            // A computed column has no declared type: SQLite names only its storage class.
             if (declared == null || declared == "INTEGER" || declared == "REAL" || declared == "TEXT" || declared == "BLOB")
             {
                 object value = FirstValue(ordinal);
                 if (value is long)
                 {
-                    return typeof(long);
+                    // SQL Server's count() and int arithmetic give int.
+                    return (long)value >= int.MinValue && (long)value <= int.MaxValue ? typeof(int) : typeof(long);
                 }
                 if (value is double)
                 {
@@ -175,6 +190,7 @@ namespace XManager.Stubs.SqlServer
                 string text = value as string;
                 return text != null && StoredDateTime.IsMatch(text) ? typeof(DateTime) : typeof(string);
             }
+            declared = declared.ToUpperInvariant();
             if (declared.Contains("DECIMAL") || declared.Contains("NUMERIC") || declared.Contains("MONEY"))
             {
                 return typeof(decimal);

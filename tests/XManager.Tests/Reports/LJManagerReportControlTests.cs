@@ -138,7 +138,7 @@ namespace XManager.Tests.Reports
         public void ReceptionsAreCountedBeforeTheEndDay()
         {
             IList rows = _control.GetEmployeesServiceNumInAll(S, Start, End);
-            Assert.Equal(new object[] { "E01", 2L, 3L }, Row(rows).Take(3));
+            Assert.Equal(new object[] { "E01", 2, 3 }, Row(rows).Take(3));
             Assert.Equal(33.33m, Round(Row(rows, 1)[3]));
         }
 
@@ -165,10 +165,10 @@ namespace XManager.Tests.Reports
         public void CashAndBankCardSalesAreSummedPerEmployee()
         {
             IList rows = _control.GetEmployeeMoneyAchievement(Start, End, S, "", "");
-            Assert.Equal(new object[] { "E01", "张三", 1100m, 5L, 220m }, Row(rows));
-            Assert.Equal(new object[] { "E02", "李四", 300m, 1L, 300m }, Row(rows, 1));
+            Assert.Equal(new object[] { "E01", "张三", 1100m, 5, 220m }, Row(rows));
+            Assert.Equal(new object[] { "E02", "李四", 300m, 1, 300m }, Row(rows, 1));
             Assert.Equal("E01", One(_control.GetEmployeeMoneyAchievement(Start, End, S, "01", "001"))[0]);
-            Assert.Equal(new object[] { 1400m, 2L, 700m }, One(_control.ShopMoneyAchievement(Start, End, S, "")));
+            Assert.Equal(new object[] { 1400m, 2, 700m }, One(_control.ShopMoneyAchievement(Start, End, S, "")));
         }
 
         [Fact]
@@ -183,21 +183,21 @@ namespace XManager.Tests.Reports
         [Fact]
         public void AppointedServicesAreRatedAgainstAllServices()
         {
-            Assert.Equal(new object[] { "E01", "张三", 1L, 2L, 50m }, One(_control.GetEmployeeTurnOrAppoint(Start, End, S, "", "001")));
+            Assert.Equal(new object[] { "E01", "张三", 1, 2, 50m }, One(_control.GetEmployeeTurnOrAppoint(Start, End, S, "", "001")));
         }
 
         [Fact]
         public void ItemAchievementCountsItemsAndServices()
         {
-            Assert.Equal(new object[] { "E01", "张三", 190m, 2L, 95m }, One(_control.GetEmployeeItemAchievement(Start, End, S, "01", "")));
+            Assert.Equal(new object[] { "E01", "张三", 190m, 2, 95m }, One(_control.GetEmployeeItemAchievement(Start, End, S, "01", "")));
             Assert.Equal(83.33m, Round(One(_control.GetShopEmployeeItemAchievement(Start, End, S, "", "00"))[3]));
         }
 
         [Fact]
         public void GoodsSalesAndRoyaltyAreSummed()
         {
-            Assert.Equal(new object[] { "E01", "张三", 10m, 100m, 2L, 50m }, One(_control.GetEmployeeSaleGoodsRoyalty(Start, End, S, "", "")));
-            Assert.Equal(new object[] { S, 10m, 100m, 2L, 50m }, One(_control.GetShopEmployeeSaleGoodsRoyalty(Start, End, S, "001")));
+            Assert.Equal(new object[] { "E01", "张三", 10m, 100m, 2, 50m }, One(_control.GetEmployeeSaleGoodsRoyalty(Start, End, S, "", "")));
+            Assert.Equal(new object[] { S, 10m, 100m, 2, 50m }, One(_control.GetShopEmployeeSaleGoodsRoyalty(Start, End, S, "001")));
             Assert.Equal(100m, One(_control.GetEmployeeTakeawayAchievement(Start, End, S, "E01"))[2]);
         }
 
@@ -205,10 +205,10 @@ namespace XManager.Tests.Reports
         public void RechargesAreRatedAgainstCardTickets()
         {
             IList rows = _control.GetEmployeeRechargeRate(Start, End, S, "");
-            Assert.Equal(new object[] { S, "E01", "张三", 0L, 2L, 0m }, Row(rows));
-            Assert.Equal(new object[] { S, "E02", "李四", 1L, 2L, 50m }, Row(rows, 1));
-            Assert.Equal(new object[] { S, "E02", "李四", 300m, 1L }, One(_control.GetEmployeeRechargeMoney(Start, End, S, "001")));
-            Assert.Equal(new object[] { S, 300m, 1L }, One(_control.GetShopEmployeeRechargeMoney(Start, End, S, "")));
+            Assert.Equal(new object[] { S, "E01", "张三", 0, 2, 0m }, Row(rows));
+            Assert.Equal(new object[] { S, "E02", "李四", 1, 2, 50m }, Row(rows, 1));
+            Assert.Equal(new object[] { S, "E02", "李四", 300m, 1 }, One(_control.GetEmployeeRechargeMoney(Start, End, S, "001")));
+            Assert.Equal(new object[] { S, 300m, 1 }, One(_control.GetShopEmployeeRechargeMoney(Start, End, S, "")));
             Assert.Equal(16.67m, _control.GetShopRechargeRate(Start, End, S, "")[0]);
             Assert.Equal(0m, _control.GetShopRechargeRate(Start, End, "S002", "")[0]);
         }
@@ -234,12 +234,12 @@ namespace XManager.Tests.Reports
         [Fact]
         public void SeriesCompletionIsRatedPerEmployeeAndShop()
         {
-            Assert.Equal(new object[] { S, "E01", "张三", 2L }, One(_control.GetEmployeeUnitSeries(Start, End, S, "101")));
-            Assert.Equal(new object[] { "E01", "张三", 2L, 3L, 66.67m }, Row(_control.GetEmployeeUnitTypeRate(Start, End, S, "101", "001"), 1));
-            Assert.Equal(new object[] { "E01", "张三", 190m, 190m, 100m, 2L, 95m }, One(_control.GetEmployeeUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
-            Assert.Equal(new object[] { "E01", "张三", 2L, 3L, 66.67m }, Row(_control.GetEmployeeTopTenUnitTypeRate(Start, End, S, "", "101", "001")));
-            Assert.Equal(new object[] { S, 2L, 5L, 40m }, One(_control.GetShopUnitTypeRate(Start, End, S, "101", "001")));
-            Assert.Equal(new object[] { S, 190m, 190m, 100m, 2L, 95m }, One(_control.GetShopUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
+            Assert.Equal(new object[] { S, "E01", "张三", 2 }, One(_control.GetEmployeeUnitSeries(Start, End, S, "101")));
+            Assert.Equal(new object[] { "E01", "张三", 2, 3, 66.67m }, Row(_control.GetEmployeeUnitTypeRate(Start, End, S, "101", "001"), 1));
+            Assert.Equal(new object[] { "E01", "张三", 190m, 190m, 100m, 2, 95m }, One(_control.GetEmployeeUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
+            Assert.Equal(new object[] { "E01", "张三", 2, 3, 66.67m }, Row(_control.GetEmployeeTopTenUnitTypeRate(Start, End, S, "", "101", "001")));
+            Assert.Equal(new object[] { S, 2, 5, 40m }, One(_control.GetShopUnitTypeRate(Start, End, S, "101", "001")));
+            Assert.Equal(new object[] { S, 190m, 190m, 100m, 2, 95m }, One(_control.GetShopUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
         }
 
         [Fact]
@@ -261,17 +261,17 @@ namespace XManager.Tests.Reports
         [Fact]
         public void CardOpeningAmountsCountMemberAndTimesCards()
         {
-            Assert.Equal(new object[] { "E01", 900m, 2L }, One(_control.GetEmployeeApplyCardsMoney(Start, End, S, "")));
-            Assert.Equal(new object[] { S, 900m, 2L }, One(_control.GetShopEmployeeApplyCardsMoney(Start, End, S, "002,001")));
+            Assert.Equal(new object[] { "E01", 900m, 2 }, One(_control.GetEmployeeApplyCardsMoney(Start, End, S, "")));
+            Assert.Equal(new object[] { S, 900m, 2 }, One(_control.GetShopEmployeeApplyCardsMoney(Start, End, S, "002,001")));
         }
 
         [Fact]
         public void VisitsAndTimesCardServicesAreCountedByDay()
         {
-            Assert.Equal(4L, _control.GetAllMembersCount(Start, End, "E01", S)[0]);
-            Assert.Equal(6L, _control.GetShopAllMembersCount(Start, End, S)[0]);
-            Assert.Equal(2L, _control.GetAllMembersTimesCardService(Start, End, "E01", S)[0]);
-            Assert.Equal(2L, _control.GetShopAllMembersTimesCardService(Start, End, S)[0]);
+            Assert.Equal(4, _control.GetAllMembersCount(Start, End, "E01", S)[0]);
+            Assert.Equal(6, _control.GetShopAllMembersCount(Start, End, S)[0]);
+            Assert.Equal(2, _control.GetAllMembersTimesCardService(Start, End, "E01", S)[0]);
+            Assert.Equal(2, _control.GetShopAllMembersTimesCardService(Start, End, S)[0]);
         }
     }
 }
