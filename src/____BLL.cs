@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using XManager.Model;
 using System.Collections;
 using XManager.DAL;
-using XManager.DAL.Control;
 using XManager.Common;
 
 namespace XManager.Logic
@@ -37,11 +36,11 @@ namespace XManager.Logic
 
         public IList<IDictionary<string, object>> Get会员卡将到期List()
         {
-            // The card-expiry date is now minus the configured number of days. For example, a
-            // value of 10 gives a date 10 days ago.
+            // The card-expiry date is now plus the configured number of days. For example, a
+            // value of 10 gives a date 10 days ahead.
             ISystemConfig systemConfig = new SystemConfigurationReader_FromDB().SetKey("卡到期").ReadConfig();
             if (systemConfig != null)
-                return new 工作分配DAL().Get会员卡将到期List(DateTime.Now.AddDays(-Convert.ToInt32(systemConfig.Value1)));
+                return new 工作分配DAL().Get会员卡将到期List(DateTime.Now.AddDays(Convert.ToInt32(systemConfig.Value1)));
             return new 工作分配DAL().Get会员卡将到期List(DateTime.Now.AddDays(0));
 
         }
