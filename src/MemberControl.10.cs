@@ -89,7 +89,7 @@ namespace XManager.Logic
                         and mI.shopcode = '" + shopCode + @"'
                         and mM.shopcode = '" + shopCode + @"'
                         and mC.shopcode = '" + shopCode + @"'
-                        and cF.PayTypeName in ('现金','银行卡') 
+                        and cF.PayTypeName in ('现金','银行卡','订金'" + new DAL.CustomPayTypeDAL().LoadCustomPayTypeByConsumptionName(shopCode) + @") 
                         and mM.Code = mI.MemberSourceCode
                         and cI.MemberCode = mI.MemberNum
 	                    --筛选出有来源，并且来源和客人都没有被删除

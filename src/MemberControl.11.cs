@@ -76,7 +76,7 @@ and  CONVERT(varchar(100), (DATEadd([Day],{1}, arrearagetime)), 23) = CONVERT(va
                         "tb2.ConsumeGoodsName," +
                         "tb2.Sales," +
                         "tb3.Name as sourcename " +
-                "from  (select tbMemberInfo.* from tbMemberData left join tbMemberInfo on tbMemberData.adddate=tbMemberInfo.adddate " +
+                "from  (select tbMemberInfo.* from tbMemberData left join tbMemberInfo on tbMemberData.MemberCode=tbMemberInfo.MemberNum " +
                 "and tbMemberData.shopcode=tbMemberInfo.shopcode where  " +
                     "year(tbMemberInfo.AddDate)='" + year + "' " +
                     "and month(tbMemberInfo.AddDate)='" + month + "' " +

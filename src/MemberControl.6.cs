@@ -38,9 +38,8 @@ namespace XManager.Logic
             }
 
             StringBuilder aggregateSql = new StringBuilder();
-            // The card aggregate is built only when at least one card, balance, deposit, debt or
-            // points filter is requested.
-            if (isSubscription || isArrearage || isIntergal || cardTypeCode.Length > 0 || isBalance || isOverBalance)
+            // The card aggregate is always built: the select list reads tb2.total and
+            // tb2.MemberCardTypeCode, so without it the SQL fails.
             {
                 aggregateSql.Append("select sum(cardbalance) as total ,membercode,shopcode,tbMemberCardInfo.MemberCardTypeCode from tbMemberCardInfo  where CardState=1 and  NullificationDate>=getdate() ");
 
@@ -143,8 +142,7 @@ namespace XManager.Logic
             StringBuilder totalSql = new StringBuilder();
             totalSql.AppendLine(sql);
 
-            // tb2 is joined only when an aggregate was built. With no card-related filter, the
-            // aggregate is empty and nothing is joined here.
+            // tb2 is joined when an aggregate was built.
             if (aggregateSql.ToString().Trim().Length > 0)
             {
                 totalSql.AppendLine(string.Format(" left join ({0}) as tb2 on tbMemberData.memberCode = tb2.MemberCode  and tbMemberdata.shopcode = tb2.shopcode ", aggregateSql.ToString()));

@@ -499,8 +499,7 @@ namespace XManager.Logic
                 sql1 = sql1 + "shopcode = '" + shopcode + "' and ";
             }
             // The UNION inside the member-code IN subquery adds members who had a non-reversed
-            // times-card service within the range. The shop is always spliced into its reversal
-            // subquery, even when empty.
+            // times-card service within the range.
             sql1 = sql1 +" ConsumptionCode like '%-') "+
                       "union " +
            "select distinct(membernum)from tbMemberTimesCardServiceMatter where " +
@@ -509,8 +508,8 @@ namespace XManager.Logic
           " and membernum!=''   " +
           " and ticketnum  not like '%-'" +
           " and ticketnum not in " +
-          "  (select left(ticketnum,len(ticketnum)-1)from tbMemberTimesCardServiceMatter where ticketnum like '%-' and shopcode='" +
-          shopcode + "' ) ";
+          "  (select left(ticketnum,len(ticketnum)-1)from tbMemberTimesCardServiceMatter where ticketnum like '%-'" +
+          (shopcode != "" ? " and shopcode='" + shopcode + "'" : "") + " ) ";
             if (shopcode != "")
             {
                 sql1 = sql1 + "  and shopcode='" + shopcode + "' ";
@@ -672,8 +671,8 @@ namespace XManager.Logic
           " and membernum!=''   " +
           " and ticketnum  not like '%-'" +
           " and ticketnum+'-' not in " +
-          "  (select  ticketnum from tbMemberTimesCardServiceMatter where ticketnum like '%-' and shopcode='" +
-          shopcode + "' ) ";
+          "  (select  ticketnum from tbMemberTimesCardServiceMatter where ticketnum like '%-'" +
+          (shopcode != "" ? " and shopcode='" + shopcode + "'" : "") + " ) ";
             if (shopcode != "")
             {
                 sql1 = sql1 + "  and shopcode='" + shopcode + "' ";

@@ -12,6 +12,8 @@ namespace XManager.Model
 
         public virtual string PayTypeName { get; set; }
 
+        public virtual decimal ReckonMoney { get; set; }
+
         public virtual string ShopCode { get; set; }
 
         public virtual string WeiXinTicketCode { get; set; }

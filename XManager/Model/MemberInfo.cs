@@ -32,6 +32,10 @@ namespace XManager.Model
 
         public virtual string MemberState { get; set; }
 
+        public virtual string MemberSourceCode { get; set; }
+
+        public virtual string MemberType { get; set; }
+
         public virtual string Memo { get; set; }
 
         public virtual string Mobile { get; set; }
@@ -84,5 +88,7 @@ namespace XManager.Model
         /// 介绍人（会员编号）
         /// </summary>
         public virtual string ParentMemberCode { get; set; }
+
+        public virtual string ParentMemberName { get; set; }
     }
 }

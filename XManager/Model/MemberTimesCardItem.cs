@@ -35,6 +35,9 @@ namespace XManager.Model
 
         public virtual string MemberCode { get; set; }
 
+        /// <summary>会员姓名</summary>
+        public virtual string MemberName { get; set; }
+
         /// <summary>实体卡号</summary>
         public virtual string EntityCardCode { get; set; }
     }
