@@ -5,6 +5,7 @@ using XManager.Common;
 using System.Collections;
 using XManager.Model;
 using System.Reflection;
+using MemberInfo = XManager.Model.MemberInfo;
 using XManager.DAL;
 using XManager.WebService;
 
@@ -344,6 +345,7 @@ namespace XManager.Logic
                         break;
                     case 2://会员卡
                         MemberCardInfo[] memberentity = (MemberCardInfo[])SerialHelper.Deserialize(getstr[i].ToString(), typeof(MemberCardInfo[]));
+                        writer.NewAddInsertObject(memberentity);
                         break;
                     case 3://会员次卡
                         mttentity = (MemberTimesCard[])SerialHelper.Deserialize(getstr[i].ToString(), typeof(MemberTimesCard[]));

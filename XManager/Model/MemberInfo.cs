@@ -84,5 +84,15 @@ namespace XManager.Model
         /// 介绍人（会员编号）
         /// </summary>
         public virtual string ParentMemberCode { get; set; }
+
+        /// <summary>
+        /// 锁定（会员正在外店，等待网络重新抓取）
+        /// </summary>
+        public virtual bool IsLocked { get; set; }
+
+        /// <summary>
+        /// 锁定门店编码
+        /// </summary>
+        public virtual string LockedShopCode { get; set; }
     }
 }

@@ -58,6 +58,23 @@ namespace XManager.Model
             return Add((session, o) => InsertOrUpdateBySID(session, (BasicInfo)o), target);
         }
 
+        /// <summary>
+        /// Queues a row brought from another database (添加或修改): the incoming Id is that
+        /// database's, so the row is matched here by SID, updated when stored, inserted otherwise.
+        /// </summary>
+        public XControl_Writer NewAddInsertObject(object target)
+        {
+            return Add((session, o) => InsertOrUpdateBySID(session, (BasicInfo)o), target);
+        }
+
+        /// <summary>
+        /// Queues an update of a row of this database, in the same transaction as NewAddInsertObject.
+        /// </summary>
+        public XControl_Writer NewAddUpdateObject(object target)
+        {
+            return AddUpdateObject(target);
+        }
+
         public XControl_Writer AddDeleteObject(object target)
         {
             return Add((session, o) => session.Delete(session.Contains(o) ? o : session.Merge(o)), target);
@@ -184,6 +201,14 @@ namespace XManager.Model
         /// Saves and commits without generating transfer records.
         /// </summary>
         public bool SaveLocal()
+        {
+            return SaveAndCommit();
+        }
+
+        /// <summary>
+        /// Writes what NewAddInsertObject/NewAddUpdateObject queued and commits.
+        /// </summary>
+        public bool SaveAndCommit1()
         {
             return SaveAndCommit();
         }
