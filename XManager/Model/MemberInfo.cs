@@ -90,5 +90,14 @@ namespace XManager.Model
         public virtual string ParentMemberCode { get; set; }
 
         public virtual string ParentMemberName { get; set; }
+        /// <summary>
+        /// 锁定（会员正在外店，等待网络重新抓取）
+        /// </summary>
+        public virtual bool IsLocked { get; set; }
+
+        /// <summary>
+        /// 锁定门店编码
+        /// </summary>
+        public virtual string LockedShopCode { get; set; }
     }
 }

@@ -129,12 +129,12 @@ namespace XManager.Tests.MemberReports
         public void SourcesCountVisitorsBuyersAndTheirMoney()
         {
             Seed();
-            Assert.Equal(new object[] { (long)T.Day, "01", 2L }, Row(Members.GetMemberSourceInfo(T.ToString("yyyy-MM"), "S001")));
-            Assert.Equal(new object[] { "01", "朋友", 300m, 2L, 1L }, Row(Members.GetNewCustomerSourceInfo(T, T, "S001", 30)));
-            Assert.Equal(new object[] { "01", "朋友", 400m, 2L, 1L }, Row(Members.GetNewCustomerSourceInfoNew(T, T, "S001", 30)));
-            Assert.Equal(new object[] { "01", "朋友", 300m, 1L, 2L }, Row(Members.NewGetMemberSourceInfo(T, T, "S001")));
+            Assert.Equal(new object[] { T.Day, "01", 2 }, Row(Members.GetMemberSourceInfo(T.ToString("yyyy-MM"), "S001")));
+            Assert.Equal(new object[] { "01", "朋友", 300m, 2, 1 }, Row(Members.GetNewCustomerSourceInfo(T, T, "S001", 30)));
+            Assert.Equal(new object[] { "01", "朋友", 400m, 2, 1 }, Row(Members.GetNewCustomerSourceInfoNew(T, T, "S001", 30)));
+            Assert.Equal(new object[] { "01", "朋友", 300m, 1, 2 }, Row(Members.NewGetMemberSourceInfo(T, T, "S001")));
             Assert.Equal(400m, Row(Members.NewGetMemberSourceInfoNew(T, T, "S001"))[2]);
-            Assert.Equal(new object[] { "E1名", 1L }, Row(Members.NewGetMemberSourceEmployeeInfo(T, T, "S001", "01")));
+            Assert.Equal(new object[] { "E1名", 1 }, Row(Members.NewGetMemberSourceEmployeeInfo(T, T, "S001", "01")));
             IList month = Members.GetMonthNewMember(T.Year, T.Month, "S001");
             Assert.Equal(new[] { "00001", "00002" }, Column(month, 0));
             Assert.Equal(400m, month.Cast<object[]>().Where(r => "00001".Equals(r[0])).Sum(r => (decimal)r[8]));
@@ -146,8 +146,8 @@ namespace XManager.Tests.MemberReports
         {
             Seed();
             LastVisit("00002", 1, 50);
-            Assert.Equal(new object[] { 1L, 1L }, Row(Members.GetConsumMemNumMemberTimes(T, T, "S001")));
-            Assert.Equal(new object[] { 2L, 2L }, Row(Members.GetConsumMemNumMemberTimes(T.AddDays(-1), T, "S001")));
+            Assert.Equal(new object[] { 1, 1 }, Row(Members.GetConsumMemNumMemberTimes(T, T, "S001")));
+            Assert.Equal(new object[] { 2, 2 }, Row(Members.GetConsumMemNumMemberTimes(T.AddDays(-1), T, "S001")));
             IList balance = Members.GetMemberCardBalance("S001", "", "", "");
             Assert.Equal(new object[] { "E00001", "张三", "金卡", 300m, 300m, "会员卡", "D1" }, Row(balance).Where((v, i) => i != 2 && i != 5 && i != 6));
             Assert.Equal(new object[] { "E00001", "护理", 500m, "10", "1", 5m, "D1" }, Row(balance, 1).Where((v, i) => i == 0 || i > 2 && i != 8));
