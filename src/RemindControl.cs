@@ -5,8 +5,6 @@ using XManager.Model;
 using XManager.DAL;
 using System.Collections;
 using XManager.Common;
-using XManager.DAL.DAO.NHibernateDao;
-using XManager.DAL.DAO;
 using System.IO;
 
 namespace XManager.Logic
@@ -380,9 +378,8 @@ namespace XManager.Logic
                 // property.
                 string shopCode =    new ShopInfoDAL().Load().ShopCode;
                 RemindDAL remindDal = new RemindDAL();
-                // One Remind instance is filled and saved for every row. Any field a branch does
-                // not set keeps the value from the previous save, such as RemindTel,
-                // RemindContent5 and the employee fields.
+                // Each row starts a new Remind, so no field (such as RemindTel, RemindContent5 or
+                // the employee fields) is left from the previous row.
                 Remind remin= new Remind();
 
                 //删除以前提示表数据
@@ -404,7 +401,7 @@ namespace XManager.Logic
                         if (remindData.TypeName != "消费提醒")
                         {
                         
-                        remin.TypeName = "特殊";
+                        remin = new Remind { TypeName = "特殊" };
                         remin.TypeId = Convert.ToInt32(remindData.Id);
                         remin.RemindTime = remindData.RemindTime;
                         remin.RemindPerson = remindData.RemindPerson;
@@ -439,7 +436,7 @@ namespace XManager.Logic
                     // change with it.
                     foreach (object[] cardMoney in memberCardInfoMoney)
                     {
-                        remin.TypeName = "卡余额";
+                        remin = new Remind { TypeName = "卡余额" };
                         remin.TypeId = Convert.ToInt32(cardMoney[0]);
                         remin.RemindTime = DateTime.Now.Date;
                         remin.RemindPerson = cardMoney[3].ToString();
@@ -512,7 +509,7 @@ namespace XManager.Logic
                                 // Debtors with no matching member record are skipped, not saved.
                                 if (member2 != null)
                                 {
-                                    remin.TypeName = "欠款";
+                                    remin = new Remind { TypeName = "欠款" };
                                     remin.TypeId = Convert.ToInt32(memberData.Id);
                                     remin.RemindTime = memberData.ArrearageTime;
                                     remin.RemindPerson = memberData.Name;
@@ -549,14 +546,13 @@ namespace XManager.Logic
                         {
                             foreach (MemberInfo memberInfo in birthDayBefore)
                             {
-                                remin.TypeName = "生日";
+                                remin = new Remind { TypeName = "生日" };
                                 remin.TypeId = Convert.ToInt32(memberInfo.Id);
                                 remin.RemindTime = memberInfo.Birthday.Date;
                                 remin.RemindPerson = memberInfo.Name;
                                 remin.RemindContent1 = memberInfo.Mobile;
                                 // When both flags are set, the lunar label wins because it is
-                                // assigned last. When neither is set, the label left from the
-                                // previous row stays.
+                                // assigned last. When neither is set, there is no label.
                                 if (memberInfo.Solar)
                                 {
                                     remin.RemindContent2 = "阳历";
@@ -596,7 +592,7 @@ namespace XManager.Logic
                         {
                             foreach (MemberCardInfo memberCard in memberCardInfo)
                             {
-                                remin.TypeName = "卡到期";
+                                remin = new Remind { TypeName = "卡到期" };
                                 remin.TypeId = Convert.ToInt32(memberCard.Id);
                                 remin.RemindTime = memberCard.NullificationDate;
                                 remin.RemindPerson = memberCard.MemberName;
@@ -635,7 +631,7 @@ namespace XManager.Logic
                         {
                             foreach (MemberTimesCard memberCard in memberTimesCardInfo)
                             {
-                                remin.TypeName = "卡到期";
+                                remin = new Remind { TypeName = "卡到期" };
                                 remin.TypeId = Convert.ToInt32(memberCard.Id);
                                 remin.RemindTime = memberCard.EndDate;
                                 remin.RemindPerson = memberCard.MemberName;
@@ -680,7 +676,7 @@ namespace XManager.Logic
                                         if (memberDataInfo.MemberCode == memberInfo.MemberNum)
                                         {
 
-                                            remin.TypeName = "积分";
+                                            remin = new Remind { TypeName = "积分" };
                                             remin.TypeId =Convert.ToInt32(memberDataInfo.Id);
                                             remin.RemindTime = memberDataInfo.AddDate.Date;
                                             remin.RemindPerson = memberDataInfo.Name;
@@ -712,7 +708,7 @@ namespace XManager.Logic
                         {
                             foreach (GoodsStorageInfo goodsStorageMinInfo in goodsStorageMin)
                             {
-                                remin.TypeName = "库存小于";
+                                remin = new Remind { TypeName = "库存小于" };
                                 remin.TypeId = Convert.ToInt32(goodsStorageMinInfo.Id);
                                 remin.RemindTime = goodsStorageMinInfo.AddDate.Date;
                                 remin.RemindPerson = goodsStorageMinInfo.GoodsName;
@@ -736,7 +732,7 @@ namespace XManager.Logic
                         {
                             foreach (GoodsStorageInfo goodsStorageMaxInfo in goodsStorageMax)
                             {
-                                remin.TypeName = "库存大于";
+                                remin = new Remind { TypeName = "库存大于" };
                                 remin.TypeId = Convert.ToInt32(goodsStorageMaxInfo.Id);
                                 remin.RemindTime = goodsStorageMaxInfo.AddDate.Date;
                                 remin.RemindPerson = goodsStorageMaxInfo.GoodsName;
@@ -782,7 +778,7 @@ namespace XManager.Logic
                                 if (oldReservationsNum !=reservationsInfo.ReservationsNum )
                                 {
                                     oldReservationsNum = reservationsInfo.ReservationsNum;
-                                    remin.TypeName = "预约";
+                                    remin = new Remind { TypeName = "预约" };
                                     remin.TypeId = Convert.ToInt32(reservationsInfo.Id);
                                     remin.RemindTime = reminTimePeriodArea;
 
@@ -820,7 +816,7 @@ namespace XManager.Logic
                                     if (oldReservationsNum != reservationsInfo.ReservationsNum) 
                                     {
                                         oldReservationsNum = reservationsInfo.ReservationsNum;  
-                                        remin.TypeName = "确认预约";
+                                        remin = new Remind { TypeName = "确认预约" };
                                         remin.TypeId = Convert.ToInt32(reservationsInfo.Id);
                                         remin.RemindTime = reminTimePeriodArea;
 
@@ -845,7 +841,7 @@ namespace XManager.Logic
 
                         foreach (SuspendRemind sus in suspendIList)
                         {
-                            remin.TypeName = "提醒";
+                            remin = new Remind { TypeName = "提醒" };
                             remin.TypeId =Convert.ToInt32(sus.Id);
                             remin.RemindTime = sus.remindtime;
                             remin.RemindPerson = "";

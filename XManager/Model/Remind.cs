@@ -32,7 +32,7 @@ namespace XManager.Model
 
         public virtual string ServiceEmployeeName { get; set; }
 
-        public virtual int SpcialRemindId { get; set; }
+        public virtual long SpcialRemindId { get; set; }
 
         public virtual int TypeId { get; set; }
 
