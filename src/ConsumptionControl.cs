@@ -370,17 +370,17 @@ namespace XManager.Logic
 
                 // Arrearage and gift payments match on the CodeName code, cash and subscription on
                 // the PayType text, which is the same code.
-                if (i.PayTypeCode == ((CodeName)PayType.Arrearage).Code.ToString())
+                if (_memberData != null && i.PayTypeCode == ((CodeName)PayType.Arrearage).Code.ToString())
                 {
-                    // This and the other payment branches use _memberData without a null check, so
-                    // member data must be set whenever there are payments.
+                    // The payment branches move member figures only when member data is set:
+                    // MemberControl's sales set none and pass figures already worked out.
                     _memberData.Arrearage += i.Money;
                 }
-                if (i.PayTypeCode == ((CodeName)PayType.Largess).Code.ToString())
+                if (_memberData != null && i.PayTypeCode == ((CodeName)PayType.Largess).Code.ToString())
                 {
                     _memberData.LargessSum += i.Money;
                 }
-                if (i.PayTypeCode == PayType.Cash.ToString())
+                if (_memberData != null && i.PayTypeCode == PayType.Cash.ToString())
                 {
                     // A cash payment lowers both ConsumptionSum and the card balance by the same
                     // amount. For example, paying 30 from a balance of 100 leaves 70.
@@ -392,7 +392,7 @@ namespace XManager.Logic
                         _memberCard.CardBalance -= i.Money;
                     }
                 }
-                if (i.PayTypeCode == PayType.Subscription.ToString())
+                if (_memberData != null && i.PayTypeCode == PayType.Subscription.ToString())
                 {
                     // A subscription payment raises ConsumptionSum, the opposite of cash.
                     _memberData.ConsumptionSum += i.Money;
@@ -495,15 +495,15 @@ namespace XManager.Logic
             {
                 i.ConsumptionCode = consumptionCode;
 
-                if (i.PayTypeCode == ((CodeName)PayType.Arrearage).Code.ToString())
+                if (_memberData != null && i.PayTypeCode == ((CodeName)PayType.Arrearage).Code.ToString())
                 {
                     _memberData.Arrearage += i.Money;
                 }
-                if (i.PayTypeCode == ((CodeName)PayType.Largess).Code.ToString())
+                if (_memberData != null && i.PayTypeCode == ((CodeName)PayType.Largess).Code.ToString())
                 {
                     _memberData.LargessSum += i.Money;
                 }
-                if (i.PayTypeCode == PayType.Cash.ToString())
+                if (_memberData != null && i.PayTypeCode == PayType.Cash.ToString())
                 {
                     _memberData.ConsumptionSum -= i.Money;
 
@@ -513,7 +513,7 @@ namespace XManager.Logic
                         _memberCard.CardBalance -= i.Money;
                     }
                 }
-                if (i.PayTypeCode == PayType.Subscription.ToString())
+                if (_memberData != null && i.PayTypeCode == PayType.Subscription.ToString())
                 {
                     _memberData.ConsumptionSum += i.Money;
                 }
