@@ -77,6 +77,12 @@ namespace XManager.DAL
             }
         }
 
+        private static bool JoinsWriter(ConnectionTargetType connectionTarget)
+        {
+            ISession writer;
+            return _openWriters != null && _openWriters.TryGetValue(connectionTarget, out writer) && writer.IsOpen;
+        }
+
         internal static void LeaveWriter(ConnectionTargetType connectionTarget, ISession session)
         {
             ISession open;
@@ -214,6 +220,17 @@ namespace XManager.DAL
         /// </summary>
         protected void Write(Action<ISession> action)
         {
+            // Inside an open writer of this thread the session shares the writer's transaction:
+            // the work joins it, and the writer commits or rolls it back.
+            if (JoinsWriter(_connectionTarget))
+            {
+                using (ISession joined = OpenSession())
+                {
+                    action(joined);
+                    joined.Flush();
+                }
+                return;
+            }
             using (ISession session = OpenSession())
             using (ITransaction transaction = session.BeginTransaction())
             {
