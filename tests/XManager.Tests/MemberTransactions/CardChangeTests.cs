@@ -11,21 +11,6 @@ namespace XManager.Tests.MemberTransactions
 {
     public class CardChangeTests : TransactionTest
     {
-        private MemberCardInfo OpenCard(decimal balance)
-        {
-            MemberCardInfo card = Card(balance);
-            Assert.True(Members.ApplyCard(card, Data, Sale("会员卡", "001", balance), null, new[] { Pay("010", balance) }, null, null, new List<TotalRoyalty>(), null, null));
-            return card;
-        }
-
-        private MemberTimesCard OpenTimesCard(out MemberTimesCardItem item)
-        {
-            MemberTimesCard card = TimesCard(10);
-            item = Item(10);
-            Assert.True(Members.ApplyCard(null, card, new[] { item }, Data, null, null, null, null, null, null, null, null, null, null, null));
-            return card;
-        }
-
         private TimesCardChangeInfo Change(MemberTimesCard card, string memo) => new TimesCardChangeInfo { TimesCardCode = card.Code, Memo = memo, ShopCode = "S001", AddDate = DateTime.Now };
 
         [Fact]

@@ -20,7 +20,7 @@ namespace XManager.Tests.MemberTransactions
             gift.CardBalance = 50;
             ConsumptionInformation sale = Sale("会员卡", "001", 500);
             TotalRoyalty total = new TotalRoyalty { EmployeeCode = "0001", SavingTotal = 500, SavingRoyalty = 25, ShopCode = "S001" };
-            XManager.Model.MemberIntegralDetailInfo points = new XManager.Model.MemberIntegralDetailInfo { MemberCode = Data.MemberCode, Integral = 50, ShopCode = "S001" };
+            var points = Points(50);
             Data.Arrearage = 100;
             Assert.True(Members.ApplyCard(card, Data, sale, new[] { Commission(sale, 25) }, new[] { Pay("010", 400), Pay(PayType.Arrearage.Code, 100) }, new[] { gift },
                 new LargessInfo { MemberCode = Data.MemberCode, Money = 50, ShopCode = "S001" }, new[] { total }, new ArrearageInfo { MemberCode = Data.MemberCode, TheMoney = 100, ShopCode = "S001" }, points));
@@ -39,8 +39,7 @@ namespace XManager.Tests.MemberTransactions
             Assert.Equal(100m, Members.GetMemberData(Data.MemberCode, "S001").Arrearage);
 
             CouponInfo coupon = Coupon();
-            OperationSuspend held = Hold();
-            held.State = 1;
+            OperationSuspend held = Held();
             MemberCardInfo second = Card(300), third = Card(100);
             ConsumptionInformation sale2 = Sale("会员卡", "001", 300), sale3 = Sale("会员卡", "001", 100);
             Assert.True(Members.NewApplyCard(second, Data, sale2, null, new[] { WeChat(300) }, null, null, new List<TotalRoyalty>(), null, null,
@@ -86,7 +85,7 @@ namespace XManager.Tests.MemberTransactions
 
             MemberTimesCard second = TimesCard(10), third = TimesCard(10);
             ConsumptionInformation sale2 = Sale("次卡", "", 1000), sale3 = Sale("次卡", "", 1000);
-            XManager.Model.MemberIntegralDetailInfo points = new XManager.Model.MemberIntegralDetailInfo { MemberCode = Data.MemberCode, Integral = 10, ShopCode = "S001" };
+            var points = Points(10);
             Assert.True(Members.NewApplyCard(null, second, new[] { Item(10) }, Data, sale2, null, new[] { Pay("010", 1000) }, null, null, null, null, points, null,
                 new CouponInfo(), null, null, null, new RoyaltyLog { EmployeeCode = "0001", Money = 50, ShopCode = "S001" }, null));
             Assert.True(Members.POSApplyCard(null, third, new[] { Item(10) }, Data, sale3, null, new[] { Pay("040", 1000) }, null, null, null, null, null, null,

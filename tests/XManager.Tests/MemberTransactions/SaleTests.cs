@@ -20,14 +20,13 @@ namespace XManager.Tests.MemberTransactions
             new GoodsControl().Save(GoodsControlTests.Goods("0001"));
             Assert.True(StoreroomControlTests.Receive("0001", "H1", 10));
             Assert.True(new SystemConfigurationWriter_ToDB().SetBool("提醒", true).Flash());
-            OperationSuspend held = Hold();
-            held.State = 1;
+            OperationSuspend held = Held();
             GoodsStorageInfo stock;
             GoodsChangeNoteRegister note = StoreroomControlTests.Change("销售", "0001", "H1", -2, out stock);
             ConsumptionInformation goods = Sale("商品", "0001", 200), box = Sale("套盒", "B1", 300);
             MemberTimesCard boxCard = TimesCard(3);
             MemberTimesCardItem boxItem = Item(3);
-            XManager.Model.MemberIntegralDetailInfo points = new XManager.Model.MemberIntegralDetailInfo { MemberCode = Data.MemberCode, Integral = 50, ShopCode = "S001" };
+            var points = Points(50);
             Data.Integal = 50;
             Assert.True(Members.ConsumptionNoCard(Data, null, new[] { goods, box }, new[] { Commission(goods, 20) }, new[] { Pay("010", 500) }, null, null, new[] { boxCard }, new[] { boxItem },
                 new[] { stock }, new[] { note }, null, null, held, new[] { points }, new[] { new ConsumptionSaleEmployee { EmployeeCode = "0001", ShopCode = "S001", AddDate = DateTime.Now } }));
@@ -52,8 +51,7 @@ namespace XManager.Tests.MemberTransactions
         {
             Begin();
             CouponInfo coupon = Coupon();
-            OperationSuspend held = Hold(), second = Hold();
-            held.State = second.State = 1;
+            OperationSuspend held = Held(), second = Held();
             ConsumptionInformation a = Sale("项目", "001", 100), b = Sale("项目", "001", 100), c = Sale("项目", "001", 100);
             Assert.True(Members.NewConsumptionNoCard(Data, null, new[] { a }, null, new[] { WeChat(100) }, null, null, null, null, null, null, null, null, held, null, null, new CouponLogInfo { OperatorContent = "用券" }, coupon));
             Assert.True(Members.POSConsumptionNoCard(Data, null, new[] { b }, null, new[] { Pay("040", 100) }, null, null, null, null, null, null, null, null, second, null, null, null, null, new POSTicketEntity { bankCardPayTicket = "B1" }));
@@ -74,11 +72,10 @@ namespace XManager.Tests.MemberTransactions
         public void UsingATimesCardLowersItsTimesAndFilesTheServiceUnderADailyTicket()
         {
             Begin();
-            MemberTimesCard card = TimesCard(10);
-            MemberTimesCardItem item = Item(10);
-            Assert.True(Members.ApplyCard(null, card, new[] { item }, Data, null, null, null, null, null, null, null, null, null, null, null));
+            MemberTimesCardItem item;
+            MemberTimesCard card = OpenTimesCard(out item);
             card.ResidualTimes = item.ResidualTimes = 9;
-            OperationSuspend held = Hold();
+            OperationSuspend held = Held();
             MemberTimesCardServiceMatter service = Service(card.Code);
             ConsumptionRoyalty royalty = new ConsumptionRoyalty { EmployeeCode = "0001", MoneyOfRoyalty = 10, ShopCode = "S001", AddDate = DateTime.Now };
             string ticket = Members.ConsumptionTimesCard(new[] { card }, new[] { item }, new[] { service }, new[] { royalty }, null, Data, held);
@@ -108,13 +105,11 @@ namespace XManager.Tests.MemberTransactions
         public void SettlingFromTheCardStoresItsNewBalanceWithTheTicketAndItsSideRecords()
         {
             Begin();
-            MemberCardInfo card = Card(500);
-            Assert.True(Members.ApplyCard(card, Data, Sale("会员卡", "001", 500), null, new[] { Pay("010", 500) }, null, null, new List<TotalRoyalty>(), null, null));
+            MemberCardInfo card = OpenCard(500);
             ConsumptionInformation item = Sale("项目", "001", 150), next = Sale("项目", "001", 150), pos = Sale("项目", "001", 50);
-            OperationSuspend held = Hold();
-            held.State = 1;
+            OperationSuspend held = Held();
             TotalRoyalty total = new TotalRoyalty { EmployeeCode = "0001", UnitTotal = 150, UnitRoyalty = 15, ShopCode = "S001" };
-            XManager.Model.MemberIntegralDetailInfo points = new XManager.Model.MemberIntegralDetailInfo { MemberCode = Data.MemberCode, Integral = 15, ShopCode = "S001" };
+            var points = Points(15);
             card.CardBalance = 380;
             Data.Arrearage = 30;
             Assert.True(Members.CardBalanceChange(card, new[] { Log("储值消费") }, Data, item, new[] { Pay(PayType.Cash.Code, 120), Pay(PayType.Arrearage.Code, 30) },

@@ -30,6 +30,22 @@ namespace XManager.Tests.MemberTransactions
             Data = Members.GetMemberData(Register("张三", "13900000001", "E01").MemberNum, "S001");
         }
 
+        /// <summary>A card opened by ApplyCard, paid in cash (times card: with no sale).</summary>
+        protected MemberCardInfo OpenCard(decimal balance)
+        {
+            MemberCardInfo card = Card(balance);
+            Assert.True(Members.ApplyCard(card, Data, Sale("会员卡", "001", balance), null, new[] { Pay("010", balance) }, null, null, new List<TotalRoyalty>(), null, null));
+            return card;
+        }
+
+        protected MemberTimesCard OpenTimesCard(out MemberTimesCardItem item)
+        {
+            MemberTimesCard card = TimesCard(10);
+            item = Item(10);
+            Assert.True(Members.ApplyCard(null, card, new[] { item }, Data, null, null, null, null, null, null, null, null, null, null, null));
+            return card;
+        }
+
         protected static T One<T>(string where = "") => All<T>("from " + typeof(T).Name + " " + where).Single();
 
         protected static T Stored<T>(T row) where T : BasicInfo => Reload<T>(row.Id);
@@ -44,18 +60,22 @@ namespace XManager.Tests.MemberTransactions
 
         protected MemberTimesCardServiceMatter Service(string card, string shop = "S001") => new MemberTimesCardServiceMatter { TimesCardCode = card, UnitCode = "001", MemberNum = Data.MemberCode, ShopCode = shop, MemberShopCode = "S001", EmployeeNum = "0001", ServiceTime = DateTime.Now, AddDate = DateTime.Now };
 
+        protected XManager.Model.MemberIntegralDetailInfo Points(int points) => new XManager.Model.MemberIntegralDetailInfo { MemberCode = Data.MemberCode, Integral = points, ShopCode = "S001" };
+
         protected CardModifiedLog Log(string what) => new CardModifiedLog { MemberCode = Data.MemberCode, Opertaion = what, ShopCode = "S001", AddDate = DateTime.Now };
 
         protected static ConsumptionRoyalty Commission(ConsumptionInformation line, decimal money) => XManager.Tests.Tickets.TicketTests.Royalty(line, "0001", money);
 
         /// <summary>
-        /// A held order of the member with employee 0001 working on it, and a reminder for it.
+        /// A held order of the member with employee 0001 working on it and a reminder, marked
+        /// released (archived) as the sale form does when it settles it.
         /// </summary>
-        protected OperationSuspend Hold()
+        protected OperationSuspend Held()
         {
             OperationSuspend order = new OperationSuspend { OperationType = "开单", MemberCode = Data.MemberCode, MemberName = "张三", ShopCode = "S001", Content = "面护" };
             Assert.True(new OperationSuspendControl().Suspend(order, new List<EmployeeWorkingState> { new EmployeeWorkingState { EmployeeCode = "0001", MemberCode = Data.MemberCode, ShopCode = "S001" } }));
             Assert.True(new SuspendRemindControl().SaveSuspendRemind(new[] { new SuspendRemind { TicketCode = order.TicketCode, RemindContent = "加钟", remindtime = DateTime.Now, startTime = DateTime.Now } }));
+            order.State = 1;
             return order;
         }
 
