@@ -889,9 +889,9 @@ namespace XManager.Logic
             query.SetAnsiString("shopCode", RunTimeData.Instance.LocalShop.ShopCode ?? "");
             query.SetAnsiString("ticketNum", string.Format("ckxf{0}%", DateTime.Today.ToString("yyyyMMdd")));
             int num = 1;
-            // count(*) is an int on SQL Server and a long on the stand-in; the +1 makes the first
-            // number of the day 001.
-            num = Convert.ToInt32(query.List()[0]) + 1;
+            // count(*) comes back boxed as an int here; the +1 makes the first number of the day
+            // 001.
+            num = (int)query.List()[0] + 1;
             string newCode = string.Format("ckxf{0}{1}", DateTime.Today.ToString("yyyyMMdd"), num.ToString("000"));
             session.Close();
 
@@ -909,7 +909,7 @@ namespace XManager.Logic
             query.SetAnsiString("shopCode", RunTimeData.Instance.LocalShop.ShopCode ?? "");
             query.SetAnsiString("ticketNum", string.Format("kdckxf{0}%", DateTime.Today.ToString("yyyyMMdd")));
             int num = 1;
-            num = Convert.ToInt32(query.List()[0]) + 1;
+            num = (int)query.List()[0] + 1;
             string newCode = string.Format("kdckxf{0}{1}", DateTime.Today.ToString("yyyyMMdd"), num.ToString("000"));
             session.Close();
 

@@ -52,8 +52,8 @@ namespace XManager.DAL
         /// </summary>
         public static ISession OpenSession(ConnectionTargetType connectionTarget)
         {
-            ISession writer;
-            if (_openWriters != null && _openWriters.TryGetValue(connectionTarget, out writer) && writer.IsOpen)
+            ISession writer = OpenWriter(connectionTarget);
+            if (writer != null)
             {
                 return writer.SessionWithOptions().Connection().OpenSession();
             }
@@ -71,7 +71,7 @@ namespace XManager.DAL
             {
                 _openWriters = new Dictionary<ConnectionTargetType, ISession>();
             }
-            if (!_openWriters.ContainsKey(connectionTarget))
+            if (OpenWriter(connectionTarget) == null)
             {
                 _openWriters[connectionTarget] = session;
             }
@@ -79,8 +79,26 @@ namespace XManager.DAL
 
         private static bool JoinsWriter(ConnectionTargetType connectionTarget)
         {
+            return OpenWriter(connectionTarget) != null;
+        }
+
+        /// <summary>
+        /// The session of this thread's writer on the target, if it is still open on the target's
+        /// database file; a writer left behind open on another file is forgotten.
+        /// </summary>
+        private static ISession OpenWriter(ConnectionTargetType connectionTarget)
+        {
             ISession writer;
-            return _openWriters != null && _openWriters.TryGetValue(connectionTarget, out writer) && writer.IsOpen;
+            if (_openWriters == null || !_openWriters.TryGetValue(connectionTarget, out writer))
+            {
+                return null;
+            }
+            if (writer.IsOpen && writer.Connection.DataSource == UserConfig.GetDatabaseFile(connectionTarget))
+            {
+                return writer;
+            }
+            _openWriters.Remove(connectionTarget);
+            return null;
         }
 
         internal static void LeaveWriter(ConnectionTargetType connectionTarget, ISession session)
