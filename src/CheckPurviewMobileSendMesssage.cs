@@ -148,8 +148,11 @@ namespace XManager.Logic
                     mobileLists.Add(item);
                 }
             }
-            // Any type not named above yields an empty list, so the caller logs every number as
-            // refused and sends nothing.
+            else
+            {
+                // The app's notices (MemberCard, 库存报警通知, …) are gated by the push settings.
+                mobileLists.AddRange(mobileList);
+            }
             return mobileLists;
         }
         /// <summary>

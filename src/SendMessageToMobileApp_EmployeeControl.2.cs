@@ -271,7 +271,7 @@ namespace XManager.Logic
                          if (employeePhone != "")
                          {
                              List<SendMobile> ListSingle = new List<SendMobile>();
-                             EmployeeInfo singleEmployeeInfo = new EmployeeControl().NewLoadByPhone(title, techCode);
+                             EmployeeInfo singleEmployeeInfo = new EmployeeControl().NewLoadByPhone(employeePhone, techCode);
                              ListSingle.Add(new SendMobile(employeePhone, enumPointType.员工, title, (singleEmployeeInfo == null ? "" : singleEmployeeInfo.EmployeeNum), (singleEmployeeInfo == null ? "" : singleEmployeeInfo.Name), "", ""));
                              NotificationInfo notificationInfo1 = new NotificationInfo(dataId, techCode, techName, msgCode, title, 1, groupName, otherArgs, ListSingle, EnuMessageType.WeChatMessageTemplate, "todayselfperformancesummary", "");
                              checkPurviewMobileSendMesssage.SendMessageByMobile(notificationInfo1);
@@ -486,7 +486,7 @@ namespace XManager.Logic
                     if (tSendMsg != "")
                     {
                         List<SendMobile> ListSingle = new List<SendMobile>();
-                        EmployeeInfo singleEmployeeInfo = new EmployeeControl().NewLoadByPhone(tSendMsg, techCode);
+                        EmployeeInfo singleEmployeeInfo = new EmployeeControl().NewLoadByPhone(employeeTel.TrimEnd(','), techCode);
                         ListSingle.Add(new SendMobile(employeeTel.TrimEnd(','), enumPointType.员工, title, (singleEmployeeInfo == null ? "" : singleEmployeeInfo.EmployeeNum), (singleEmployeeInfo == null ? "" : singleEmployeeInfo.Name), "", ""));
                         NotificationInfo notificationInfo = new NotificationInfo(dataId, techCode, techName, msgCode, title, 1, groupName, otherArgs, ListSingle, EnuMessageType.WeChatMessageTemplate, "todaystaffattendance", "");
                         checkPurviewMobileSendMesssage.SendMessageByMobile(notificationInfo);

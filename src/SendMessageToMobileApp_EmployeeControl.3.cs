@@ -5,8 +5,6 @@ using XManager.DAL;
 using XManager.Model;
 using XManager.Common;
 using XManager.WebService.GeTuiService;
-using XManager.RunTime;
-using XManager.RecordLogClient;
 
 namespace XManager.Logic
 {
@@ -209,7 +207,7 @@ namespace XManager.Logic
             if (pushSendMessageControl.CanSend(enumFuntionType.Supplement))
             {
                 int count = 0;
-                IList<PushSendParameter> addresses = pushSendMessageControl.GetEmployeeList(enumFuntionType.Supplement);
+                IList<EmployeeInfo> addresses = pushSendMessageControl.GetEmployeeList(enumFuntionType.Supplement);
                 string content = "补卡：" + Environment.NewLine;
                 content += string.Format("于{0},会员{1},您的会员卡号由{2}更换为{3}。",
                     DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), memberdata.Name, oldEntityCode, newEntityCode);

@@ -6,7 +6,6 @@ using XManager.Model;
 using XManager.Model.ServiceModel;
 using XManager.WebService;
 using XManager.Common;
-using XManager.RunTime;
 using XManager.WebService.GeTuiService;
 
 namespace XManager.Logic
@@ -386,7 +385,7 @@ namespace XManager.Logic
                         // card row, so a member with two low cards produces two alerts.
                         foreach (SendMobile phoneNum in sendMobileEmployeeQueue)
                         {
-                            sendMobileQueue.Enqueue(new SendMobile(phoneNum.Mobile, phoneNum.PointType, serverContent, phoneNum.EmployeeCode, phoneNum.EmployeeName, row[12].ToString(), row[1].ToString()));
+                            sendMobileQueue.Enqueue(new SendMobile(phoneNum.Mobile, phoneNum.PointType, serverContent, phoneNum.EmployeeCode, phoneNum.EmployeeName, row[13].ToString(), row[1].ToString()));
                         }
                         //向维系的营业员终端发送
                         string serviceCode = maintainSeller == null ? "" : maintainSeller.Phone;

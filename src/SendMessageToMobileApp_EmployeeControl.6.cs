@@ -7,8 +7,8 @@ using System.Collections;
 using XManager;
 using XManager.Common;
 using XManager.Model;
-using XManager.RunTime;
 using XManager.DAL;
+using MemberInfo = XManager.Model.MemberInfo;
 using XManager.WebService.GeTuiService;
 
 namespace XManager.Logic
@@ -871,7 +871,7 @@ namespace XManager.Logic
                         IList mlist = MemberControl.Instance().GetLostMember(mindate, maxdate);
 
 
-                        if (mlist != null || mlist.Count > 0)
+                        if (mlist != null && mlist.Count > 0)
                         {
                             foreach (object[] m in mlist)
                             {

@@ -4,7 +4,6 @@ using XManager.Model;
 using XManager.Logic;
 using XManager.WebService.GeTuiService;
 using XManager.Common;
-using XManager.RecordLogClient;
 
 namespace XManager.SMS
 {
@@ -147,6 +146,7 @@ namespace XManager.SMS
                 // outcome.
                 sendrecord.SendState = boolean;
                 sendrecord.SendResion = _type;
+                sendrecord.ShopCode = RunTimeData.Instance.LocalShop.ShopCode;
                 sendrecordlogic.Save(sendrecord);
                 if (!boolean)
                 {
@@ -212,6 +212,7 @@ namespace XManager.SMS
                 sendrecord.SendDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 sendrecord.SendState = boolean;
                 sendrecord.SendResion = _type;
+                sendrecord.ShopCode = RunTimeData.Instance.LocalShop.ShopCode;
                 // The log entry stores the outcome of the send in SendState.
                 sendrecordlogic.Save(sendrecord);
                 // The return value is true once the send and the log entry both finish without

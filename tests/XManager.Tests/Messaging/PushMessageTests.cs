@@ -53,7 +53,7 @@ namespace XManager.Tests.Messaging
         }
 
         [Fact]
-        public void FailedPushIsLoggedUnsentAndOtherMessageTypesReachNobody()
+        public void FailedPushIsLoggedUnsentAndTheAppsNoticesGoThrough()
         {
             StartShop();
             CheckPurviewMobileSendMesssage check = new CheckPurviewMobileSendMesssage();
@@ -66,8 +66,9 @@ namespace XManager.Tests.Messaging
 
             GeTuiControl.Reachable = true;
             Assert.True(check.SendMessageByMobile(new NotificationInfo("T02", "S001", "总店", "卡", "", 1, "", "", member, EnuMessageType.MemberCard)));
-            Assert.Empty(GeTuiControl.Pushes);
-            Assert.Single(MessageInfoHelp.Saved);
+            // the app's notice types pass the purview filter (unmended, every one was refused)
+            Assert.Equal("13800000000", GeTuiControl.Pushes.Single().Mobile);
+            Assert.Equal(2, MessageInfoHelp.Saved.Count);
         }
 
         [Fact]
