@@ -199,5 +199,39 @@ namespace XManager.Tests.Messaging
             _send.SendMemberLostChangeState();
             Assert.Equal(7, GeTuiControl.Pushes.Count);
         }
+
+        [Fact]
+        public void LowTimesCardsAndBookingsAreSentToTheServingEmployeeAndTheStaff()
+        {
+            StartShop();
+            EmployeeInfo[] team = Team();
+            Allow(team[0], team[1], enumFuntionType.Mobile次卡, enumFuntionType.TodayReservationEmployee, enumFuntionType.TommrowReservationEmployee);
+            Setting("次卡剩余次数", "3");
+            MemberInfo zhang = Members.LoadMemberInfo(Customer("张三", "1001").MemberCode);
+            TimesCardControl times = new TimesCardControl();
+            times.Save(new MemberTimesCard { Code = "T1", MemberCode = zhang.MemberNum, MemberName = "张三", CardTypeName = "护理卡", ShopCode = "S001", AllTimes = 10, ResidualTimes = 2, CardState = true, CardFollowUpState = true });
+            times.Save(new MemberTimesCard { Code = "T2", MemberCode = zhang.MemberNum, MemberName = "张三", CardTypeName = "美甲卡", ShopCode = "S001", AllTimes = 5, ResidualTimes = 1, CardState = true, CardFollowUpState = true });
+            DateTime soon = DateTime.Now.AddMinutes(2), tomorrow = DateTime.Today.AddDays(1).AddHours(14);
+            Booking("Y1", zhang, team[2], soon);
+            Booking("Y2", zhang, team[2], tomorrow);
+            List<string> progress = new List<string>();
+            SendMessageToMobileApp_EmployeeControl send = new SendMessageToMobileApp_EmployeeControl(progress.Add);
+
+            send.SendTimesCardResdual();
+            send.NewSendTimesCardResdual();
+            send.SendTodayReservations();
+            send.SendTommorrowReservations();
+
+            Func<string, string> low = cards => "139甲|次卡剩余次数:" + NL + "会员张三的(次卡) " + cards + "低于最小警报值3次,负责员工：丙,请做好跟进。";
+            string both = low("【护理卡】,现剩余次数2次,【美甲卡】,现剩余次数1次,");
+            Assert.Equal(new[] { low("护理卡"), low("护理卡").Replace("甲|", "丙|"), low("美甲卡"), low("美甲卡").Replace("甲|", "丙|"), both, both.Replace("甲|", "丙|") }, Got(EnuMessageType.提醒通知));
+            // every alert names the customer (unmended, the staff's copy carried the follow-up flag)
+            Assert.All(GeTuiControl.Pushes, p => Assert.Equal(("00001", "张三"), (p.Recipient.CustomerCode, p.Recipient.CustomerName)));
+            Assert.Equal(3, progress.Count);
+            Func<DateTime, string> booked = at => "{\"memberName\":\"张三\",\"reservationTime\":\"" + at.AddMinutes(-30).ToString("HH:mm") + "-" + at.ToString("HH:mm")
+                + "\",\"employeeName\":\"丙\",\"unitName\":\"面部护理\",\"equipment\":\"\",\"room\":\"A1\",\"memo\":\"\"}";
+            Assert.Equal(new[] { "139丙|" + booked(soon), "139甲|" + booked(soon), "139乙|" + booked(soon), "139丙|" + booked(tomorrow), "139甲|" + booked(tomorrow), "139乙|" + booked(tomorrow) },
+                Got(EnuMessageType.EmployeeMessage));
+        }
     }
 }
