@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using XManager.Logic;
+using XManager.SMS;
 using XManager.Model;
 using XManager.SMSInterface;
 using XManager.Tests.Members;
@@ -117,6 +118,108 @@ namespace XManager.Tests.Messaging
             Assert.Equal(new[] { bought, served }, Shown("139乙").Take(2));
             Assert.Equal(new[] { bought, served, "沟通提醒：" + NL + "员工：甲，请及时记录与顾客张三的沟通内容。" }, Shown("139甲"));
             Assert.Equal("沟通提醒：" + NL + "员工：乙，请及时记录与顾客张三的沟通内容。", Shown("139乙")[2]);
+        }
+
+        [Fact]
+        public void ThresholdAlertsGoOutWhenABillOrADebtCrossesTheSetting()
+        {
+            MemberInfo zhang = Start(enumFuntionType.OweAndConsumption, enumFuntionType.MemberPurchas, enumFuntionType.SalesOut, enumFuntionType.MemberStateChange);
+            Setting("欠款大于本单消费额", "30"); Setting("欠款总额大于多少元时", "5000"); Setting("店内产生销售额大于多少时", "500");
+            ConsumptionForPayMatter owed = Pay("070", 300, "欠款"), cash = Pay("010", 700, "现金");
+            owed.ConsumptionCode = "xf1";
+            MemberData data = Members.GetMemberData(zhang.MemberNum, "S001");
+            data.Arrearage = 5200;
+            ConsumptionInformation newCard = Line("办会员卡", "金卡", 1000, zhang.MemberNum);
+            newCard.MemberName = "张三";
+            (zhang.ShopName, zhang.MemberState) = ("总店", "流失");
+
+            _send.SendArrearageOutSales(new[] { owed, cash });
+            _send.SendArrearageOut(data, 4800);
+            _send.SendArrearageOut(data, 5200);
+            _send.SendSalesOut(new[] { Pay("010", 1000, "现金") }, new[] { newCard }, zhang, "100");
+            _send.SendMemberStateChange(zhang, "正常");
+
+            string[] shown =
+            {
+                "欠款大于本单消费额: " + NL + "总店,单号：xf1，顾客在本单消费欠款占比为30.0%，请予关注",
+                "欠款总额大于多少元时: " + NL + "总店,顾客张三，当前总欠款为5200元，请予关注并做好追款方案",
+                "店内产生销售额大于多少时: " + NL + "总店，顾客张三（手机1001）办理一张金卡名（会员卡名称）,充值1000元配送100元，现金付1000",
+                "顾客状态变化提醒:\n总店,顾客张三(手机1001)的状态，由正常修改为流失，请予关注。",
+            };
+            Assert.Equal(shown, Shown("139甲"));
+            Assert.Equal(shown, Shown("139乙"));
+            Assert.Equal(8, GeTuiControl.Pushes.Count);
+        }
+
+        [Fact]
+        public void TextsAndCouponsAreRelayedToTheApp()
+        {
+            MemberInfo zhang = Start(enumFuntionType.Mobile短信, enumFuntionType.Mobile优惠券, enumFuntionType.UseCouponMessage);
+            CouponControl coupons = new CouponControl();
+            CouponTypeInfo type = coupons.setCouponTypeInfo("满100减20", 20, "满100可用", DateTime.Today, DateTime.Today.AddDays(30), "M100");
+            type.ShopCode = "S001";
+            Assert.True(coupons.SaveCouponType(type));
+
+            Assert.True(_send.SendMessageInfo(new[] { new SendInfo { Tel = "1001", Resion = "生日快乐" }, new SendInfo { Tel = "1999", Resion = "不是会员" }, new SendInfo { Tel = "1001", Resion = "" } }));
+            Assert.True(_send.SendCouponMessageinfo("送您一张券", coupons.GetCouponTypeInfoList("S001"), new[] { zhang }, "0001", "甲"));
+            CouponInfo coupon = coupons.GetCouponInfoList("S001", zhang.MemberNum).Single();
+            coupon.UseMemberName = "张三";
+            Assert.True(_send.SendUseCouponMessageinfo(coupon, zhang));
+
+            Assert.Equal(new[] { "139甲|生日快乐", "139乙|生日快乐", "1001|生日快乐" }, Got(EnuMessageType.手机短信信息通知));
+            Assert.Equal(new[] { "139甲", "139乙", "1001" }, GeTuiControl.Pushes.Where(p => p.Type == EnuMessageType.优惠券通知).Select(p => p.Mobile));
+            Assert.Equal(new[] { "139甲", "139乙", "1001" }, GeTuiControl.Pushes.Where(p => p.Type == EnuMessageType.UseCouponMessage).Select(p => p.Mobile));
+            Dictionary<string, string> sent = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(Shown("1001")[1]),
+                used = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(Shown("1001")[2]);
+            Assert.Equal(("满100减20", "20", DateTime.Today.AddDays(30).ToString("yyyy-MM-dd"), "送您一张券", "0"), (sent["couponName"], sent["price"], sent["efficaciousEndTime"], sent["message"], sent["state"]));
+            Assert.Equal(("满100减20", "张三", "0"), (used["couponName"], used["useMemberName"], used["state"]));
+        }
+
+        [Fact]
+        public void AConsumptionTextWaitsForAnEnabledAccountWithBalanceThenIsSentAndLogged()
+        {
+            StartShop();
+            RunTimeData.Instance.CurrentOperator = Hire("甲");
+            MemberInfo zhang = Register("张三", "1001");
+            Setting("店标识", "K001");
+            new SMSManagerControl().Save(new SMSManager { Name = "消费", Type = 2 });
+            List<string> told = new List<string>();
+            Func<SendMessage> text = () => new SendMessage { Member = zhang, OnAfterSendSMSEvent = (sent, error) => told.Add(sent + ":" + error) }.SetContent("您本次消费100元").SetTypeOrResion("消费");
+            Assert.False(text().CanSend());
+
+            SendMessageControl.SetAccount("K001", true, 0);
+            SendMessage sms = text();
+            Assert.True(sms.CanSend() && sms.AutSendSMS);
+            sms.Consumpsend(null);
+            SendMessageControl.SetAccount("K001", true, 5);
+            sms.Consumpsend(null);
+
+            Assert.Equal(new[] { "False:您的短信余额为0条，不足本次发送，请及时充值！", "True:" }, told);
+            SendMessageControl.Text sentText = SendMessageControl.Texts.Single();
+            Assert.Equal(("1001", "您本次消费100元", "0001", EnuMessageType.Consumption), (sentText.Mobile, sentText.Content, sentText.OperatorNum, sentText.Type));
+            Assert.Equal(4, new SendMessageControl().CheckUserLeftMessageCount("K001"));
+            SendRecords logged = new SendRecordControl().GetSendRecords(DateTime.Today, DateTime.Today, "S001").Single();
+            Assert.Equal(("1001", true, "消费", "甲"), (logged.SendTel, logged.SendState, logged.SendResion, logged.OperatorName));
+        }
+
+        [Fact]
+        public void AlarmTextsGoToTheConfiguredNumbersInTheBackground()
+        {
+            StartShop();
+            RunTimeData.Instance.CurrentOperator = Hire("甲");
+            new SystemConfigurationWriter_ToDB().SetConfiguration("短信报警", new SystemConfig { OnOff = true, Value1 = "13900000001", Value2 = "", Value3 = "13900000003", Value4 = "", Value5 = "" }).Flash();
+            SendMessageControl.SetAccount("S001", true, 10);
+
+            List<string> failed = new List<string>();
+            new SendMessageManager().SendAlertSMSAsyn("库存不足", (sent, error) => failed.Add(error));
+
+            for (int i = 0; i < 100 && new SendRecordControl().GetSendRecords(DateTime.Today, DateTime.Today, "S001").Count < 2; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.Equal(new[] { "13900000001|库存不足|Alarm", "13900000003|库存不足|Alarm" }, SendMessageControl.Texts.Select(t => t.Mobile + "|" + t.Content + "|" + t.Type));
+            Assert.Empty(failed);
+            Assert.Equal(new[] { "短信报警", "短信报警" }, new SendRecordControl().GetSendRecords(DateTime.Today, DateTime.Today, "S001").Select(r => r.SendResion));
         }
     }
 }

@@ -137,7 +137,7 @@ namespace XManager.Tests.Messaging
             return new[] { jia, yi, bing };
         }
 
-        private static void Setting(string key, string value1, string value2 = "") =>
+        internal static void Setting(string key, string value1, string value2 = "") =>
             new SystemConfigurationWriter_ToDB().SetConfiguration(key, new SystemConfig { OnOff = true, Value1 = value1, Value2 = value2 }).Flash();
 
         [Fact]
