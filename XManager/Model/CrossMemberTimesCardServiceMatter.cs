@@ -3,7 +3,6 @@ using System;
 namespace XManager.Model
 {
     /// <summary>
-    /// 跨店次卡服务记录
     /// 跨店次卡服务：a times-card service row received from another shop.
     /// </summary>
     public class CrossMemberTimesCardServiceMatter : BasicInfo
