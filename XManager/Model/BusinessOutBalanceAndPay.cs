@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 收支记录：one daily income or expense entry.
+    /// </summary>
     public class BusinessOutBalanceAndPay : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

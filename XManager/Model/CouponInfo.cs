@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 优惠券
+    /// </summary>
     public class CouponInfo : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 优惠券操作日志
+    /// </summary>
     public class CouponLogInfo : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

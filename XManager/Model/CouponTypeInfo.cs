@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 优惠券类型
+    /// </summary>
     public class CouponTypeInfo : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

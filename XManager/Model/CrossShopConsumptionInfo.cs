@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 跨店消费记录：a consumption line received from another shop.
+    /// </summary>
     public class CrossShopConsumptionInfo : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 自定义次卡类型
+    /// </summary>
     public class CustomizationTimesCardInfo : BasicInfo
     {
         public virtual string Code { get; set; }

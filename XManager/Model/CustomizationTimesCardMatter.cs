@@ -1,5 +1,8 @@
 namespace XManager.Model
 {
+    /// <summary>
+    /// 自定义次卡类型的项目
+    /// </summary>
     public class CustomizationTimesCardMatter : BasicInfo
     {
         public virtual decimal Performance { get; set; }

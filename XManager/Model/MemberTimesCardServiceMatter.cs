@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 次卡服务记录：one use of a times-card item.
+    /// </summary>
     public class MemberTimesCardServiceMatter : BasicInfo, IChain, XManager.Common.Interface.IMemberTimesCardServiceMatter
     {
         public virtual DateTime AddDate { get; set; }

@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// POS关联单据
+    /// </summary>
     public class POSRelationTicket : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

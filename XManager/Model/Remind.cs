@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 提醒：one row of the day's reminder table.
+    /// </summary>
     public class Remind : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 短信发送记录
+    /// </summary>
     public class SendRecords : BasicInfo
     {
         public virtual string OperatorCode { get; set; }

@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 挂单提醒
+    /// </summary>
     public class SuspendRemind : BasicInfo
     {
         public virtual string RemindContent { get; set; }

@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 次卡变动记录
+    /// </summary>
     public class TimesCardChangeInfo : BasicInfo
     {
         public virtual string Memo { get; set; }

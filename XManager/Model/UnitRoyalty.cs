@@ -2,6 +2,9 @@ using System;
 
 namespace XManager.Model
 {
+    /// <summary>
+    /// 单项提成：an item's commission setting for one position.
+    /// </summary>
     public class UnitRoyalty : BasicInfo
     {
         public virtual DateTime AddDate { get; set; }

@@ -1,5 +1,8 @@
 namespace XManager.Model
 {
+    /// <summary>
+    /// 次卡记录
+    /// </summary>
     public class r_MemberTimesCard : BasicInfo
     {
         public virtual string Nid { get; set; }
