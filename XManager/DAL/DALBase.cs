@@ -139,6 +139,7 @@ namespace XManager.DAL
                     db.ConnectionString = "Data Source=:memory:";
                     db.KeywordsAutoImport = Hbm2DDLKeyWords.None;
                 });
+                configuration.SetProperty(NHibernate.Cfg.Environment.QueryTranslator, typeof(KeywordAliasQueryTranslatorFactory).AssemblyQualifiedName);
                 configuration.AddMapping(XManagerMapping.Compile());
                 _configuration = configuration;
             }

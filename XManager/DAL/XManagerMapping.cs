@@ -11,7 +11,7 @@ namespace XManager.DAL
     /// 映射：every class of XManager.Model (and of its performance results namespace
     /// EmployeeServicePerformanceEarningTotal) that derives from BasicInfo is mapped by convention to
     /// the table "tb" + class name (or the name src/'s SQL gives it below), with the identity key
-    /// Id and every property a column of the same name.
+    /// Id and every property a column of the same name (but for the few listed below).
     /// </summary>
     public static class XManagerMapping
     {
@@ -33,6 +33,21 @@ namespace XManager.DAL
         /// Entities whose table has no SID column (src/'s SQL reads them without one).
         /// </summary>
         private static readonly HashSet<string> _withoutSID = new HashSet<string> { "TransTable" };
+
+        /// <summary>
+        /// Properties the code works out and no table stores (src/'s SQL lists the table's columns
+        /// without them).
+        /// </summary>
+        private static readonly HashSet<string> _notStored = new HashSet<string> { "MemberInfo.LastServerEmployeeName" };
+
+        /// <summary>
+        /// Properties stored under another column name: src/'s SQL names an unqualified JobCode
+        /// where tbConsumptionRoyalty is joined with tbEmployeeInfo, so that table has no JobCode.
+        /// </summary>
+        private static readonly Dictionary<string, string> _columnNames = new Dictionary<string, string>
+        {
+            { "ConsumptionRoyalty.JobCode", "RoyaltyJobCode" },
+        };
 
         /// <summary>
         /// The entities stored in tables (those read from a view left out).
@@ -77,13 +92,27 @@ namespace XManager.DAL
                 }
                 map.Id(type.GetProperty("Id"), id => id.Generator(Generators.Native));
             };
+            mapper.BeforeMapProperty += (inspector, member, map) =>
+            {
+                string column;
+                if (_columnNames.TryGetValue(member.LocalMember.DeclaringType.Name + "." + member.LocalMember.Name, out column))
+                {
+                    map.Column(column);
+                }
+            };
             HbmMapping mapping = mapper.CompileMappingFor(MappedTypes);
             // Class names come namespace-qualified once the mapped types span two namespaces.
-            foreach (HbmClass map in mapping.RootClasses.Where(c => _withoutSID.Contains(c.Name.Split(',')[0].Split('.').Last())))
+            foreach (HbmClass map in mapping.RootClasses)
             {
-                map.Items = map.Items.Where(item => !(item is HbmProperty && ((HbmProperty)item).Name == "SID")).ToArray();
+                string name = map.Name.Split(',')[0].Split('.').Last();
+                map.Items = map.Items.Where(item => !(item is HbmProperty && IsLeftOut(name, ((HbmProperty)item).Name))).ToArray();
             }
             return mapping;
+        }
+
+        private static bool IsLeftOut(string entity, string property)
+        {
+            return (property == "SID" && _withoutSID.Contains(entity)) || _notStored.Contains(entity + "." + property);
         }
     }
 }

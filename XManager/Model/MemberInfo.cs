@@ -99,5 +99,20 @@ namespace XManager.Model
         /// 锁定门店编码
         /// </summary>
         public virtual string LockedShopCode { get; set; }
+
+        /// <summary>
+        /// 锁定门店名称
+        /// </summary>
+        public virtual string LockedShopName { get; set; }
+
+        /// <summary>
+        /// 身份证号
+        /// </summary>
+        public virtual string MemberIDCard { get; set; }
+
+        /// <summary>
+        /// 相关信息
+        /// </summary>
+        public virtual string RelevantInfo { get; set; }
     }
 }

@@ -40,5 +40,8 @@ namespace XManager.Model
 
         /// <summary>实体卡号</summary>
         public virtual string EntityCardCode { get; set; }
+
+        /// <summary>备注（退卡时为“此卡已退”）</summary>
+        public virtual string Memo { get; set; }
     }
 }

@@ -17,11 +17,9 @@ namespace XManager.Tests.Members
         {
             StartShop();
             MemberInfo zhang = Register("张三", "1", "E01");
-            zhang.LastServerEmployeeName = "小王";
-            Members.Update(zhang);
             Members.GetData("INSERT", null);
             IList<ExtentMember> first = Members.LoadExetentMemberValidList(5, false);
-            Assert.Equal(("张三", "E01", "小王"), (first.Single().Name, first.Single().EntityCardCode, first.Single().LastServerEmployeeName));
+            Assert.Equal(("张三", "E01"), (first.Single().Name, first.Single().EntityCardCode));
             first[0].Name = "改";
             Assert.Equal("张三", Cached().Single().Name);
 

@@ -129,5 +129,34 @@ namespace XManager.Tests.Members
             Assert.Empty(Members.GetAllMemberInfoList("S001", 500));
             Assert.Single(Members.GetAllMemberDataList("S001", -1));
         }
+
+        [Fact]
+        public void AnEmployeesMembersCardHoldersAndOpenGiftsAreListed()
+        {
+            StartShop();
+            MemberInfo zhang = Register("张三", "1"), li = Register("李四", "2");
+            zhang.ServiceEmployeeCode = "01";
+            zhang.MemberIDCard = "110";
+            Members.Update(zhang);
+            CardRows.Card("hyk1", zhang.MemberNum, balance: 120m);
+            MemberData data = Members.GetMemberData(zhang.MemberNum, "S001");
+            data.Arrearage = 30m;
+            Members.Update(data);
+
+            MemberInfo found = Members.NewGetMemberInfoByEmployeeCode("01", "S001", "正常").Single();
+            Assert.Equal(("张三", 120m, "110"), (found.Name, decimal.Parse(found.Unit1), found.MemberIDCard));
+            Assert.Equal(2, Members.NewGetMemberInfoByEmployeeCode("", "S001", "正常").Count);
+            Assert.Equal("张三", ((object[])Members.NewGetMemberInfoByEmployeeCodeToEasy("01", "S001", "正常").Cast<object>().Single())[2]);
+            Assert.Equal("张三", Members.NewGetMemberInfoByEmployeeCodeWX("", "S001", 30m).Single().Name);
+            Assert.Equal("张三", Members.QueryMemberList("S001", true, false, -1, -1, -1).Single().Name);
+
+            CardRows.Item("ck1", "U1", 5, 3);
+            CardRows.Store(new MemberTimesCardItem { TimesCardCode = "ck2", ResidualTimes = 3, Memo = "此卡已退", ShopCode = "S001" });
+            foreach (MemberInfo member in new[] { zhang, li })
+            {
+                CardRows.Store(new LargessInfo { LargessType = "赠送项目", SpecialPescription = "", Ticket = "zs" + member.Id, LinkTicket = member == zhang ? "ck1" : "ck2", MemberCode = member.MemberNum, ShopCode = "S001" });
+            }
+            Assert.Equal("张三", Members.LoadbyFromfrmCorrectPresented("赠送项目").Single().Name);
+        }
     }
 }

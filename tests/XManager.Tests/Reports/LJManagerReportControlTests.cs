@@ -238,6 +238,7 @@ namespace XManager.Tests.Reports
             Assert.Equal(new object[] { "E01", "张三", 2, 3, 66.67m }, Row(_control.GetEmployeeUnitTypeRate(Start, End, S, "101", "001"), 1));
             Assert.Equal(new object[] { "E01", "张三", 190m, 190m, 100m, 2, 95m }, One(_control.GetEmployeeUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
             Assert.Equal(new object[] { "E01", "张三", 2, 3, 66.67m }, Row(_control.GetEmployeeTopTenUnitTypeRate(Start, End, S, "", "101", "001")));
+            Assert.Equal(new object[] { "E01", "张三", 2, 3, 66.67m }, One(_control.GetEmployeeTopTenUnitTypeRate(Start, End, S, "01", "101", "001")));
             Assert.Equal(new object[] { S, 2, 5, 40m }, One(_control.GetShopUnitTypeRate(Start, End, S, "101", "001")));
             Assert.Equal(new object[] { S, 190m, 190m, 100m, 2, 95m }, One(_control.GetShopUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
         }
