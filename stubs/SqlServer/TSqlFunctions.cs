@@ -18,7 +18,10 @@ namespace XManager.Stubs.SqlServer
         {
             "yyyy-MM-dd HH:mm:ss.FFFFFFF", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm", "yyyy-MM-dd",
             "yyyy-MM-ddTHH:mm:ss.FFFFFFF", "yyyy-MM-ddTHH:mm:ss", "yyyyMMdd", "yyyyMMdd HH:mm:ss",
-            "yyyy/MM/dd HH:mm:ss.FFFFFFF", "yyyy/MM/dd HH:mm:ss", "yyyy/MM/dd", "yyyy-M-d H:m:s", "yyyy-M-d", "yyyy/M/d H:m:s", "yyyy/M/d"
+            "yyyy/MM/dd HH:mm:ss.FFFFFFF", "yyyy/MM/dd HH:mm:ss", "yyyy/MM/dd", "yyyy-M-d H:m:s", "yyyy-M-d", "yyyy/M/d H:m:s", "yyyy/M/d",
+            // SQL Server's default month/day/year order, as DateTime.ToString() writes it in an
+            // invariant or US culture.
+            "M/d/yyyy H:m:s", "M/d/yyyy h:m:s tt", "M/d/yyyy"
         };
 
         private static readonly Regex DateBlanks = new Regex(@" *([-/]) *");
