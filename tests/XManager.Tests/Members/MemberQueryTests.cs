@@ -48,6 +48,7 @@ namespace XManager.Tests.Members
             Assert.Equal(2, Members.GetMemberDataListWithDeleteState("E01").Count);
             Assert.Equal(new[] { "E02", "李四", "0" }, ((object[])Members.GetEnityCardCodeByMobile("13900000002", "S001")[0]).Select(v => v.ToString()));
             Assert.Empty(Members.GetEnityCardCodeByMobile("13900000002", "S002"));
+            Assert.Equal(new[] { "张三:E01" }, Members.GetMemberList(new[] { zhang, li }, Members.LoadMemberDataByMobileOrEntity("E01")).Select(m => m.Name + ":" + m.EntityCardCode));
         }
 
         [Fact]
