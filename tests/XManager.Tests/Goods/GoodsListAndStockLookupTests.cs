@@ -81,6 +81,7 @@ namespace XManager.Tests.Goods
             Assert.Equal(new[] { "0001" }, control.GetGoodsInfoList().Select(g => g.Code));
             Assert.Single(control.GetGoodsInfoListCode("0002"));
             Assert.Empty(control.GetGoodsInfoListCode("0003"));
+            Assert.Null(goods.NewLoadByGoods("0003", "S001"));
         }
     }
 }
