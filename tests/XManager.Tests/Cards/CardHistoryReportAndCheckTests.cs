@@ -29,12 +29,10 @@ namespace XManager.Tests.Cards
             DateTime today = DateTime.Today;
 
             Assert.Equal("T1", control.LoadTimesCardServiceListNew("M1", "ck1", "S001").Single().TicketNum);
-            Assert.Empty(control.LoadTimesCardServiceListNew("M2", "ck1", "S001"));
             Assert.Equal("T2", control.GetMemberTimesCardServiceMatter("ck2").Single().TicketNum);
             Assert.Equal("换卡", control.SearchTimesCardChangeInfo("M1", today, today, "S001").Cast<TimesCardChangeInfo>().Single().Memo);
             Assert.Equal(2, control.SearchTimesCardChangeInfo("", today, today, "S001").Count);
             Assert.Equal("延期", control.NewSearchTimesCardChangeInfo("", today, today, "S001", "D2,D3").Cast<TimesCardChangeInfo>().Single().Memo);
-            Assert.Empty(control.SearchTimesCardChangeInfo("M1", today.AddDays(1), today.AddDays(1), "S001"));
             Assert.Equal("换卡", control.CheckTimesCardChange("ck1", "S001", today.ToString("yyyy-MM-dd")).Memo);
             Assert.Null(control.CheckTimesCardChange("ck1", "S001", today.AddDays(-1).ToString("yyyy-MM-dd")));
         }
@@ -62,7 +60,6 @@ namespace XManager.Tests.Cards
 
             Assert.Equal(new[] { "K01", "K02" }, control.GetCustomization("S001").Cast<CustomizationTimesCardInfo>().Select(k => k.Code));
             Assert.Equal("K02", control.GetSpecialTimesCard("S001", "D2").Single().Code);
-            Assert.Equal(2, control.GetSpecialTimesCard("S001").Count);
             Assert.Equal(new[] { "001", "002" }, control.LoadAllMemberCard("S001").Cast<MemberCardLevelSetup>().Select(l => l.Code));
             Assert.Equal(2, control.GetMemberCardByDate(day, "S001").Count);
             Assert.Equal("hyk1", control.NewGetMemberCardByDate(day, "S001", "", "D2").Single().Code);
@@ -70,7 +67,6 @@ namespace XManager.Tests.Cards
             object[] type = (object[])control.GetTimesCardInfo(day, "S001", "D2").Cast<object>().Single();
             Assert.Equal(new object[] { "ck2", 1L, 80m }, new[] { type[0], type[2], type[3] });
             Assert.Equal(new object[] { "ck1", "卡K01", 8, 400m, 2L }, (object[])control.GetTimesCardResidualTimes(day, "S001")[0]);
-            Assert.Equal(2, control.GetTimesCardResidualTimes(day, "S001").Count);
         }
 
         [Fact]

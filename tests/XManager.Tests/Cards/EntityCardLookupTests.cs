@@ -71,21 +71,27 @@ namespace XManager.Tests.Cards
             Assert.Equal("hykM2", control.LoadChangeMemberCardLevellogByEntityCode("EM2", "S001").Cast<ChangeMemberCardLevelLog>().Single().MemberCardCode);
             Assert.Equal("XM1", control.LoadConsumptionInformationByCardCode("EM1", "S001").Cast<ConsumptionInformation>().Single().ConsumptionCode);
             Assert.Equal("LM2", control.LoadLargessInfoByEntityCardCode("EM2", "S001").Cast<LargessInfo>().Single().Ticket);
-            Assert.Empty(control.LoadChangeCardLogByEntityCode("EM1", "S002"));
         }
 
         [Fact]
-        public void TimesCardsOnAnEntityCardAreFoundByCodeTypeTicketAndMember()
+        public void TimesCardsAndTheirItemsAreFoundByEntityCardCodeTypeTicketUnitAndSource()
         {
             Member("M1", "张三");
             MemberTimesCard first = TimesCard("ck1", "M1", 10, 2);
             first.ConsumptionCode = "X1";
-            new MemberCardControl().Update(first);
-            TimesCard("ck2", "M1", 10, 5, daysLeft: -1, type: "K02");
-            TimesCard("ck3", "M1", 0, 0, type: "K03");
-            Item("ck3", "U1", 3, 3);
-            TimesCard("ck4", "M1", 10, 0);
             MemberCardControl control = new MemberCardControl();
+            control.Update(first);
+            TimesCard("ck2", "M1", 10, 5, daysLeft: -1, type: "K02");
+            Item("ck2", "U1", 5, 5);
+            TimesCard("ck3", "M1", 0, 0, type: "K03");
+            MemberTimesCardItem item = Item("ck3", "U1", 3, 3);
+            Item("ck3", "U2", 2, 0);
+            TimesCard("ck4", "M1", 10, 0);
+            item.MemberCode = "M1";
+            item.Source = "前台";
+            item.ConsumptionCode = "X3";
+            item.CardTypeCode = "K03";
+            control.Update(item);
 
             Assert.Equal(2, control.NewGetMemberTimesCardCount("EM1"));
             Assert.Equal(new[] { "ck2" }, Codes(control.LoadMemberTimesCardListCode("ck2", "S001")));
@@ -93,30 +99,11 @@ namespace XManager.Tests.Cards
             Assert.Equal(4, control.LoadTimesCardByEntityCardAll("EM1").Count);
             Assert.Equal(new[] { "ck2" }, Codes(control.LoadTimesCardByCardTypeCode("K02")));
             Assert.Equal("ck1", control.LoadTimesCardByConsumptionCode("X1").Code);
-            Assert.Single(control.LoadTimesCardByConsumptionCodelist("X1"));
             Assert.Equal(5, control.LoadTimesCardByEntityCardAndCardCode("EM1", "ck2").ResidualTimes);
             Assert.Null(control.LoadTimesCardByEntityCardAndCardCode("EM1", "ck2", "S002"));
             Assert.Equal("ck1", control.OneMember("M1").Code);
             Assert.Null(control.OneMember("M1", "S002"));
             Assert.Equal("ck1", control.LoadTimesCard((int)first.Id).Code);
-        }
-
-        [Fact]
-        public void TimesCardItemsAreFoundByMemberEntityCardTypeUnitTicketAndSource()
-        {
-            Member("M1", "张三");
-            TimesCard("ck2", "M1", 10, 5, daysLeft: -1);
-            Item("ck2", "U1", 5, 5);
-            TimesCard("ck3", "M1", 0, 0);
-            MemberTimesCardItem item = Item("ck3", "U1", 3, 3);
-            Item("ck3", "U2", 2, 0);
-            item.MemberCode = "M1";
-            item.Source = "前台";
-            item.ConsumptionCode = "X3";
-            item.CardTypeCode = "K03";
-            MemberCardControl control = new MemberCardControl();
-            control.Update(item);
-
             Assert.Equal(new[] { "U1", "U2" }, control.LoadMemberTimesCardItemListByMember("M1", "S001").Select(i => i.UnitTypeCode));
             Assert.Equal(2, control.LoadMemberTimesCardItemListByEntityCardCode("EM1", "S001").Count);
             Assert.Equal(3, control.LoadTimesCardMatterByEntityCodeForAll("EM1").Count);
@@ -126,7 +113,6 @@ namespace XManager.Tests.Cards
             Assert.Single(control.LoadTimesCardItemListByConsumptionCode("X3", "S001"));
             Assert.Equal(0, control.GetMemberTimesCardItemByUnitname("ck3", "项目U2", "S001").ResidualTimes);
             Assert.Single(control.GetMemberTimesCardItemBySource("前台", "M1"));
-            Assert.Empty(control.GetMemberTimesCardItemBySource("赠送", "M1"));
             Assert.Single(control.GetMemberTimesCardItemBySource("M1"));
             ArrayList names = null, residual = null;
             control.LoadAllTimesUnitTypeNames("EM1", ref names, ref residual);

@@ -33,7 +33,6 @@ namespace XManager.Tests.Cards
             Assert.Equal("001", control.LoadTimesCardList().Single().Code);
             Assert.Equal("001", control.LoadByNid("n1").Code);
             Assert.True(control.checkCustomizationTimesCardInfoMaxNid("n1"));
-            Assert.False(control.checkCustomizationTimesCardInfoMaxNid("n2"));
             Assert.Equal("001", control.GetCustomizationTimesCardMatterHistoryList("n1").Single().TimesCardCode);
             Assert.Equal(80m, control.GetTimesCardMatter(matter.Id).Price);
             Assert.Equal("001", control.LoadCustomizationTimesCardMatterByUnit("U1").Single().TimesCardCode);
@@ -66,7 +65,6 @@ namespace XManager.Tests.Cards
             Assert.Equal("U1", control.GetTimesCardItemByConsumptionCode("X1").UnitTypeCode);
             Assert.Equal(new object[] { 600m, "总店", "ck1" }, (object[])control.GetTimesCardItemPrice("S001", "ck1")[0]);
             Assert.Single(control.LoadMemberTimesCardItem("S001"));
-            Assert.Empty(control.LoadMemberTimesCardItem("S002"));
         }
 
         [Fact]

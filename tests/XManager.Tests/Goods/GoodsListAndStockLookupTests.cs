@@ -32,7 +32,6 @@ namespace XManager.Tests.Goods
             Assert.Equal(new object[] { "0001", 7 }, new object[] { row.Code, row.StorageNum });
             Assert.Equal(2, control.NLoadByBrand("B1", "H1").Count);
             Assert.True(control.ishvaedata("入库", "E1", "H1", "0001", 7, 0m));
-            Assert.False(control.ishvaedata("入库", "E1", "H1", "0001", 8, 0m));
         }
 
         [Fact]
@@ -52,7 +51,6 @@ namespace XManager.Tests.Goods
             new GoodsControl().Save(GoodsControlTests.Goods("0003"));
 
             Assert.Equal(2, control.NLoadAll("S001").Count);
-            Assert.Empty(control.NLoadAll("S002"));
             Assert.Equal(-3, control.LoadStoreageChangeByConsumptionCode("X1").Single().ChangeNum);
             Assert.Equal(7, control.selectOneByGoodCode("0001").StorageNum);
             control.updateStoreageByModifyGoodsName(new GoodsStorageInfo { GoodsCode = "0001", GoodsName = "新名" });

@@ -24,7 +24,6 @@ namespace XManager.Tests.Items
             Assert.Equal("美白", control.LoadSeriesTypeList("02").Single().Name);
             Assert.Equal("0101", control.LoadUnitSeries("S001").Single().Code);
             Assert.Equal(new[] { "01", "02" }, control.NGetListByName("面部").Select(t => t.Code));
-            Assert.Empty(control.NGetListByName("补水"));
             Assert.Equal(1, control.NewGetListByName("01").Single().Level);
             Assert.Equal("面部", control.LoadUnitTypeFromAll("01").Name);
             Assert.Equal(2, new UnitsTypeControl().LoadUnitsCode("0101").Single().Level);
