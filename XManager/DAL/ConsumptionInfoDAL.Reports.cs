@@ -337,7 +337,7 @@ namespace XManager.DAL
         public int GetCrossTimesCardChangeInfoNum(string timesCardCode, string shopCode, string consumptionDate)
         {
             DateTime day = DateTime.Parse(consumptionDate).Date;
-            return (int)Query<long>("select count(*) from MemberTimesCardServiceMatter where TimesCardCode = :card and ShopCode = :shop and AddDate >= :day and AddDate < :next and TicketNum not like '%-'",
+            return (int)Query<long>("select count(*) from MemberTimesCardServiceMatter s where s.TimesCardCode = :card and s.ShopCode = :shop and s.AddDate >= :day and s.AddDate < :next" + ValidUse,
                 "card", timesCardCode, "shop", shopCode, "day", day, "next", day.AddDays(1))[0];
         }
 

@@ -215,11 +215,16 @@ namespace XManager.DAL
         }
 
         /// <summary>
+        /// The HQL condition "times-card use s is valid" (neither a mirror nor cancelled).
+        /// </summary>
+        internal const string ValidUse = " and s.TicketNum not like '%-' and not exists (from MemberTimesCardServiceMatter x where x.TicketNum = concat(s.TicketNum, '-'))";
+
+        /// <summary>
         /// 会员最近的 code 次次卡消费，newest first
         /// </summary>
         public IList GetTimesCardConsumptionDatas(string memberCode, string shopCode, int code)
         {
-            HqlFilter filter = new HqlFilter("from MemberTimesCardServiceMatter s where s.MemberNum = :member and s.TicketNum not like '%-'", "member", memberCode).And("s.ShopCode = :shop", "shop", shopCode);
+            HqlFilter filter = new HqlFilter("from MemberTimesCardServiceMatter s where s.MemberNum = :member" + ValidUse, "member", memberCode).And("s.ShopCode = :shop", "shop", shopCode);
             return (IList)Query<MemberTimesCardServiceMatter>(filter.Text("order by s.AddDate desc, s.Id desc"), filter.Args).Take(code).ToList();
         }
 
