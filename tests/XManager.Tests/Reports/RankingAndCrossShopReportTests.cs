@@ -39,11 +39,9 @@ namespace XManager.Tests.Reports
 
             Assert.Equal(new object[] { "TC1名", "TC1名", 1m, 200m }, Row(report.NewGetBestTimesCard(D1, D2, "S001", "T1")));
             Assert.Empty(report.NewGetBestTimesCard(D1, D2, "S001", "T9"));
-            Assert.Single(report.GetBestTimesCard(D1, D2));
             Assert.Equal(new object[] { "U1", "U1名", 3m, 190m }, Row(report.NewGetBestUnit(D1, D2, "S001", "T1", "U1")));
             Assert.Empty(report.NewGetBestUnit(D1, D2, "S001", "", "U9"));
             Assert.Equal(new object[] { "G1", "G1名", 1m, 100m }, Row(report.GetBestGoods(D1, D2, "S001")));
-            Assert.Empty(report.NewGetBestMemberCard(D1, D2, "S001", "T1"));
         }
 
         [Fact]

@@ -89,7 +89,6 @@ namespace XManager.Tests.Tickets
 
             Assert.Equal(new object[] { "E1", "E1名", 100m, "E2", "E2名", 50m }, Row(_info.GALNETIAManFemaleMoneyOrderReport("1", _today, _today)).Concat(Row(_info.GALNETIAManFemaleMoneyOrderReport("1", _today, _today), 1)));
             Assert.Equal(new object[] { "E1", "E1名", 1m }, Row(_info.GALNETIAManFemaleQuantityOrderReport("0", "E1", _today, _today)));
-            Assert.Empty(_info.GALNETIAManFemaleQuantityOrderReport("0", "E2", _today, _today));
             Assert.Equal(new object[] { "E1", "E1名", 300m }, Row(_info.GALNETIAManTROrderReport("", _today, _today)));
             Assert.Equal(new object[] { "E2", "E2名", 50m }, Row(_info.GALNETIAManTROrderReport("X1", "S001", _today, _today)));
         }

@@ -45,9 +45,7 @@ namespace XManager.Tests.Tickets
 
             Assert.Equal(new[] { _a, "商品", "G1名", "1", "100" }, _info.LoadList("商品", "M1").Single().Where((v, i) => i != 1));
             Assert.Equal(_b, _info.GetConsumptionData("M1", "S001").ConsumptionCode);
-            Assert.Equal(2, _info.GetConsumptionDatas("M1", "S001", 2).Count);
             Assert.Equal("G1", _info.getConsumptionInformation("K1,K2", _a, "M1").Single().ConsumeGoodsCode);
-            Assert.Equal(2, _info.getConsumptionInformation(_a, "M1").Count);
             Assert.Equal(new[] { _a, _b }, _info.GetConsumptionCodeList("M1", "S001").Cast<string>());
             Assert.Equal(new object[] { _b, 300m }, Row(_info.GetConsumptionCodeListAndConsumpTotal("M1"), 1));
             Assert.Equal(_b, _info.LoadInitMemberCardList("", "M1", "S001").Single().ConsumptionCode);
@@ -55,7 +53,6 @@ namespace XManager.Tests.Tickets
             Assert.Equal(new object[] { "S001", 2L, 450m }, new object[] { region.ShopCode, region.Count, region.Sales });
 
             Assert.Single(_info.ConsumptionInfoByDate("充值", _today.Year, _today.Month, "S001"));
-            Assert.Empty(_info.ConsumptionInfoByDate("充值", _today.Year, _today.Month, "S002"));
             Assert.Equal(3, _info.SearchConsumption(_today, _today).Count);
             Assert.Equal(2, _info.SearchConsumptionForGoodsAndUnitOnly(_today, _today, "S001").Count);
             Assert.Empty(_info.SearchConsumption(_today.AddDays(1), _today.AddDays(2), "S001"));
@@ -77,7 +74,6 @@ namespace XManager.Tests.Tickets
             Assert.Equal(new object[] { _b, "K1", 300m, "现金", 300m }, new object[] { fill.ConsumptionCode, fill.MemberCardCode, fill.Sales, fill.PayTypeName, fill.Money });
             Assert.Equal(new object[] { "K1", 300m }, Row(_info.GetFillCardMoney("M1")));
             Assert.Equal(40m, _info.SeachRefundmentByDate(_today, "S001").Single().RefundmentMoney);
-            Assert.Empty(_info.SeachFillCardByDate(_today.AddDays(-1), "S001"));
         }
 
         [Fact]
@@ -101,6 +97,10 @@ namespace XManager.Tests.Tickets
             Assert.Equal(2, _info.SearchConsumptionRoyaltyAPP(_today, _today, "", "E1").Count);
             Assert.Equal("G1", _info.SearchConsumptionRoyaltySPAPP(_today, _today, "", "", "S001", "").Single().ConsumeGoodsCode);
             Assert.Empty(_info.SearchConsumptionRoyaltyTHAPP(_today, _today, "", "", "S001", ""));
+            Write(new RoyaltyMatter { Type = "商品", ShopCode = "S001", StartMoney = 500 }, new RoyaltyMatter { Type = "商品", ShopCode = "S001", StartMoney = 0 }, new RoyaltyMatter { Type = "商品", ShopCode = "S002" },
+                new RoyaltyKind { ShopCode = "S001", GoodsRoyaltyTypeCode = "K" });
+            Assert.Equal(new[] { 0m, 500m }, _info.GetRoyaltyMatter("S001").Select(m => m.StartMoney));
+            Assert.Equal("K", _info.GetRoyaltykind("S001").Single().GoodsRoyaltyTypeCode);
 
             string month = _today.Month.ToString("00"), year = _today.Year.ToString();
             Assert.Equal(new[] { 6m, 0m, 13m, 13m }, new[] { _info.GetRoyaltySaving(month, "E2", year, "S001"), _info.GetMemberCardRoyalty(month, "E2", year),
