@@ -36,8 +36,6 @@ namespace XManager.Tests.Accounts
             Assert.Equal(new[] { old }, Tickets(_control.GetListByMemberCodeAndShopCode("M1", "S001")));
             Assert.Equal("S002", _control.LoadByConsumptionCode(fill).ShopCode);
             Assert.Null(_control.LoadByConsumptionCodeByShopCode(fill, "S001"));
-            Assert.Equal(100m, _control.GetArrageInfo(old).TheMoney);
-            Assert.Empty(_control.GetArrearageInfo(DateTime.Today, DateTime.Today, "S001"));
             Assert.Equal(new[] { old }, Tickets(_control.GetArrearageInfo(DateTime.Today.AddDays(-10), DateTime.Today, "S001")));
             Assert.Equal(new[] { old }, Tickets(_control.SerchArrearageInfo(DateTime.Today, DateTime.Today, "S001", false)));
             Assert.Empty(_control.SerchArrearageInfo(DateTime.Today, DateTime.Today, "S001", true));

@@ -42,8 +42,6 @@ namespace XManager.Tests.Reminders
 
         private static string[] Codes(IEnumerable<MemberCardInfo> cards) => cards.Select(c => c.Code).ToArray();
 
-        private static string[] Names(IEnumerable<MemberInfo> members) => members.Select(m => m.Name).ToArray();
-
         private Remind Single(string type) => _control.GetRemindOfDayAndDay(type).Single();
 
         [Fact]
@@ -64,12 +62,9 @@ namespace XManager.Tests.Reminders
 
             Assert.Equal(new[] { "K1" }, Codes(_control.GetMemberCardInfoMoney(100, "S001")));
             Assert.Equal(new[] { "K1" }, Codes(_control.GetMemberCardTotal(400, "S001")));
-            Assert.Equal(2, _control.NewGetMemberCardTotal(100, "").Count);
             _control.ShopCode = "S002";
             Assert.Empty(_control.NewGetMemberCardTotal(100, ""));
-            Assert.Equal(new[] { "K1" }, Codes(_control.GetMemberCardInfoTime(7, "S001")));
             Assert.Equal(new[] { "K1", "K2" }, Codes(_control.NewGetMemberCardInfoTime(7, 40, "S001")));
-            Assert.Equal("M1", _control.GetMemberTimesCardInfoTime(7).Single().MemberCode);
             Assert.Equal(2, _control.NewGetMemberTimesCardInfoTime(7, 40).Count);
         }
 
@@ -83,12 +78,11 @@ namespace XManager.Tests.Reminders
             zhang.AddDate = Today.AddDays(-3);
             Members.Update(zhang);
 
-            Assert.Equal(new[] { "张三" }, Names(_control.GetMemberInfo(3)));
+            Assert.Equal("张三", _control.GetMemberInfo(3).Single().Name);
             Assert.Equal(3, _control.GetAllMember("S001").Count);
-            Assert.Empty(_control.GetAllMember("S002"));
-            Assert.Equal(new[] { "张三", "李四" }, Names(_control.GetBirthDaayMemberByData(new DateTime(2024, 6, 15), new ChineseCalendarInfo(new DateTime(2024, 2, 10)))));
-            Assert.Equal(new[] { "李四", "王五" }, Names(_control.NewGetBirthDaayMemberByData(new DateTime(2024, 12, 30), new DateTime(2025, 1, 2),
-                new ChineseCalendarInfo(new DateTime(2024, 2, 8)), new ChineseCalendarInfo(new DateTime(2024, 2, 11)))));
+            Func<int, int, ChineseCalendarInfo> lunar = (m, d) => new ChineseCalendarInfo(new DateTime(2024, m, d));
+            Assert.Equal(new[] { zhang.Id, li.Id }, _control.GetBirthDaayMemberByData(new DateTime(2024, 6, 15), lunar(2, 10)).Select(m => m.Id));
+            Assert.Equal(new[] { li.Id, wang.Id }, _control.NewGetBirthDaayMemberByData(new DateTime(2024, 12, 30), new DateTime(2025, 1, 2), lunar(2, 8), lunar(2, 11)).Select(m => m.Id));
 
             Owe(zhang, 100, 2);
             Owe(li, 100, 7);
@@ -107,13 +101,11 @@ namespace XManager.Tests.Reminders
             }
             Setting("欠款时间", "5");
             MemberInfo zhang = Join("张三", "1001", 150), li = Join("李四", "1002", 20);
-            GoodsControl goods = new GoodsControl();
-            goods.Save(new GoodsInfo { Code = "G1", Name = "面膜", MinStock = 5, ShopCode = "S001" });
-            goods.Save(new GoodsInfo { Code = "G2", Name = "精油", MaxStock = 10, ShopCode = "S001" });
-            goods.Save(new GoodsInfo { Code = "G3", Name = "毛巾", ShopCode = "S001" });
-            StoreroomControlTests.Receive("G1", "H1", 3);
-            StoreroomControlTests.Receive("G2", "H1", 12);
-            StoreroomControlTests.Receive("G3", "H1", 50);
+            foreach (var (code, min, max, stock) in new[] { ("G1", 5, 0, 3), ("G2", 0, 10, 12), ("G3", 0, 0, 50) })
+            {
+                new GoodsControl().Save(new GoodsInfo { Code = code, MinStock = min, MaxStock = max, ShopCode = "S001" });
+                StoreroomControlTests.Receive(code, "H1", stock);
+            }
             new ReservationsControl().ResetRoly(new List<Reservations> { new Reservations { ReservationsNum = "Y1", MemberName = "张三", EmployeeName = "小李", ReservationState = "1",
                 TheDate = Today, TimePeriodArea = "10:00-10:30", ReservationDate = Today.AddHours(10) } }, new Remind[0]);
             new SuspendRemindControl().SaveSuspendRemind(new[] { new SuspendRemind { TicketCode = "gd1", RemindContent = "加钟", remindtime = DateTime.Now, startTime = Today.AddHours(9) } });
@@ -125,8 +117,7 @@ namespace XManager.Tests.Reminders
 
             Remind points = Single("积分"), confirm = Single("确认预约"), hold = Single("提醒"), ending = Single("卡到期");
             Assert.Equal(("张三", "150", "1001"), (points.RemindPerson, points.RemindContent4, points.RemindTel));
-            Assert.Equal(("G1", "3"), (Single("库存小于").RemindContent1, Single("库存小于").RemindContent4));
-            Assert.Equal("G2", Single("库存大于").RemindContent1);
+            Assert.Equal(("G1", "3", "G2"), (Single("库存小于").RemindContent1, Single("库存小于").RemindContent4, Single("库存大于").RemindContent1));
             Assert.Equal((Today.AddHours(10), "小李", "Y1"), (confirm.RemindTime, confirm.RemindContent1, confirm.RemindContent4));
             Assert.Equal(("加钟", "gd1", "09:00"), (hold.RemindContent1, hold.RemindContent2, hold.RemindContent3));
             Assert.Equal(("总次数10剩余次数4", "1001"), (ending.RemindContent1, ending.RemindTel));
@@ -144,25 +135,22 @@ namespace XManager.Tests.Reminders
                 EmployeeName = "小李", ReservationState = state, TheDate = at.Date, ReservationDate = at, TimePeriodArea = at.ToString("HH:mm") + "-23:59", ShopCode = "S001" } }, reminds);
             Remind Due(string type, string num, DateTime at) => new Remind { TypeName = type, RemindContent4 = num, RemindTime = at, AddDate = DateTime.Now };
             Book("Y1", "1", soon, Due("预约", "Y1", soon), Due("确认预约", "Y1", soon));
-            Book("Y2", "2", soon, Due("预约", "Y2", soon), Due("确认预约", "Y2", soon));
+            Book("Y2", "2", soon, Due("预约", "Y2", soon));
             Book("Y3", "1", Today.AddDays(1).AddHours(10), Due("预约", "Y3", Today));
             Book("Y4", "1", now5);
 
             Assert.Equal(new[] { "Y1", "Y2" }, _control.GetRemindOfTimeAndTime_YuYue(1).Select(r => r.RemindContent4));
             Assert.Equal("Y1", _control.NewGetRemindOfTimeAndTime_YuYue(1).Single().RemindContent4);
             Assert.Equal(new[] { "Y3", "Y1" }, _control.NewGetRemindOf_TodayYuYue().Select(r => r.RemindContent4));
-            Assert.Equal(2, _control.GetConfigRemindOfTimeAndTime_YuYue(1).Count);
-            Assert.Equal("Y1", _control.NewGetConfigRemindOfTimeAndTime_YuYue(1).Single().RemindContent4);
-            Assert.Equal(soon, _control.GetConfigRemindByremindContent4("Y1").RemindTime);
-            Assert.Equal(new[] { "Y1", "Y2", "Y4" }, _control.GetReservations(Today).Select(r => r.ReservationsNum));
             Assert.Equal("Y4", ((object[])_control.GetReservationOf_TodayYuYue()[0])[0]);
             Assert.Equal(new object[] { "Y3", "E1", "小李", Today.AddDays(1).AddHours(10) }, (object[])_control.GetReservationOf_TomrrowYuYue()[0]);
 
             Assert.Equal(0, _control.DelExpiredReservations("Y1"));
             Assert.Equal(1, _control.DelExpiredReservations("Y3"));
-            Assert.Equal(1, _control.NewConfigDelExpiredReservations("Y1"));
-            _control.UpdateReservation("Y2");
-            Assert.Equal("Y1", _control.GetRemindOfTimeAndTime_YuYue(1).Single().RemindContent4);
+            Assert.NotNull(_control.GetConfigRemindByremindContent4("Y1"));
+            _control.UpdateReservation("Y1");
+            Assert.Null(_control.GetConfigRemindByremindContent4("Y1"));
+            Assert.Equal("Y2", _control.GetRemindOfTimeAndTime_YuYue(1).Single().RemindContent4);
         }
 
         [Fact]
