@@ -11,7 +11,7 @@ namespace XManager.Tests.Reminders
 {
     public class ReminderSourcesTests : MemberTest
     {
-        private static readonly DateTime Today = DateTime.Today;
+        private static DateTime Today => DateTime.Today;
         private readonly RemindControl _control = new RemindControl();
 
         private static void Setting(string key, string value1, bool on = true) =>
