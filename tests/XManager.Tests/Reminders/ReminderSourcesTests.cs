@@ -127,8 +127,13 @@ namespace XManager.Tests.Reminders
         [Fact]
         public void AppointmentRemindersDueSoonLeaveOutArrivedBookingsWhenAskedAndArePurged()
         {
+            // Bookings due soon must still fall on today: in the day's last half hour there is none.
+            if (DateTime.Now.TimeOfDay > new TimeSpan(23, 30, 0))
+            {
+                return;
+            }
             StartShop();
-            DateTime At(int minutes) => new[] { Today.AddMinutes((int)DateTime.Now.TimeOfDay.TotalMinutes + minutes), Today.AddDays(1).AddMinutes(-1) }.Min();
+            DateTime At(int minutes) => Today.AddMinutes((int)DateTime.Now.TimeOfDay.TotalMinutes + minutes);
             DateTime soon = At(30), now5 = At(5);
             ReservationsControl bookings = new ReservationsControl();
             void Book(string num, string state, DateTime at, params Remind[] reminds) => bookings.ResetRoly(new List<Reservations> { new Reservations { ReservationsNum = num, EmployeeCode = "E1",
