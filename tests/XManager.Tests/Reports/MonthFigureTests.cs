@@ -1,0 +1,226 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using XManager.Common;
+using XManager.Common.Interface;
+using XManager.Logic;
+using XManager.Logic.AchievementMonthReport;
+using XManager.Model;
+using OldReport = XManager.Logic.AchievementMonthReport.AchievementMonthReport;
+using static XManager.Tests.Reports.ReportData;
+using XManager.Tests.Tickets;
+using static XManager.Tests.Tickets.TicketTests;
+
+namespace XManager.Tests.Reports
+{
+    /// <summary>
+    /// Month report figures and employee month lists the other report tests leave out.
+    /// </summary>
+    public class MonthFigureTests : DatabaseTest
+    {
+        private static readonly DateTime May = new DateTime(2024, 5, 1);
+
+        private record Matter(string EmployeeCode, decimal Performance, string PayType) : IMemberCardPerformanceResult_EmployeeMatter;
+
+        private record Result(IList<IMemberCardPerformanceResult_EmployeeMatter> EmployeeList) : IMemberCardPerformanceResult;
+
+        // A caller's manager: each commission row of the kind (all for 0) split over the payments of the pay type (all if none).
+        private class Manager : IMemberCardPerformanceManager
+        {
+            private static readonly Dictionary<ConsumptionType, string> _kinds = new Dictionary<ConsumptionType, string> { { ConsumptionType.商品, "商品" }, { ConsumptionType.套盒, "商品" }, { ConsumptionType.服务, "项目" }, { ConsumptionType.贵宾卡, "办会员卡" } };
+
+            private static IMemberCardPerformanceResult Get(string code, ConsumptionType type, string pay)
+            {
+                ConsumptionInfoControl info = new ConsumptionInfoControl();
+                var payments = info.GetConsumptionCurrentPayMatter(code, "S001");
+                return new Result(payments.Where(p => pay == null || p.PayTypeName == pay).SelectMany(p => info.GetConsumptionRoyaltyModelList(code).Where(r => type == 0 || r.ConsumptionType == _kinds[type])
+                    .Select(r => (IMemberCardPerformanceResult_EmployeeMatter)new Matter(r.EmployeeCode, r.Price * p.Money / payments.Sum(x => x.Money), p.PayTypeName))).ToList());
+            }
+
+            public IMemberCardPerformanceResult GetPerformance_ConsumptionCode_ShopCode(string code, string shop, ConsumptionType type, string pay) => Get(code, type, pay);
+            public IMemberCardPerformanceResult GetPerformance_ConsumptionCode_ShopCode(string code, string shop, string pay) => Get(code, 0, pay);
+            public IMemberCardPerformanceResult GetPerformance_ConsumptionCode_ShopCode(string code, string shop, ConsumptionType type) => Get(code, type, null);
+            public IMemberCardPerformanceResult GetPerformance_Arrearage_ShopCode(string ticket, string shop, ConsumptionType type, string pay) => Get("", 0, pay);
+            public IMemberCardPerformanceResult GetPerformance_PremiumDeduction_ShopCode(string code, string shop, ConsumptionType type, string pay) => Get("", 0, pay);
+            public IMemberCardPerformanceResult GetPerformance_UnitSeriesCode_ShopCode(string code, string shop, string series) => Get(code, ConsumptionType.服务, null);
+        }
+
+        private class Computer : IPerformanceComputer
+        {
+            private IList<IMemberTimesCardServiceMatter> _last;
+            public void Compute(IList<IMemberTimesCardServiceMatter> matters, string shopCode) => _last = matters;
+            public decimal GetEmployeePerformance(string employee) => _last.Where(m => m.EmployeeNum == employee).Sum(m => m.UnitSales);
+            public decimal GetEmployeeUnitSeriesPerformance(string employee, string series, Hashtable units) => _last.Where(m => m.EmployeeNum == employee && (string)units[m.UnitCode] == series).Sum(m => m.UnitSales);
+        }
+
+        private static IAchievementMonthReport Old(string employee, DateTime month) => new OldReport(month, month.AddMonths(1), employee, "S001", null, null);
+
+        [Fact]
+        public void TheOldReportsCountsAndSharesFollowTheEmployeesTickets()
+        {
+            StartShop();
+            Seed();
+            IAchievementMonthReport first = Old("0001", May), second = Old("0002", May);
+
+            // Whole tickets the employee worked on, members and services, customers by sex and point.
+            Assert.Equal(new[] { 150m, 80m }, Days(first.GetAllAchievements()));
+            Assert.Equal(new[] { 1m, 2m }, Days(first.GetAllMembers()));
+            Assert.Equal(new[] { 1m, 2m }, Days(first.GetAllMemberCount()));
+            Assert.Equal(new[] { 1m, 1m }, Days(first.AllMembersTimesUnit()));
+            Assert.Equal(new[] { 1m, 0m }, Days(first.GetMemberOfMan()));
+            Assert.Equal(new[] { 1m, 1m }, Days(first.GetPoint()));
+            Assert.Equal(new[] { 0m, 1m }, Days(first.GetPointOfWoman()));
+            // Goods and series: the card-paid item and the card service of woman M2 on day 2.
+            Assert.Equal(new[] { 100m, 0m }, Days(first.GoodsAchievement("现金", false)));
+            Assert.Equal(new[] { 100m, 0m }, Days(first.GoodsAchievementManOrWoman("现金", true)));
+            Assert.Equal(new[] { 0m, 110m }, Days(first.ServiceAchievementManOrWoman(false)));
+            Assert.Equal(new[] { 0m, 1m }, Days(first.UnitSeriesCount("X1")));
+            Assert.Equal(new[] { 1m, 2m }, Days(first.GetPersionCountOfSeries("X1")));
+            Assert.Equal(new[] { 100m, 0m }, Days(first.GetSelesOfGoods()));
+            Assert.Equal(new[] { 2m, 0m }, Days(first.GetCountOfGoods()));
+            Assert.Equal(new[] { 1m, 0m }, Days(first.GetMemberCountBuyGoods()));
+            // 0002: the member card sold on day 2 and the cash-paid item on day 1.
+            Assert.Equal(new[] { 0m, 1m }, Days(second.MemberAchievementCount("办会员卡")));
+            Assert.Equal(new[] { 0m, 300m }, Days(second.GetSalesOfCard()));
+            Assert.Equal(new[] { 0m, 1m }, Days(second.GetCountOfCard()));
+            Assert.Equal(new[] { 0m, 1m }, Days(second.GetOpenCardMemberCount()));
+            Assert.Equal(new[] { 50m, 0m }, Days(second.UnitSeriesAchievement("现金", "X1")));
+            Assert.Equal(new[] { 50m, 0m }, Days(second.ServiceAchievementManOrWoman(true)));
+        }
+
+        [Fact]
+        public void TheOldControlsMonthAndAllShopFormsGiveTheShopFormsRows()
+        {
+            StartShop();
+            Seed();
+            AchievementMonthReportControl_Old c = new AchievementMonthReportControl_Old();
+            DateTime end = new DateTime(2024, 5, 31);
+            Func<IList>[] F(params Func<IList>[] forms) => forms;
+            Func<IList, string> rows = list => string.Join(" ", list.Cast<object[]>().Select(r => string.Join("/", r)));
+            foreach (string e in new[] { "0001", "0002" })
+            {
+                foreach (Func<IList>[] forms in new[]
+                {
+                    F(() => c.GetAllAchievements(2024, 5, e), () => c.GetAllAchievements1(May, end, e), () => c.GetAllAchievements1(May, end, e, "S001")),
+                    F(() => c.GetAllMembersUnit(2024, 5, e), () => c.GetAllMembersUnit1(May, end, e), () => c.GetAllMembersUnit1(May, end, e, "S001")),
+                    F(() => c.GetAllMembersCount(2024, 5, e), () => c.GetAllMembersCount1(May, end, e), () => c.GetAllMembersCount1(May, end, e, "S001")),
+                    F(() => c.GetMemberOfManOrWoman(2024, 5, e, false), () => c.GetMemberOfManOrWoman1(May, end, e, false), () => c.GetMemberOfManOrWoman1(May, end, e, false, "S001")),
+                    F(() => c.GetPointOfManOrWoman(2024, 5, e, true), () => c.GetPointOfManOrWoman1(May, end, e, true), () => c.GetPointOfManOrWoman1(May, end, e, true, "S001")),
+                    F(() => c.GetPersionCountOfSeries("X1", 2024, 5, e), () => c.GetPersionCountOfSeries1("X1", May, end, e), () => c.GetPersionCountOfSeries1("X1", May, end, e, "S001")),
+                    F(() => c.GetSalesOfCard(2024, 5, e), () => c.GetSalesOfCard1(May, end, e), () => c.GetSalesOfCard1(May, end, e, "S001")),
+                    F(() => c.GetOpenCardMemberCount(2024, 5, e), () => c.GetOpenCardMemberCount1(May, end, e), () => c.GetOpenCardMemberCount1(May, end, e, "S001")),
+                    F(() => c.GetCountOfCard(2024, 5, e), () => c.GetCountOfCard1(May, end, e), () => c.GetCountOfCard1(May, end, e, "S001")),
+                    F(() => c.GetSelesOfGoods(2024, 5, e), () => c.GetSelesOfGoods1(May, end, e), () => c.GetSelesOfGoods1(May, end, e, "S001")),
+                    F(() => c.GetMemberCountBuyGoods(2024, 5, e), () => c.GetMemberCountBuyGoods1(May, end, e), () => c.GetMemberCountBuyGoods1(May, end, e, "S001")),
+                    F(() => c.GetCountOfGoods(2024, 5, e), () => c.GetCountOfGoods1(May, end, e), () => c.GetCountOfGoods1(May, end, e, "S001")),
+                })
+                {
+                    Assert.All(forms.Take(2), form => Assert.Equal(rows(forms[2]()), rows(form())));
+                }
+            }
+            // The month form of the cash figure takes the whole cash payment, not the share.
+            Assert.Equal("150/10/" + A, rows(c.GetCash(2024, 5, "0001")));
+            // Card services: by series in the month and all-shop forms, by member in the shop form.
+            Assert.Equal(new[] { "11/X1/1", "11/X1/1", "11/M2/1" }, new[] { c.GetAllMembersTimesCardService(2024, 5, "0001"), c.GetAllMembersTimesCardService1(May, end, "0001"), c.GetAllMembersTimesCardService1(May, end, "0001", "S001") }.Select(rows));
+        }
+
+        [Fact]
+        public void TheOldReportCreditsARepaymentToTheEmployeeByHowItWasPaid()
+        {
+            StartShop();
+            MemberData member = new MemberData { MemberCode = "M1", Name = "张三", ShopCode = "S001" };
+            MemberCardInfo card = new MemberCardInfo { Code = "K1", MemberCode = "M1", ShopCode = "S001", CardBalance = 500 };
+            Write(member, card);
+            ArrearageInfo repay = new ArrearageInfo { MemberCode = "M1", MemberName = "张三", ShopCode = "S001", TheMoney = 100 };
+            Assert.True(new ArrearageControl().btsave(repay, new[] { Pay("010", 60, "现金"), Pay("020", 40, "会员卡") }, card, member));
+            Write(new PremiumRoyaltyDeduction { ArrearageTicket = repay.Ticket, ArrearageType = "项目", EmployeeCode = "0001", Money = 5, TypeName = "业绩补扣", ShopCode = "S001", HappenDate = DateTime.Now });
+            DateTime month = DateTime.Today.AddDays(1 - DateTime.Today.Day);
+            IAchievementMonthReport report = Old("0001", month);
+            int today = DateTime.Today.Day - 1;
+
+            Assert.Equal(60m, report.GetCash()[today]);
+            Assert.Equal(40m, report.GetCardAchievement()[today]);
+            Assert.Equal(5m, report.GetServiceAchievement()[today]);
+            Assert.Equal(60m, report.MemberAchievement("项目")[today]);
+            Assert.Equal(0m, report.MemberAchievement("商品")[today]);
+            Assert.Equal(0m, Old("0002", month).GetCash().Sum());
+        }
+
+        [Fact]
+        public void TheNewReportCountsTicketsAndCustomersAndSharesCardSales()
+        {
+            StartShop();
+            Seed();
+            IAchievementMonthReport first = new AchievementMonthReport_New(May, May.AddMonths(1), "0001", "S001", new Manager(), new Computer()),
+                second = new AchievementMonthReport_New(May, May.AddMonths(1), "0002", "S001", new Manager(), new Computer());
+
+            Assert.Equal(new[] { 1m, 1m }, Days(first.GetAllMembers()));
+            Assert.Equal(new[] { 0m, 1m }, Days(first.GetPoint()));
+            Assert.Equal(new[] { 0m, 1m }, Days(first.GetTurn()));
+            Assert.Equal(new[] { 0m, 1m }, Days(first.AllMembersTimesUnit()));
+            Assert.Equal(new[] { 1m, 0m }, Days(first.GoodsCount(false)));
+            Assert.Equal(new[] { 1m, 1m }, Days(first.UnitSeriesCount("X1")));
+            Assert.Equal(new[] { 100m, 0m }, Days(first.GetSingleCustomerValue()));
+            Assert.Equal(new[] { 0m, 80m }, Days(first.GetWomanSingleCustomerValue()));
+            Assert.Equal(new[] { 100m, 0m }, Days(first.GoodsAchievement()));
+            Assert.Equal(new[] { 0m, 110m }, Days(first.UnitSeriesAchievement1("X1")));
+            Assert.Equal(new[] { 50m, 0m }, Days(second.GetCustomerValue()));
+            Assert.Equal(new[] { 50m, 0m }, Days(second.UnitSeriesAchievement("X1")));
+            Assert.Equal(new[] { 0m, 300m }, Days(second.MemberAchievement()));
+            Assert.Equal(new[] { 0m, 1m }, Days(second.MemberAchievementCount("办会员卡")));
+        }
+
+        [Fact]
+        public void TheNewReportKeepsGiftCardSalesApart()
+        {
+            StartShop();
+            new GoodsControl().Save(Goods.GoodsControlTests.Goods("G2", isBox: true));
+            MemberData member = new MemberData { MemberCode = "M1", ShopCode = "S001" };
+            MemberCardInfo gift = new MemberCardInfo { Code = "zsK1", MemberCode = "M1", ShopCode = "S001", CardBalance = 500 }, card = new MemberCardInfo { Code = "K1", MemberCode = "M1", ShopCode = "S001", CardBalance = 500 };
+            Write(member, gift, card);
+            ConsumptionInformation item = Line("项目", "U1", 40), box = Line("商品", "G2", 60, order: "2"), other = Line("商品", "G2", 30);
+            Sell(member, gift, new[] { item, box }, new[] { TicketTests.Royalty(item, "0001", 0), TicketTests.Royalty(box, "0001", 0) }, Pay("020", 100, "会员卡"));
+            Sell(member, card, new[] { other }, new[] { TicketTests.Royalty(other, "0001", 0) }, Pay("020", 30, "会员卡"));
+            DateTime month = DateTime.Today.AddDays(1 - DateTime.Today.Day);
+            IAchievementMonthReport report = new AchievementMonthReport_New(month, month.AddMonths(1), "0001", "S001", new Manager(), new Computer());
+            int today = DateTime.Today.Day - 1;
+
+            Assert.Equal(40m, report.GetSendServiceAchievement()[today]);
+            Assert.Equal(100m, report.GetSendCardAchievement()[today]);
+            Assert.Equal(60m, report.GetBoxSendCardAchievement()[today]);
+            Assert.Equal(30m, report.GetBoxCardAchievement()[today]);
+            Assert.Equal(0m, report.GetGoodsSendCardAchievement()[today]);
+            Assert.Equal(2m, report.GoodsCount()[today]);
+        }
+
+        [Fact]
+        public void AnEmployeesMonthCountsAppointedCustomersCardsAndServices()
+        {
+            StartShop();
+            Seed();
+            ConsumptionInformation times = Line("办次卡", "T1", 200, "M2");
+            times.ConsumptionDate = times.AddDate = D2;
+            ConsumptionRoyalty royalty = TicketTests.Royalty(times, "0001", 0);
+            royalty.AddDate = D2;
+            Sell(new ArrearageControl().SerOnememberdate("M2"), null, new[] { times }, new[] { royalty }, Pay("010", 200, "现金"));
+            Write(new MemberTimesCardServiceMatter { TicketNum = "ck2", TimesCardCode = "T1", UnitCode = "U1", EmployeeNum = "0001", IsAppoint = "1", MemberNum = "M2", ShopCode = "S001", ServiceTime = D1, AddDate = D1 });
+            ManagerReport_EmployeeAchievements report = new ManagerReport_EmployeeAchievements(2024, 5, "0001");
+            Func<IList<ManagerReport_EmployeeAchievements.Result1>, string> text = rows => string.Join(" ", rows.Select(r => r.StatisticDate.Day + ":" + r.Value));
+            Func<IList, string> raw = rows => string.Join(" ", rows.Cast<object[]>().Select(r => r[0] + ":" + r[1] + ":" + r[2]));
+
+            Assert.Equal("11:1", text(report.Get当日次卡List()));
+            Assert.Equal("10:150 11:280", text(report.Get当日劳动业绩List()));
+            Assert.Equal("10:2 11:2", text(report.Get是否指定客数List(true)));
+            Assert.Empty(report.Get是否指定客数List(false));
+            Assert.Equal("11:2 10:1", text(report.Get男女客指名客数List(false)));
+            Assert.Equal("10:1 11:2", text(report.Get实际客数List()));
+            Assert.Equal(380m, report.Get是否指定客数的业绩额Value(true));
+            Assert.Equal(0m, report.Get是否指定客数的业绩额Value(false));
+            Assert.Equal("11:1", string.Join(" ", report.GetCountOfCard("办会员卡','办次卡").Cast<object[]>().Select(r => r[0] + ":" + r[1])));
+            Assert.Equal("10:X1:1 11:X1:1 10:X1:1 11:X1:1", raw(report.GetUnitMemberCount()));
+            Assert.Equal("10::1 11::2 10::1", raw(report.GetPointPeople(true)));
+        }
+    }
+}
