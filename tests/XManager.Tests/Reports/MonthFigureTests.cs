@@ -29,7 +29,7 @@ namespace XManager.Tests.Reports
         // A caller's manager: each commission row of the kind (all for 0) split over the payments of the pay type (all if none).
         private class Manager : IMemberCardPerformanceManager
         {
-            private static readonly Dictionary<ConsumptionType, string> _kinds = new Dictionary<ConsumptionType, string> { { ConsumptionType.商品, "商品" }, { ConsumptionType.套盒, "商品" }, { ConsumptionType.服务, "项目" }, { ConsumptionType.贵宾卡, "办会员卡" } };
+            private static readonly Dictionary<ConsumptionType, string> _kinds = new Dictionary<ConsumptionType, string> { { ConsumptionType.商品, "商品" }, { ConsumptionType.套盒, "商品" }, { ConsumptionType.服务, "项目" }, { ConsumptionType.贵宾卡, "办会员卡" }, { ConsumptionType.计次卡, "办次卡" }, { ConsumptionType.添加会员卡, "充值" } };
 
             private static IMemberCardPerformanceResult Get(string code, ConsumptionType type, string pay)
             {
@@ -173,9 +173,10 @@ namespace XManager.Tests.Reports
         }
 
         [Fact]
-        public void TheNewReportKeepsGiftCardSalesApart()
+        public void TheNewReportSplitsCardSalesByKindAndKeepsGiftCardsApart()
         {
             StartShop();
+            new GoodsControl().Save(Goods.GoodsControlTests.Goods("G1"));
             new GoodsControl().Save(Goods.GoodsControlTests.Goods("G2", isBox: true));
             MemberData member = new MemberData { MemberCode = "M1", ShopCode = "S001" };
             MemberCardInfo gift = new MemberCardInfo { Code = "zsK1", MemberCode = "M1", ShopCode = "S001", CardBalance = 500 }, card = new MemberCardInfo { Code = "K1", MemberCode = "M1", ShopCode = "S001", CardBalance = 500 };
@@ -183,6 +184,8 @@ namespace XManager.Tests.Reports
             ConsumptionInformation item = Line("项目", "U1", 40), box = Line("商品", "G2", 60, order: "2"), other = Line("商品", "G2", 30);
             Sell(member, gift, new[] { item, box }, new[] { TicketTests.Royalty(item, "0001", 0), TicketTests.Royalty(box, "0001", 0) }, Pay("020", 100, "会员卡"));
             Sell(member, card, new[] { other }, new[] { TicketTests.Royalty(other, "0001", 0) }, Pay("020", 30, "会员卡"));
+            ConsumptionInformation[] lines = { Line("办次卡", "T9", 200), Line("充值", "K1", 100, order: "2"), Line("商品", "G1", 50, order: "3") };
+            Sell(member, card, lines, lines.Select(l => TicketTests.Royalty(l, "0001", 0)).ToArray(), Pay("010", 280, "现金"), Pay("020", 70, "会员卡"));
             DateTime month = DateTime.Today.AddDays(1 - DateTime.Today.Day);
             IAchievementMonthReport report = new AchievementMonthReport_New(month, month.AddMonths(1), "0001", "S001", new Manager(), new Computer());
             int today = DateTime.Today.Day - 1;
@@ -193,6 +196,8 @@ namespace XManager.Tests.Reports
             Assert.Equal(30m, report.GetBoxCardAchievement()[today]);
             Assert.Equal(0m, report.GetGoodsSendCardAchievement()[today]);
             Assert.Equal(2m, report.GoodsCount()[today]);
+            // The third ticket, 80% cash and 20% from a card.
+            Assert.Equal(new[] { 160m, 40m, 1m, 80m, 1m, 10m }, new[] { report.MemberAchievement("办次卡"), report.GetTimesCard(), report.MemberAchievementCount(), report.AddCardAchievement(), report.AddCardCount(), report.GetGoodsCardAchievement() }.Select(d => d[today]));
         }
 
         [Fact]
