@@ -55,6 +55,8 @@ namespace XManager.Tests.Reports
             public decimal GetEmployeeUnitSeriesPerformance(string employee, string series, Hashtable units) => _last.Where(m => m.EmployeeNum == employee && (string)units[m.UnitCode] == series).Sum(m => m.UnitSales);
         }
 
+        private static string Text(params IList<decimal>[] figures) => string.Join(" ", figures.Select(f => string.Join(",", Days(f))));
+
         private static IAchievementMonthReport Old(string employee, DateTime month) => new OldReport(month, month.AddMonths(1), employee, "S001", null, null);
 
         [Fact]
@@ -64,30 +66,14 @@ namespace XManager.Tests.Reports
             Seed();
             IAchievementMonthReport first = Old("0001", May), second = Old("0002", May);
 
-            // Whole tickets the employee worked on, members and services, customers by sex and point.
-            Assert.Equal(new[] { 150m, 80m }, Days(first.GetAllAchievements()));
-            Assert.Equal(new[] { 1m, 2m }, Days(first.GetAllMembers()));
-            Assert.Equal(new[] { 1m, 2m }, Days(first.GetAllMemberCount()));
-            Assert.Equal(new[] { 1m, 1m }, Days(first.AllMembersTimesUnit()));
-            Assert.Equal(new[] { 1m, 0m }, Days(first.GetMemberOfMan()));
-            Assert.Equal(new[] { 1m, 1m }, Days(first.GetPoint()));
-            Assert.Equal(new[] { 0m, 1m }, Days(first.GetPointOfWoman()));
-            // Goods and series: the card-paid item and the card service of woman M2 on day 2.
-            Assert.Equal(new[] { 100m, 0m }, Days(first.GoodsAchievement("现金", false)));
-            Assert.Equal(new[] { 100m, 0m }, Days(first.GoodsAchievementManOrWoman("现金", true)));
-            Assert.Equal(new[] { 0m, 110m }, Days(first.ServiceAchievementManOrWoman(false)));
-            Assert.Equal(new[] { 0m, 1m }, Days(first.UnitSeriesCount("X1")));
-            Assert.Equal(new[] { 1m, 2m }, Days(first.GetPersionCountOfSeries("X1")));
-            Assert.Equal(new[] { 100m, 0m }, Days(first.GetSelesOfGoods()));
-            Assert.Equal(new[] { 2m, 0m }, Days(first.GetCountOfGoods()));
-            Assert.Equal(new[] { 1m, 0m }, Days(first.GetMemberCountBuyGoods()));
+            // Whole tickets worked on, members and services, customers by sex and point; goods and
+            // series (the card-paid item and card service of woman M2 on day 2).
+            Assert.Equal("150,80 1,2 1,2 1,1 1,0 1,1 0,1 100,0 100,0 0,110 0,1 1,2 100,0 2,0 1,0", Text(first.GetAllAchievements(), first.GetAllMembers(), first.GetAllMemberCount(), first.AllMembersTimesUnit(), first.GetMemberOfMan(), first.GetPoint(),
+                first.GetPointOfWoman(), first.GoodsAchievement("现金", false), first.GoodsAchievementManOrWoman("现金", true), first.ServiceAchievementManOrWoman(false),
+                first.UnitSeriesCount("X1"), first.GetPersionCountOfSeries("X1"), first.GetSelesOfGoods(), first.GetCountOfGoods(), first.GetMemberCountBuyGoods()));
             // 0002: the member card sold on day 2 and the cash-paid item on day 1.
-            Assert.Equal(new[] { 0m, 1m }, Days(second.MemberAchievementCount("办会员卡")));
-            Assert.Equal(new[] { 0m, 300m }, Days(second.GetSalesOfCard()));
-            Assert.Equal(new[] { 0m, 1m }, Days(second.GetCountOfCard()));
-            Assert.Equal(new[] { 0m, 1m }, Days(second.GetOpenCardMemberCount()));
-            Assert.Equal(new[] { 50m, 0m }, Days(second.UnitSeriesAchievement("现金", "X1")));
-            Assert.Equal(new[] { 50m, 0m }, Days(second.ServiceAchievementManOrWoman(true)));
+            Assert.Equal("0,1 0,300 0,1 0,1 50,0 50,0", Text(second.MemberAchievementCount("办会员卡"), second.GetSalesOfCard(), second.GetCountOfCard(), second.GetOpenCardMemberCount(),
+                second.UnitSeriesAchievement("现金", "X1"), second.ServiceAchievementManOrWoman(true)));
         }
 
         [Fact]
@@ -156,20 +142,9 @@ namespace XManager.Tests.Reports
             IAchievementMonthReport first = new AchievementMonthReport_New(May, May.AddMonths(1), "0001", "S001", new Manager(), new Computer()),
                 second = new AchievementMonthReport_New(May, May.AddMonths(1), "0002", "S001", new Manager(), new Computer());
 
-            Assert.Equal(new[] { 1m, 1m }, Days(first.GetAllMembers()));
-            Assert.Equal(new[] { 0m, 1m }, Days(first.GetPoint()));
-            Assert.Equal(new[] { 0m, 1m }, Days(first.GetTurn()));
-            Assert.Equal(new[] { 0m, 1m }, Days(first.AllMembersTimesUnit()));
-            Assert.Equal(new[] { 1m, 0m }, Days(first.GoodsCount(false)));
-            Assert.Equal(new[] { 1m, 1m }, Days(first.UnitSeriesCount("X1")));
-            Assert.Equal(new[] { 100m, 0m }, Days(first.GetSingleCustomerValue()));
-            Assert.Equal(new[] { 0m, 80m }, Days(first.GetWomanSingleCustomerValue()));
-            Assert.Equal(new[] { 100m, 0m }, Days(first.GoodsAchievement()));
-            Assert.Equal(new[] { 0m, 110m }, Days(first.UnitSeriesAchievement1("X1")));
-            Assert.Equal(new[] { 50m, 0m }, Days(second.GetCustomerValue()));
-            Assert.Equal(new[] { 50m, 0m }, Days(second.UnitSeriesAchievement("X1")));
-            Assert.Equal(new[] { 0m, 300m }, Days(second.MemberAchievement()));
-            Assert.Equal(new[] { 0m, 1m }, Days(second.MemberAchievementCount("办会员卡")));
+            Assert.Equal("1,1 0,1 0,1 0,1 1,0 1,1 100,0 0,80 100,0 0,110", Text(first.GetAllMembers(), first.GetPoint(), first.GetTurn(), first.AllMembersTimesUnit(),
+                first.GoodsCount(false), first.UnitSeriesCount("X1"), first.GetSingleCustomerValue(), first.GetWomanSingleCustomerValue(), first.GoodsAchievement(), first.UnitSeriesAchievement1("X1")));
+            Assert.Equal("50,0 50,0 0,300 0,1", Text(second.GetCustomerValue(), second.UnitSeriesAchievement("X1"), second.MemberAchievement(), second.MemberAchievementCount("办会员卡")));
         }
 
         [Fact]
