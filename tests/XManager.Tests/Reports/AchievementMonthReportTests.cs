@@ -8,51 +8,13 @@ using XManager.Common.Interface;
 using XManager.Logic;
 using XManager.Logic.AchievementMonthReport;
 using static XManager.Tests.Reports.ReportData;
+using static XManager.Tests.Reports.MonthReportCaller;
 
 namespace XManager.Tests.Reports
 {
     public class AchievementMonthReportTests : DatabaseTest
     {
         private static readonly DateTime May = new DateTime(2024, 5, 1);
-
-        private record Matter(string EmployeeCode, decimal Performance, string PayType) : IMemberCardPerformanceResult_EmployeeMatter;
-
-        private record Result(IList<IMemberCardPerformanceResult_EmployeeMatter> EmployeeList) : IMemberCardPerformanceResult;
-
-        /// <summary>
-        /// A caller's manager: each commission row's Price on lines of the type, times the part of
-        /// the ticket paid by the pay type.
-        /// </summary>
-        private class Manager : IMemberCardPerformanceManager
-        {
-            private static readonly Dictionary<ConsumptionType, string> _types = new Dictionary<ConsumptionType, string> { { ConsumptionType.商品, "商品" }, { ConsumptionType.服务, "项目" }, { ConsumptionType.贵宾卡, "办会员卡" } };
-
-            public IMemberCardPerformanceResult GetPerformance_ConsumptionCode_ShopCode(string code, string shop, ConsumptionType type, string pay)
-            {
-                ConsumptionInfoControl info = new ConsumptionInfoControl();
-                var payments = info.GetConsumptionCurrentPayMatter(code, shop);
-                decimal part = payments.Where(p => p.PayTypeName == pay).Sum(p => p.Money) / payments.Sum(p => p.Money);
-                return new Result(info.GetConsumptionRoyaltyModelList(code).Where(r => type == 0 || r.ConsumptionType == _types[type])
-                    .Select(r => (IMemberCardPerformanceResult_EmployeeMatter)new Matter(r.EmployeeCode, r.Price * part, pay)).ToList());
-            }
-
-            public IMemberCardPerformanceResult GetPerformance_ConsumptionCode_ShopCode(string code, string shop, string pay) => GetPerformance_ConsumptionCode_ShopCode(code, shop, 0, pay);
-            public IMemberCardPerformanceResult GetPerformance_ConsumptionCode_ShopCode(string code, string shop, ConsumptionType type) => throw new NotSupportedException();
-            public IMemberCardPerformanceResult GetPerformance_Arrearage_ShopCode(string ticket, string shop, ConsumptionType type, string pay) => throw new NotSupportedException();
-            public IMemberCardPerformanceResult GetPerformance_PremiumDeduction_ShopCode(string code, string shop, ConsumptionType type, string pay) => throw new NotSupportedException();
-            public IMemberCardPerformanceResult GetPerformance_UnitSeriesCode_ShopCode(string code, string shop, string series) => throw new NotSupportedException();
-        }
-
-        /// <summary>
-        /// A caller's computer: an employee's performance is what their services of the ticket sold for.
-        /// </summary>
-        private class Computer : IPerformanceComputer
-        {
-            private IList<IMemberTimesCardServiceMatter> _last;
-            public void Compute(IList<IMemberTimesCardServiceMatter> matters, string shopCode) => _last = matters;
-            public decimal GetEmployeePerformance(string employee) => _last.Where(m => m.EmployeeNum == employee).Sum(m => m.UnitSales);
-            public decimal GetEmployeeUnitSeriesPerformance(string employee, string series, Hashtable units) => _last.Where(m => m.EmployeeNum == employee && (string)units[m.UnitCode] == series).Sum(m => m.UnitSales);
-        }
 
         [Fact]
         public void TheOldReportPlacesEachEmployeesRawFiguresOnTheirDays()
