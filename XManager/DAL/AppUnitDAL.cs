@@ -36,16 +36,7 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveActivity(AppUnitInfo target)
         {
-            try
-            {
-                SaveOrUpdate(target);
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("扫码送优惠券保存失败", e);
-                return false;
-            }
+            return TryWrite("扫码送优惠券保存失败", session => session.SaveOrUpdate(target));
         }
     }
 }

@@ -16,22 +16,13 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveList(IList<BigItemOrBox> memorialDayManage)
         {
-            try
+            return TryWrite("大项盒子保存失败", session =>
             {
-                Write(session =>
+                foreach (BigItemOrBox item in memorialDayManage)
                 {
-                    foreach (BigItemOrBox item in memorialDayManage)
-                    {
-                        session.SaveOrUpdate(item);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("大项盒子保存失败", e);
-                return false;
-            }
+                    session.SaveOrUpdate(item);
+                }
+            });
         }
 
         public IList LoadAllItem()

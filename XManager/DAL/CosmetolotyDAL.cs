@@ -36,16 +36,7 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveActivity(CosmetologistInfo target)
         {
-            try
-            {
-                SaveOrUpdate(target);
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("服务员保存失败", e);
-                return false;
-            }
+            return TryWrite("服务员保存失败", session => session.SaveOrUpdate(target));
         }
     }
 }

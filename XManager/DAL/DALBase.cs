@@ -259,6 +259,23 @@ namespace XManager.DAL
         }
 
         /// <summary>
+        /// Runs the action as Write does: false, with the error logged, when it fails.
+        /// </summary>
+        protected bool TryWrite(string what, Action<ISession> action)
+        {
+            try
+            {
+                Write(action);
+                return true;
+            }
+            catch (Exception e)
+            {
+                XLog.WriteError(what, e);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Runs an HQL query; the arguments are pairs of parameter name and value.
         /// </summary>
         protected IList<T> Query<T>(string hql, params object[] parameters)

@@ -313,24 +313,15 @@ namespace XManager.DAL
         /// </summary>
         public bool Save(EmployeeInfo employee)
         {
-            try
+            return TryWrite("保存员工失败", session =>
             {
-                Write(session =>
+                session.SaveOrUpdate(employee);
+                if (string.IsNullOrEmpty(employee.EmployeeNum))
                 {
-                    session.SaveOrUpdate(employee);
-                    if (string.IsNullOrEmpty(employee.EmployeeNum))
-                    {
-                        session.Flush();
-                        employee.EmployeeNum = employee.Id.ToString("0000");
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存员工失败", e);
-                return false;
-            }
+                    session.Flush();
+                    employee.EmployeeNum = employee.Id.ToString("0000");
+                }
+            });
         }
 
         /// <summary>

@@ -40,22 +40,13 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveOrUpdate(IList<EmployeeJobInFo> list)
         {
-            try
+            return TryWrite("保存职位类别失败", session =>
             {
-                Write(session =>
+                foreach (EmployeeJobInFo job in list)
                 {
-                    foreach (EmployeeJobInFo job in list)
-                    {
-                        session.SaveOrUpdate(job);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存职位类别失败", e);
-                return false;
-            }
+                    session.SaveOrUpdate(job);
+                }
+            });
         }
     }
 }

@@ -16,30 +16,21 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveMemberArchivesBookData(IList<MemberArchivesBookData> _memberArchivesBookData, MemberData _memberData, MemberArchivesBookInformation _memberArchivesBookInformation)
         {
-            try
+            return TryWrite("电子存档保存失败", session =>
             {
-                Write(session =>
+                if (_memberData != null)
                 {
-                    if (_memberData != null)
-                    {
-                        session.SaveOrUpdate(_memberData);
-                    }
-                    if (_memberArchivesBookInformation != null)
-                    {
-                        session.SaveOrUpdate(_memberArchivesBookInformation);
-                    }
-                    foreach (MemberArchivesBookData data in _memberArchivesBookData ?? new List<MemberArchivesBookData>())
-                    {
-                        session.SaveOrUpdate(data);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("电子存档保存失败", e);
-                return false;
-            }
+                    session.SaveOrUpdate(_memberData);
+                }
+                if (_memberArchivesBookInformation != null)
+                {
+                    session.SaveOrUpdate(_memberArchivesBookInformation);
+                }
+                foreach (MemberArchivesBookData data in _memberArchivesBookData ?? new List<MemberArchivesBookData>())
+                {
+                    session.SaveOrUpdate(data);
+                }
+            });
         }
 
         public bool HaveTheSameArchivesCode(string ArchivesCode)

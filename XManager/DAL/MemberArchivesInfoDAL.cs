@@ -30,22 +30,13 @@ namespace XManager.DAL
 
         private bool WriteAll(IList<MemberArchivesInfo> list, Action<NHibernate.ISession, MemberArchivesInfo> action)
         {
-            try
+            return TryWrite("会员档案保存失败", session =>
             {
-                Write(session =>
+                foreach (MemberArchivesInfo info in list)
                 {
-                    foreach (MemberArchivesInfo info in list)
-                    {
-                        action(session, info);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("会员档案保存失败", e);
-                return false;
-            }
+                    action(session, info);
+                }
+            });
         }
 
         public IList<ProjectTemplate> LoadProjectTemplateList(string shopCode)

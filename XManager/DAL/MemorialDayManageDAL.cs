@@ -24,22 +24,13 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveList(IList<MemorialDayManage> memorialDayManage)
         {
-            try
+            return TryWrite("纪念日保存失败", session =>
             {
-                Write(session =>
+                foreach (MemorialDayManage item in memorialDayManage)
                 {
-                    foreach (MemorialDayManage item in memorialDayManage)
-                    {
-                        session.SaveOrUpdate(item);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("纪念日保存失败", e);
-                return false;
-            }
+                    session.SaveOrUpdate(item);
+                }
+            });
         }
 
         /// <summary>

@@ -36,16 +36,7 @@ namespace XManager.DAL
         /// </summary>
         public bool SaveActivity(PreferentialActivity target)
         {
-            try
-            {
-                SaveOrUpdate(target);
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("优惠活动保存失败", e);
-                return false;
-            }
+            return TryWrite("优惠活动保存失败", session => session.SaveOrUpdate(target));
         }
     }
 }

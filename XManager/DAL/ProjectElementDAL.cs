@@ -45,27 +45,18 @@ namespace XManager.DAL
 
         private bool WriteElement(Action<ISession> element, ProjectOption option, IList<ProjectElementStandard> standards)
         {
-            try
+            return TryWrite("保存项目元素失败", session =>
             {
-                Write(session =>
+                element(session);
+                if (option != null)
                 {
-                    element(session);
-                    if (option != null)
-                    {
-                        session.SaveOrUpdate(option);
-                    }
-                    foreach (ProjectElementStandard standard in standards ?? new List<ProjectElementStandard>())
-                    {
-                        session.Save(standard);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存项目元素失败", e);
-                return false;
-            }
+                    session.SaveOrUpdate(option);
+                }
+                foreach (ProjectElementStandard standard in standards ?? new List<ProjectElementStandard>())
+                {
+                    session.Save(standard);
+                }
+            });
         }
     }
 }

@@ -20,30 +20,21 @@ namespace XManager.DAL
         /// </summary>
         public bool SavePurview(IList<PurviewModel> purview, string employeCode, string strSql)
         {
-            try
+            return TryWrite("保存权限失败", session =>
             {
-                Write(session =>
+                if (!string.IsNullOrEmpty(strSql))
                 {
-                    if (!string.IsNullOrEmpty(strSql))
+                    session.CreateSQLQuery(strSql).ExecuteUpdate();
+                }
+                foreach (PurviewModel item in purview)
+                {
+                    if (string.IsNullOrEmpty(item.EmployeeCode))
                     {
-                        session.CreateSQLQuery(strSql).ExecuteUpdate();
+                        item.EmployeeCode = employeCode;
                     }
-                    foreach (PurviewModel item in purview)
-                    {
-                        if (string.IsNullOrEmpty(item.EmployeeCode))
-                        {
-                            item.EmployeeCode = employeCode;
-                        }
-                        session.SaveOrUpdate(item);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存权限失败", e);
-                return false;
-            }
+                    session.SaveOrUpdate(item);
+                }
+            });
         }
 
         public IList<PurviewModel> GetPurview(string employeeCode)

@@ -77,30 +77,21 @@ namespace XManager.DAL
         private bool Replace(IList<PushSendParameter> purview, string str, string parentcode, string shopCode, string menumark)
         {
             string name = string.IsNullOrEmpty(str) ? null : str;
-            try
+            return TryWrite("保存推送设置失败", session =>
             {
-                Write(session =>
+                session.CreateQuery("delete from PushSendParameter p where p.ParentCode = :parent and p.ShopCode = :shop and (:purview is null or p.Purview = :purview) and (:mark is null or p.MenuMark = :mark)")
+                    .SetParameter("parent", parentcode).SetParameter("shop", shopCode)
+                    .SetParameter("purview", name, NHibernate.NHibernateUtil.String).SetParameter("mark", menumark, NHibernate.NHibernateUtil.String)
+                    .ExecuteUpdate();
+                foreach (PushSendParameter item in purview)
                 {
-                    session.CreateQuery("delete from PushSendParameter p where p.ParentCode = :parent and p.ShopCode = :shop and (:purview is null or p.Purview = :purview) and (:mark is null or p.MenuMark = :mark)")
-                        .SetParameter("parent", parentcode).SetParameter("shop", shopCode)
-                        .SetParameter("purview", name, NHibernate.NHibernateUtil.String).SetParameter("mark", menumark, NHibernate.NHibernateUtil.String)
-                        .ExecuteUpdate();
-                    foreach (PushSendParameter item in purview)
-                    {
-                        item.ParentCode = parentcode;
-                        item.ShopCode = shopCode;
-                        item.MenuMark = menumark ?? item.MenuMark;
-                        item.Purview = string.IsNullOrEmpty(item.Purview) ? name : item.Purview;
-                        session.Save(item);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存推送设置失败", e);
-                return false;
-            }
+                    item.ParentCode = parentcode;
+                    item.ShopCode = shopCode;
+                    item.MenuMark = menumark ?? item.MenuMark;
+                    item.Purview = string.IsNullOrEmpty(item.Purview) ? name : item.Purview;
+                    session.Save(item);
+                }
+            });
         }
     }
 }

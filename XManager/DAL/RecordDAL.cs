@@ -32,23 +32,6 @@ namespace XManager.DAL
         }
 
         /// <summary>
-        /// Runs the action in one transaction: false, with the error logged, when it fails.
-        /// </summary>
-        protected bool TryWrite(string what, Action<ISession> action)
-        {
-            try
-            {
-                Write(action);
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError(what, e);
-                return false;
-            }
-        }
-
-        /// <summary>
         /// Inserts a new row or updates a loaded one (merging when the session holds it already).
         /// </summary>
         protected static void Put(ISession session, object row)

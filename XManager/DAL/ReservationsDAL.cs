@@ -351,19 +351,5 @@ namespace XManager.DAL
                 action(item);
             }
         }
-
-        private bool TryWrite(string error, Action<ISession> action)
-        {
-            try
-            {
-                Write(action);
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError(error, e);
-                return false;
-            }
-        }
     }
 }

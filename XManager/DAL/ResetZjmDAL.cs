@@ -37,23 +37,14 @@ namespace XManager.DAL
 
         private bool Replace<T>(IList<T> list) where T : BasicInfo
         {
-            try
+            return TryWrite(typeof(T).Name + "替换失败", session =>
             {
-                Write(session =>
+                session.CreateQuery("delete from " + typeof(T).Name).ExecuteUpdate();
+                foreach (T item in list)
                 {
-                    session.CreateQuery("delete from " + typeof(T).Name).ExecuteUpdate();
-                    foreach (T item in list)
-                    {
-                        session.Save(item);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError(typeof(T).Name + "替换失败", e);
-                return false;
-            }
+                    session.Save(item);
+                }
+            });
         }
     }
 }

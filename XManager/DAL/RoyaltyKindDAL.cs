@@ -29,34 +29,25 @@ namespace XManager.DAL
         /// </summary>
         public bool Save(RoyaltyKind royalty, IList<RoyaltyMatter> royaltyMatterList, IList<RoyaltyKindExceptions> exceptionsList)
         {
-            try
+            return TryWrite("保存提成种类失败", session =>
             {
-                Write(session =>
+                session.SaveOrUpdate(royalty);
+                foreach (string entity in new[] { "RoyaltyMatter", "RoyaltyKindExceptions" })
                 {
-                    session.SaveOrUpdate(royalty);
-                    foreach (string entity in new[] { "RoyaltyMatter", "RoyaltyKindExceptions" })
-                    {
-                        session.CreateQuery("delete from " + entity + " x where 1 = 1" + InShop)
-                            .SetParameter("shop", royalty.ShopCode, NHibernate.NHibernateUtil.String).ExecuteUpdate();
-                    }
-                    foreach (RoyaltyMatter matter in royaltyMatterList ?? new List<RoyaltyMatter>())
-                    {
-                        matter.ShopCode = royalty.ShopCode;
-                        session.Save(matter);
-                    }
-                    foreach (RoyaltyKindExceptions exception in exceptionsList ?? new List<RoyaltyKindExceptions>())
-                    {
-                        exception.ShopCode = royalty.ShopCode;
-                        session.Save(exception);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存提成种类失败", e);
-                return false;
-            }
+                    session.CreateQuery("delete from " + entity + " x where 1 = 1" + InShop)
+                        .SetParameter("shop", royalty.ShopCode, NHibernate.NHibernateUtil.String).ExecuteUpdate();
+                }
+                foreach (RoyaltyMatter matter in royaltyMatterList ?? new List<RoyaltyMatter>())
+                {
+                    matter.ShopCode = royalty.ShopCode;
+                    session.Save(matter);
+                }
+                foreach (RoyaltyKindExceptions exception in exceptionsList ?? new List<RoyaltyKindExceptions>())
+                {
+                    exception.ShopCode = royalty.ShopCode;
+                    session.Save(exception);
+                }
+            });
         }
 
         public IList<RoyaltyMatter> LoadRoyaltyMatterList()

@@ -31,30 +31,21 @@ namespace XManager.DAL
         /// </summary>
         public bool SetRrportSave(IList<SetReportItem> items, SetReport mode)
         {
-            try
+            return TryWrite("报表设计保存失败", session =>
             {
-                Write(session =>
+                session.SaveOrUpdate(mode);
+                if (string.IsNullOrEmpty(mode.Code))
                 {
-                    session.SaveOrUpdate(mode);
-                    if (string.IsNullOrEmpty(mode.Code))
-                    {
-                        session.Flush();
-                        mode.Code = mode.Id.ToString();
-                    }
-                    session.CreateQuery("delete from SetReportItem where Code = :code").SetParameter("code", mode.Code).ExecuteUpdate();
-                    foreach (SetReportItem item in items)
-                    {
-                        item.Code = mode.Code;
-                        session.Save(item);
-                    }
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("报表设计保存失败", e);
-                return false;
-            }
+                    session.Flush();
+                    mode.Code = mode.Id.ToString();
+                }
+                session.CreateQuery("delete from SetReportItem where Code = :code").SetParameter("code", mode.Code).ExecuteUpdate();
+                foreach (SetReportItem item in items)
+                {
+                    item.Code = mode.Code;
+                    session.Save(item);
+                }
+            });
         }
 
         /// <summary>

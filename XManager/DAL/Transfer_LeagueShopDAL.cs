@@ -31,21 +31,12 @@ namespace XManager.DAL
         /// </summary>
         private bool Save(object transferInfo, Action<long> setCommitId)
         {
-            try
+            return TryWrite("保存传输记录失败", session =>
             {
-                Write(session =>
-                {
-                    long? max = session.CreateQuery("select max(t.CommitId) from " + transferInfo.GetType().Name + " t").UniqueResult<long?>();
-                    setCommitId((max ?? 0) + 1);
-                    session.Save(transferInfo);
-                });
-                return true;
-            }
-            catch (Exception e)
-            {
-                XLog.WriteError("保存传输记录失败", e);
-                return false;
-            }
+                long? max = session.CreateQuery("select max(t.CommitId) from " + transferInfo.GetType().Name + " t").UniqueResult<long?>();
+                setCommitId((max ?? 0) + 1);
+                session.Save(transferInfo);
+            });
         }
 
         public long GetCount()
