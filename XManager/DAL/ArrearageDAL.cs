@@ -79,7 +79,7 @@ namespace XManager.DAL
         {
             if (string.IsNullOrEmpty(arrearage.Ticket))
             {
-                arrearage.Ticket = NextTicket("ArrearageInfo", "Ticket", "qk", 3);
+                arrearage.Ticket = NextTicket("qk", 3, "Ticket", "ArrearageInfo");
             }
             if (arrearage.AddDate == DateTime.MinValue)
             {
@@ -198,7 +198,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetArrearageTicketNum()
         {
-            return NextTicket("ArrearageInfo", "Ticket", "HQK", 2);
+            return NextTicket("HQK", 2, "Ticket", "ArrearageInfo");
         }
 
         public string GetArrearageTicketNum1()

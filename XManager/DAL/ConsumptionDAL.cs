@@ -26,7 +26,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetConsumptionCode()
         {
-            return NextCode("xf");
+            return NextTicket("xf", 3, "ConsumptionCode", _ticketTables);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetCrossConsumptionCode()
         {
-            return NextCode("kdxf");
+            return NextTicket("kdxf", 3, "ConsumptionCode", _ticketTables);
         }
 
         /// <summary>
@@ -44,24 +44,6 @@ namespace XManager.DAL
         {
             MemberCardInfo card = new ConsumptionInfoDAL().MemberCardIsPresenter(consumpCode, shopCode);
             return card == null ? "" : card.Code;
-        }
-
-        private string NextCode(string prefix)
-        {
-            string start = prefix + DateTime.Now.ToString("yyyyMMdd");
-            int max = 0;
-            foreach (string table in _ticketTables)
-            {
-                foreach (string code in Query<string>("select distinct ConsumptionCode from " + table + " where ConsumptionCode like :start", "start", start + "%"))
-                {
-                    int number;
-                    if (int.TryParse(code.TrimEnd('-').Substring(start.Length), out number) && number > max)
-                    {
-                        max = number;
-                    }
-                }
-            }
-            return start + (max + 1).ToString("000");
         }
     }
 

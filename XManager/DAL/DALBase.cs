@@ -259,6 +259,28 @@ namespace XManager.DAL
         }
 
         /// <summary>
+        /// The next number of the day: prefix, today's date and a number (at least digits wide) one
+        /// past the highest of the day in the entities' property, a cancellation's "-" ignored.
+        /// </summary>
+        protected string NextTicket(string prefix, int digits, string property, params string[] entities)
+        {
+            string start = prefix + DateTime.Now.ToString("yyyyMMdd");
+            int max = 0;
+            foreach (string entity in entities)
+            {
+                foreach (string code in Query<string>("select distinct x." + property + " from " + entity + " x where x." + property + " like :start", "start", start + "%"))
+                {
+                    int number;
+                    if (int.TryParse(code.TrimEnd('-').Substring(start.Length), out number) && number > max)
+                    {
+                        max = number;
+                    }
+                }
+            }
+            return start + (max + 1).ToString(new string('0', digits));
+        }
+
+        /// <summary>
         /// Runs the action as Write does: false, with the error logged, when it fails.
         /// </summary>
         protected bool TryWrite(string what, Action<ISession> action)

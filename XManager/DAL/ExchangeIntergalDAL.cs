@@ -42,7 +42,7 @@ namespace XManager.DAL
             }
             if (string.IsNullOrEmpty(exchange.Ticket))
             {
-                exchange.Ticket = NextTicket("ExchangeIntergal", "Ticket", "dh", 3);
+                exchange.Ticket = NextTicket("dh", 3, "Ticket", "ExchangeIntergal");
             }
             if (exchange.AddDate == DateTime.MinValue)
             {

@@ -36,21 +36,5 @@ namespace XManager.DAL
                 }
             }
         }
-
-        /// <summary>
-        /// The next ticket number: prefix, today's date and a four-digit number one past the
-        /// highest such value of the property (for example qtxs202401150001).
-        /// </summary>
-        internal string NextNumber(string entity, string property, string prefix)
-        {
-            string start = prefix + DateTime.Now.ToString("yyyyMMdd");
-            IList<string> max = Query<string>("select max(" + property + ") from " + entity + " where " + property + " like :start", "start", start + "%");
-            int number = 0;
-            if (max.Count > 0 && max[0] != null)
-            {
-                int.TryParse(max[0].Substring(start.Length), out number);
-            }
-            return start + (number + 1).ToString("0000");
-        }
     }
 }

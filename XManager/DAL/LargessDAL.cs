@@ -75,7 +75,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetLargessTicket()
         {
-            return NextTicket("LargessInfo", "Ticket", "zs", 3);
+            return NextTicket("zs", 3, "Ticket", "LargessInfo");
         }
 
         public IList GetListByMember(string memberCode)

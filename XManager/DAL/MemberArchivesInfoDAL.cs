@@ -59,10 +59,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetbillNum()
         {
-            string prefix = DateTime.Now.ToString("yyyyMMdd");
-            string last = QueryFirst<string>("select max(billNum) from MemberArchivesInfo where billNum like :prefix", "prefix", prefix + "%");
-            int number = last == null ? 0 : int.Parse(last.Substring(prefix.Length));
-            return prefix + (number + 1).ToString("0000");
+            return NextTicket("", 4, "billNum", "MemberArchivesInfo");
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace XManager.DAL
         {
             if (string.IsNullOrEmpty(operationSuspend.TicketCode))
             {
-                operationSuspend.TicketCode = NextTicket("OperationSuspend", "TicketCode", "gd", 3);
+                operationSuspend.TicketCode = NextTicket("gd", 3, "TicketCode", "OperationSuspend");
             }
             if (operationSuspend.AddDate == DateTime.MinValue)
             {

@@ -13,25 +13,6 @@ namespace XManager.DAL
     public abstract class RecordDAL : DALBase
     {
         /// <summary>
-        /// The next ticket: prefix, today's date and a number (at least digits wide) one past the
-        /// highest of the day in the entity's property, a cancellation's "-" ignored.
-        /// </summary>
-        protected string NextTicket(string entity, string property, string prefix, int digits)
-        {
-            string start = prefix + DateTime.Now.ToString("yyyyMMdd");
-            int max = 0;
-            foreach (string code in Query<string>("select distinct x." + property + " from " + entity + " x where x." + property + " like :start", "start", start + "%"))
-            {
-                int number;
-                if (int.TryParse(code.TrimEnd('-').Substring(start.Length), out number) && number > max)
-                {
-                    max = number;
-                }
-            }
-            return start + (max + 1).ToString(new string('0', digits));
-        }
-
-        /// <summary>
         /// Inserts a new row or updates a loaded one (merging when the session holds it already).
         /// </summary>
         protected static void Put(ISession session, object row)

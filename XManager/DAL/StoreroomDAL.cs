@@ -241,7 +241,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetStoreTicketNum(string prefix)
         {
-            return _storageDAL.NextNumber("GoodsChangeNoteRegister", "Ticket", prefix);
+            return NextTicket(prefix, 4, "Ticket", "GoodsChangeNoteRegister");
         }
 
         #endregion

@@ -34,7 +34,7 @@ namespace XManager.DAL
         {
             if (string.IsNullOrEmpty(subscription.Ticket))
             {
-                subscription.Ticket = NextTicket("SubscriptionInfo", "Ticket", "dj", 3);
+                subscription.Ticket = NextTicket("dj", 3, "Ticket", "SubscriptionInfo");
             }
             if (subscription.AddDate == DateTime.MinValue)
             {

@@ -69,7 +69,7 @@ namespace XManager.DAL
         /// </summary>
         public string GetVoidGoodsCode()
         {
-            return _storageDAL.NextNumber("VoidGoodsInformation", "Code", "ZF");
+            return NextTicket("ZF", 4, "Code", "VoidGoodsInformation");
         }
     }
 }
