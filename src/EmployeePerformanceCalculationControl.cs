@@ -348,37 +348,40 @@ namespace XManager.Logic
                 Array.Sort(results1);
                 if (lei.Length == 4)
                 {
-                    // With no third category, the two shares go straight to lei1 and lei2.
+                    // Each share belongs to the category the rule names beside it (lei[0], lei[2]).
+                    string share1 = lei1 == lei[0] ? lei[1] : lei[3];
+                    string share2 = lei2 == lei[0] ? lei[1] : lei[3];
+                    string share3 = lei3 == lei[0] ? lei[1] : lei[3];
+                    // With no third category, lei1 and lei2 each take their category's share.
                     if (lei3 == "")
                     {
-                        ss = ss + lei1 + "-" + lei[1] + ",";
-                        ss = ss + lei2 + "-" + lei[3] + ",";
+                        ss = ss + lei1 + "-" + share1 + ",";
+                        ss = ss + lei2 + "-" + share2 + ",";
                     }
                     //1，2  1，3
                     if (lei1 == lei2)
                     {
                         // Two employees share one category and split its share. For example, a
-                        // share of 60 gives 30 each, and the third employee gets lei[3].
-                        ss = ss + lei1 + "-" + Convert.ToString(decimal.Parse(lei[1]) / 2) + ",";
-                        ss = ss + lei2 + "-" + Convert.ToString(decimal.Parse(lei[1]) / 2) + ",";
-                        ss = ss + lei3 + "-" + lei[3]+",";
+                        // share of 60 gives 30 each, and the third employee gets the other share.
+                        ss = ss + lei1 + "-" + Convert.ToString(decimal.Parse(share1) / 2) + ",";
+                        ss = ss + lei2 + "-" + Convert.ToString(decimal.Parse(share2) / 2) + ",";
+                        ss = ss + lei3 + "-" + share3+",";
                     }
                     //2，3 1，2
                     if (lei2 == lei3)
                     {
-                        // Here lei2 and lei3 share the category named first in the rule and halve
-                        // lei[1], while lei1 takes lei[3].
-                        ss = ss + lei1 + "-" + lei[3] + ",";
-                        ss = ss + lei2 + "-" + Convert.ToString(decimal.Parse(lei[1]) /2) + ",";
-                        ss = ss + lei3 + "-" + Convert.ToString(decimal.Parse(lei[1]) /2) + ",";
+                        // Here lei2 and lei3 halve their category's share, while lei1 takes its own.
+                        ss = ss + lei1 + "-" + share1 + ",";
+                        ss = ss + lei2 + "-" + Convert.ToString(decimal.Parse(share2) /2) + ",";
+                        ss = ss + lei3 + "-" + Convert.ToString(decimal.Parse(share3) /2) + ",";
 
                     }//1，3 1，2
                     if (lei1 == lei3)
                     {
-                        // Here lei1 and lei3 share and halve lei[3], while lei2 takes lei[1].
-                        ss = ss + lei1 + "-" + Convert.ToString(decimal.Parse(lei[3]) / 2) + ",";
-                        ss = ss + lei2 + "-" + lei[1] + ",";
-                        ss = ss + lei3 + "-" + Convert.ToString(decimal.Parse(lei[3])/2) + ",";
+                        // Here lei1 and lei3 halve their category's share, while lei2 takes its own.
+                        ss = ss + lei1 + "-" + Convert.ToString(decimal.Parse(share1) / 2) + ",";
+                        ss = ss + lei2 + "-" + share2 + ",";
+                        ss = ss + lei3 + "-" + Convert.ToString(decimal.Parse(share3)/2) + ",";
                     }
                 }
 
