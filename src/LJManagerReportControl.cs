@@ -1373,7 +1373,7 @@ GROUP BY
             + " (select shopcode,EmployeeCode,EmployeeName,count(*) ItemCount from ("
             + " select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.AddDate"
             + " from tbConsumptionRoyalty,tbConsumptionInformation,tbMemberCardInfo,mMemberCardLevelSetup"
-            + " where tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionRoyalty.ConsumptionOrder=tbConsumptionInformation.ConsumptionOrder"
+            + " where tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionRoyalty.ConsumptionOrder=tbConsumptionInformation.ConsumptionOrder and tbConsumptionInformation.MemberCardCode=tbMemberCardInfo.code AND tbMemberCardInfo.MemberCardTypeCode=mMemberCardLevelSetup.code and tbConsumptionInformation.MemberCardCode<>''"
             + " and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') " + Department
             + " and tbConsumptionRoyalty.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59'"
             + " group by tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.AddDate) a group by a.shopcode,a.EmployeeCode,a.EmployeeName) b"
