@@ -1591,7 +1591,7 @@ GROUP BY
 + " full join "
 + " ( select  EmployeeCode,EmployeeName,sum(Price) counter from "
 + " ( select tbConsumptionRoyalty.shopcode, tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,mUnitType.code,mUnitType.name,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName,tbConsumptionInformation.MemberCardCode from tbConsumptionRoyalty,tbEmployeeInfo,mUnitType,tbUnitInfo,tbConsumptionInformation where tbConsumptionRoyalty.employeecode=tbEmployeeInfo.employeenum and "
-+ " tbConsumptionRoyalty.consumegoodscode=tbUnitInfo.code and tbUnitInfo.UnitTypeCode=mUnitType.code and mUnitType.level=1 and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and "
++ " tbConsumptionRoyalty.consumegoodscode=tbUnitInfo.code and tbUnitInfo.UnitTypeCode=mUnitType.code and mUnitType.level=1 and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionRoyalty.ConsumptionOrder=tbConsumptionInformation.ConsumptionOrder and "
 + " left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
 + " and tbConsumptionRoyalty.ConsumptionType in ('项目') "
 + " and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode='" + shopcode + "' and tbConsumptionRoyalty.Adddate between "

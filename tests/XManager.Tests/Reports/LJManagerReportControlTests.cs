@@ -241,6 +241,11 @@ namespace XManager.Tests.Reports
             Assert.Equal(new object[] { "E01", "张三", 2, 3, 66.67m }, One(_control.GetEmployeeTopTenUnitTypeRate(Start, End, S, "01", "101", "001")));
             Assert.Equal(new object[] { S, 2, 5, 40m }, One(_control.GetShopUnitTypeRate(Start, End, S, "101", "001")));
             Assert.Equal(new object[] { S, 190m, 190m, 100m, 2, 95m }, One(_control.GetShopUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
+            // A walk-in ticket's item commission counts once, not once per line of the ticket.
+            const string t8 = "A240323000008";
+            Assert.True(new XControl_Writer().AddInsertObject(new object[] { Line(t8, "项目", "U01", 200, "03-23", "", member: ""), Line(t8, "商品", "G01", 50, "03-23", "", "2", ""),
+                Roy(t8, "项目", "E01", "U01", 200, "03-23"), Roy(t8, "商品", "E02", "G01", 50, "03-23", "2") }).SaveAndCommit());
+            Assert.Equal(new object[] { "E01", "张三", 390m, 390m, 100m, 3, 130m }, One(_control.GetEmployeeUnitTypeRateMoneyAchievement(Start, End, S, "101", "001")));
         }
 
         [Fact]
