@@ -753,8 +753,7 @@ namespace XManager.Logic.AchievementMonthReport
         #region 新报表项
 
         // The figures below were added to the report after this class: each is one of the figures
-        // above under another name, or a sum of them. This report knows no gift card, so its
-        // "Send" figures are the number of tickets behind the member-card figure they pair with.
+        // above under another name, or a sum of them; the gift-card ("Send") figures stay 0.
 
         public override IList<decimal> GetMemberOfWoman()
         {
@@ -825,27 +824,25 @@ namespace XManager.Logic.AchievementMonthReport
             return GoodsAchievement("会员卡", true);
         }
 
+        // This report keeps no gift-card figure: its queries' rows can't tell a gift card.
         public override IList<decimal> GetGoodsSendCardAchievement()
         {
-            return TicketsPerDay(achievementMonthReportControl.GetGoodsAchievement(StartDate, EndDate, EmployeeCode, ShopCode, "会员卡", false));
+            return new List<decimal>(new decimal[31]);
         }
 
         public override IList<decimal> GetBoxSendCardAchievement()
         {
-            return TicketsPerDay(achievementMonthReportControl.GetGoodsAchievement(StartDate, EndDate, EmployeeCode, ShopCode, "会员卡", true));
+            return new List<decimal>(new decimal[31]);
         }
 
-        /// <summary>
-        /// The tickets behind the service and the member-card figures.
-        /// </summary>
         public override IList<decimal> GetSendServiceAchievement()
         {
-            return TicketsPerDay(achievementMonthReportControl.GetServiceAchievement(StartDate, EndDate, EmployeeCode, ShopCode));
+            return new List<decimal>(new decimal[31]);
         }
 
         public override IList<decimal> GetSendCardAchievement()
         {
-            return TicketsPerDay(achievementMonthReportControl.GetCardAchievement(StartDate, EndDate, EmployeeCode, ShopCode));
+            return new List<decimal>(new decimal[31]);
         }
 
         /// <summary>
@@ -867,7 +864,7 @@ namespace XManager.Logic.AchievementMonthReport
         }
 
         /// <summary>
-        /// 单品系列：the series paid by cash, bank card or deposit; by member card; the member-card tickets.
+        /// 单品系列：the series paid by cash, bank card or deposit; by member card; no gift-card part.
         /// </summary>
         public override IList<decimal> UnitSeriesAchievement(string SeriesCode)
         {
@@ -881,7 +878,7 @@ namespace XManager.Logic.AchievementMonthReport
 
         public override IList<decimal> UnitSeriesAchievement2(string SeriesCode)
         {
-            return TicketsPerDay(achievementMonthReportControl.GetUnitSeriesAchievement(StartDate, EndDate, EmployeeCode, ShopCode, "会员卡", SeriesCode));
+            return new List<decimal>(new decimal[31]);
         }
 
         public override IList<decimal> GetTest()
@@ -904,23 +901,6 @@ namespace XManager.Logic.AchievementMonthReport
                 }
             }
             return new List<decimal>(days);
-        }
-
-        /// <summary>
-        /// 31 day values: the different tickets ([2]) of the rows of each day ([1]).
-        /// </summary>
-        private static IList<decimal> TicketsPerDay(IList list)
-        {
-            IList rows = new ArrayList();
-            HashSet<string> seen = new HashSet<string>();
-            foreach (object[] result in list)
-            {
-                if (seen.Add(result[1] + "/" + result[2]))
-                {
-                    rows.Add(new object[] { result[1], 1m });
-                }
-            }
-            return PerDay(rows, 0, 1);
         }
 
         private static IList<decimal> Add(IList<decimal> first, IList<decimal> second)

@@ -28,7 +28,8 @@ namespace XManager.Tests.Reports
             Assert.Equal(new[] { 50m, 300m }, Days(second.GetCash()));
             Assert.Equal(new[] { 0m, 80m }, Days(first.GetServiceAchievement()));
             Assert.Equal(new[] { 0m, 80m }, Days(first.UnitSeriesAchievement1("X1")));
-            Assert.Equal(new[] { 0m, 1m }, Days(first.GetSendCardAchievement()));
+            // This report keeps no gift-card figure.
+            Assert.All(new[] { first.GetSendCardAchievement(), first.GetSendServiceAchievement(), first.GetGoodsSendCardAchievement(), first.GetBoxSendCardAchievement(), first.UnitSeriesAchievement2("X1") }, d => Assert.Equal(new decimal[31], d));
             Assert.Equal(new[] { 1m, 0m }, Days(first.GoodsCount()));
             Assert.Equal(new[] { 0m, 2m }, Days(first.GetMemberOfWoman()));
             Assert.Equal(new[] { 0m, 300m }, Days(second.MemberAchievement()));
