@@ -19,8 +19,8 @@ namespace XManager.DAL
         /// - lines, commissions, payments, services and stock notes get mirror rows under the ticket
         ///   code followed by "-" with their amounts negated, so the reports leave the ticket out;
         /// - the member's points, arrears, gifts and stored value and the card balance go back as
-        ///   ConsumptionControl moved them (and a top-up's money leaves the card again); the visit
-        ///   count drops when the member has no other valid ticket that day;
+        ///   ConsumptionControl moved them (none without member data; a top-up's money leaves the
+        ///   card again); the visit count drops when the member has no other valid ticket that day;
         /// - stock rows get the quantities back; items and cards used get their times back, an item's
         ///   balance value by the caller's rule;
         /// - times cards sold with the ticket are deleted with their items, as are the debt with its
@@ -85,7 +85,7 @@ namespace XManager.DAL
                     {
                         memberData.Integal -= lines.Sum(c => c.GetAppoint);
                     }
-                    foreach (ConsumptionForPayMatter payment in payments)
+                    foreach (ConsumptionForPayMatter payment in memberData == null ? new List<ConsumptionForPayMatter>() : payments)
                     {
                         if (payment.PayTypeCode == PayType.Arrearage.Code)
                         {

@@ -131,6 +131,17 @@ namespace XManager.Tests.Tickets
         }
 
         [Fact]
+        public void BillCancellationOfAWalkInTicketWritesTheMirrorRows()
+        {
+            StartShop();
+            string code = Sell(null, null, new[] { Line("项目", "U1", 20, member: "") }, null, Pay("010", 10), Pay(PayType.Largess.Code, 10));
+            Assert.True(_info.BillCancellation(null, null, _info.GetConsumptionInformationList(code), null, _info.GetConsumptionCurrentPayMatter(code, "S001"),
+                null, null, null, null, null, null, null, null, null, null, null, null));
+            Assert.Equal(new[] { -10m, -10m }, _info.GetConsumptionCurrentPayMatter(code + "-", "S001").Select(p => p.Money));
+            Assert.Empty(_info.LoadValidConsumptionList(code));
+        }
+
+        [Fact]
         public void CrossShopSalesDrawTheirOwnCodeAndReturnsReuseTheMappedOne()
         {
             StartShop();
