@@ -591,7 +591,7 @@ namespace XManager.DAL
 
         public IList<ConsumptionRoyalty> SearchConsumptionRoyaltyTHAPP(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string BKType)
         {
-            return SearchRoyalty(start, end, type, employeeCode, shopCode, null, true);
+            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", true).Concat(string.IsNullOrEmpty(BKType) ? new List<ConsumptionRoyalty>() : SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, true)).OrderBy(r => r.Id).ToList();
         }
 
         /// <summary>
@@ -604,7 +604,7 @@ namespace XManager.DAL
 
         public IList<ConsumptionRoyalty> SearchConsumptionRoyaltySPAPP(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string BKType)
         {
-            return SearchRoyalty(start, end, type, employeeCode, shopCode, null, false);
+            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", false).Concat(string.IsNullOrEmpty(BKType) ? new List<ConsumptionRoyalty>() : SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, false)).OrderBy(r => r.Id).ToList();
         }
 
         /// <summary>

@@ -113,5 +113,18 @@ namespace XManager.Tests.Tickets
             Assert.Equal("E3", ((ConsumptionRoyalty)_info.GetConsumptionRoyaltyList(_a, 1, "G1", "商品").Cast<object>().Single()).EmployeeCode);
             Assert.Equal(4m, _info.GetTotalRoyalty(month, "E3", year, "S001").Single().SellGoodsRoyalty);
         }
+
+        [Fact]
+        public void AppBoxAndGoodsCommissionTakesTheOrdinaryRowsAndOneSupplementKind()
+        {
+            TwoTickets();
+            Write(new GoodsInfo { Code = "B1", IsBox = true, ShopCode = "S001" });
+            foreach (var bk in new[] { ("套盒", "B1", 8m), ("业绩补扣", "G1", -1m), ("提成补扣", "G1", -2m), ("业绩补扣", "B1", -3m), ("提成补扣", "B1", -4m) })
+            {
+                Write(new ConsumptionRoyalty { ConsumptionCode = "bk2", ConsumptionName = bk.Item1, ConsumptionType = "商品", ConsumeGoodsCode = bk.Item2, EmployeeCode = "E1", MoneyOfRoyalty = bk.Item3, ShopCode = "S001", AddDate = DateTime.Now });
+            }
+            Assert.Equal(new[] { 10m, -1m }, _info.SearchConsumptionRoyaltySPAPP(_today, _today, "", "E1", "S001", "业绩补扣").Select(r => r.MoneyOfRoyalty));
+            Assert.Equal(new[] { 8m, -4m }, _info.SearchConsumptionRoyaltyTHAPP(_today, _today, "", "E1", "S001", "提成补扣").Select(r => r.MoneyOfRoyalty));
+        }
     }
 }
