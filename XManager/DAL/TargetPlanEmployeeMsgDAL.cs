@@ -18,8 +18,9 @@ namespace XManager.DAL
         private static readonly string[] ServiceTypes = { "项目", "次卡服务" };
 
         private const string Reserved = " from Reservations r where r.ShopCode = :shop and r.ReservationDate >= :start and r.ReservationDate < :end";
-        private const string Served = " from ConsumptionRoyalty r, ConsumptionInformation c where r.ConsumptionCode = c.ConsumptionCode and c.ShopCode = :shop"
-            + " and c.AddDate >= :start and c.AddDate < :end and c.ConsumptionType in (:types)";
+        // Each service line of a valid ticket, with the commission rows of that line.
+        private static readonly string Served = " from ConsumptionRoyalty r, ConsumptionInformation c where r.ConsumptionCode = c.ConsumptionCode and r.ConsumptionOrder = c.ConsumptionOrder and c.ShopCode = :shop"
+            + " and c.AddDate >= :start and c.AddDate < :end and c.ConsumptionType in (:types)" + ConsumptionInfoDAL.ValidLine;
         private const string Credited = " in (select r.ConsumptionCode from ConsumptionRoyalty r where r.EmployeeCode = :emp)";
         private const string Operated = " in (select o.ConsumptionCode from ConsumptionInformation o where o.OperatorCode = :emp)";
 

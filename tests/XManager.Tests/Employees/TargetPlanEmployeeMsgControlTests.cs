@@ -26,8 +26,8 @@ namespace XManager.Tests.Employees
             }
             foreach (var c in new[] { ("C1", "M1", "项目"), ("C2", "M1", "次卡服务"), ("C3", "M2", "项目"), ("C4", "M2", "商品") })
             {
-                db.Save(new ConsumptionInformation { ConsumptionCode = c.Item1, MemberCode = c.Item2, ConsumptionType = c.Item3, ShopCode = "S001", AddDate = Day.AddHours(11), Sales = 100m, OperatorCode = "0002" });
-                db.Save(new ConsumptionRoyalty { ConsumptionCode = c.Item1, EmployeeCode = "0001" });
+                db.Save(new ConsumptionInformation { ConsumptionCode = c.Item1, ConsumptionOrder = "1", MemberCode = c.Item2, ConsumptionType = c.Item3, ShopCode = "S001", AddDate = Day.AddHours(11), Sales = 100m, OperatorCode = "0002" });
+                db.Save(new ConsumptionRoyalty { ConsumptionCode = c.Item1, ConsumptionOrder = "1", EmployeeCode = "0001" });
             }
 
             Assert.Equal(2, control.GetAllEmployeeRevsionCustomerNumber("S001", Day)["0001"]);
@@ -40,6 +40,18 @@ namespace XManager.Tests.Employees
             Assert.Equal(3, control.GetMonthAppointMemberTimes("S001", "0001", Day));
             Assert.Equal(4, control.GetToDayConsumptionMsg("S001", "0001", Day).Count);
             Assert.Equal(400m, control.GetToDayPOConsumptionMsg("S001", "0002", Day).Sum(m => m.Money));
+        }
+
+        [Fact]
+        public void EachItemLineOfAValidTicketCountsOnce()
+        {
+            DALBase db = new DALBase();
+            foreach (var c in new[] { ("x1", "1"), ("x1", "2"), ("x2", "1"), ("x3", "1"), ("x3-", "1") })
+            {
+                db.Save(new ConsumptionInformation { ConsumptionCode = c.Item1, ConsumptionOrder = c.Item2, MemberCode = "M1", ConsumptionType = "项目", ShopCode = "S001", AddDate = Day.AddHours(11) });
+                db.Save(new ConsumptionRoyalty { ConsumptionCode = c.Item1, ConsumptionOrder = c.Item2, EmployeeCode = "0102" });
+            }
+            Assert.Equal(3, new TargetPlanEmployeeMsgControl().GetAllEmployeeOperationItem("S001", Day)["0102"]);
         }
 
         [Fact]
