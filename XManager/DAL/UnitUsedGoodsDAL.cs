@@ -60,13 +60,14 @@ namespace XManager.DAL
         }
 
         /// <summary>
-        /// 单品使用报表: rows of (UnitCode, UnitName, GoodsCode, GoodsName, services sold, goods
-        /// used = services × use per service) from the shop's item sale lines, start day to end
-        /// day; an empty item or goods code matches all.
+        /// 单品使用报表: rows of (UnitCode, UnitName, GoodsCode, GoodsName, services sold = the
+        /// lines' Number, goods used = services × use per service) from the shop's item sale lines,
+        /// start day to end day (a cancelled ticket's mirror lines take theirs back); an empty item
+        /// or goods code matches all.
         /// </summary>
         public IList GetUnitUsedGoodsInfo(string Code, string goodsCode, DateTime startTime, DateTime endTime, string ShopCode)
         {
-            HqlFilter filter = new HqlFilter("select u.UnitCode, u.UnitName, u.GoodsCode, u.GoodsName, count(c.Id), u.Num * count(c.Id) from UnitUsedGoods u, ConsumptionInformation c "
+            HqlFilter filter = new HqlFilter("select u.UnitCode, u.UnitName, u.GoodsCode, u.GoodsName, sum(c.Number), u.Num * sum(c.Number) from UnitUsedGoods u, ConsumptionInformation c "
                     + "where c.ConsumeGoodsCode = u.UnitCode and c.ShopCode = u.ShopCode and c.ConsumptionType = :type and c.ShopCode = :shop and c.AddDate >= :start and c.AddDate < :end",
                     "type", "项目", "shop", ShopCode, "start", startTime.Date, "end", endTime.Date.AddDays(1))
                 .And("u.UnitCode = :code", "code", Code)

@@ -64,15 +64,17 @@ namespace XManager.Tests.Goods
             UnitUsedGoods use = new UnitUsedGoods { UnitCode = "U1", GoodsCode = "0001", Num = 0.5m, ShopCode = "S001" };
             Assert.True(control.bSave(use));
             Assert.True(control.bSave(new UnitUsedGoods { UnitCode = "U2", GoodsCode = "0001", Num = 1m, ShopCode = "S001" }));
-            for (int i = 0; i < 3; i++)
+            foreach (var c in new[] { ("x1", "U1", 1m), ("x2", "U1", 2m), ("x2", "U2", 1m), ("x3", "U2", 1m), ("x3-", "U2", -1m) })
             {
-                control.Save(new ConsumptionInformation { ConsumptionType = "项目", ConsumeGoodsCode = "U1", ShopCode = "S001", AddDate = DateTime.Now });
+                control.Save(new ConsumptionInformation { ConsumptionCode = c.Item1, ConsumptionType = "项目", ConsumeGoodsCode = c.Item2, Number = c.Item3, ShopCode = "S001", AddDate = DateTime.Now });
             }
             StoreroomControlTests.Receive("0001", "H1", -2, "耗用");
             StoreroomControlTests.Receive("0001", "H1", -1, "耗用");
 
             object[] row = (object[])control.GetUnitUsedGoodsInfo("U1", "", DateTime.Today, DateTime.Today, "S001")[0];
             Assert.Equal(new[] { 3m, 1.5m }, new[] { Convert.ToDecimal(row[4]), Convert.ToDecimal(row[5]) });
+            row = (object[])control.GetUnitUsedGoodsInfo("", "0001", DateTime.Today, DateTime.Today, "S001")[1];
+            Assert.Equal(new object[] { "U2", 1m, 1m }, new[] { row[0], Convert.ToDecimal(row[4]), Convert.ToDecimal(row[5]) });
             object[] used = (object[])control.GetShopUnitUsedGoodsReport(DateTime.Today, DateTime.Today, "S001", "0001")[0];
             Assert.Equal(new[] { 3m, 30m }, new[] { Convert.ToDecimal(used[2]), Convert.ToDecimal(used[3]) });
             Assert.Equal(2, control.GetUseGoodsList("0001", "S001").Count);
