@@ -14,14 +14,14 @@ namespace XManager.DAL
 
         /// <summary>
         /// The shop's goods sale lines from the start day to the end day (of one ticket when
-        /// given), leaving out cancellation lines (code ending in "-").
+        /// given), leaving out cancelled tickets (both their lines and the "-" mirror lines).
         /// </summary>
         public IList<ConsumptionInformation> SearchConsumptionForVoidGoods(string ticketNum, DateTime start, DateTime end, string shopCode)
         {
-            HqlFilter filter = new HqlFilter("from ConsumptionInformation where ConsumptionType = :type and ShopCode = :shop and AddDate >= :start and AddDate < :end and ConsumptionCode not like :cancel",
-                    "type", "商品", "shop", shopCode, "start", start.Date, "end", end.Date.AddDays(1), "cancel", "%-")
-                .And("ConsumptionCode = :ticket", "ticket", ticketNum);
-            return Query<ConsumptionInformation>(filter.Text("order by AddDate, Id"), filter.Args);
+            HqlFilter filter = new HqlFilter("from ConsumptionInformation c where c.ConsumptionType = :type and c.ShopCode = :shop and c.AddDate >= :start and c.AddDate < :end" + ConsumptionInfoDAL.ValidLine,
+                    "type", "商品", "shop", shopCode, "start", start.Date, "end", end.Date.AddDays(1))
+                .And("c.ConsumptionCode = :ticket", "ticket", ticketNum);
+            return Query<ConsumptionInformation>(filter.Text("order by c.AddDate, c.Id"), filter.Args);
         }
 
         /// <summary>

@@ -34,11 +34,13 @@ namespace XManager.Tests.Goods
         public void VoidedGoodsGoBackInStockWithANote()
         {
             VoidGoodsControl control = new VoidGoodsControl();
-            control.Save(new ConsumptionInformation { ConsumptionCode = "X1", ConsumptionType = "商品", ConsumeGoodsCode = "0001", ShopCode = "S001", AddDate = DateTime.Now });
-            control.Save(new ConsumptionInformation { ConsumptionCode = "X1-", ConsumptionType = "商品", ConsumeGoodsCode = "0001", ShopCode = "S001", AddDate = DateTime.Now });
-            control.Save(new ConsumptionInformation { ConsumptionCode = "X2", ConsumptionType = "项目", ShopCode = "S001", AddDate = DateTime.Now });
+            foreach (string ticket in new[] { "X1", "X2", "X3", "X3-" })
+            {
+                control.Save(new ConsumptionInformation { ConsumptionCode = ticket, ConsumptionType = "商品", ConsumeGoodsCode = "0001", ShopCode = "S001", AddDate = DateTime.Now });
+            }
+            control.Save(new ConsumptionInformation { ConsumptionCode = "X4", ConsumptionType = "项目", ShopCode = "S001", AddDate = DateTime.Now });
             StoreroomControlTests.Receive("0001", "H1", 5);
-            Assert.Equal("X1", control.SearchConsumptionForVoidGoods("", DateTime.Today, DateTime.Today, "S001").Single().ConsumptionCode);
+            Assert.Equal(new[] { "X1", "X2" }, control.SearchConsumptionForVoidGoods("", DateTime.Today, DateTime.Today, "S001").Select(c => c.ConsumptionCode));
 
             string code = control.GetVoidGoodsCode();
             GoodsStorageInfo stock = new StoreroomControl().LoadStoreage("0001", "H1");
