@@ -767,9 +767,9 @@ namespace XManager.DAL
                     CardType = (string)r[0],
                     CardTypeName = (string)r[1],
                     UnitTypeName = (string)r[2],
-                    EndDate = ((DateTime)r[3]).ToString("yyyy-MM-dd"),
-                    AllTimes = r[4].ToString(),
-                    ResidualTimes = r[5].ToString()
+                    EndDate = ((DateTime)r[3]).Year >= 9998 ? "无限制" : ((DateTime)r[3]).ToString("yyyy-MM-dd"),
+                    AllTimes = Convert.ToInt64(r[4]) > 99999 ? "无限制" : r[4].ToString(),
+                    ResidualTimes = Convert.ToInt64(r[5]) > 99999 ? "无限制" : r[5].ToString()
                 }).ToList();
         }
 

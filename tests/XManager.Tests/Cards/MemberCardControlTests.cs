@@ -133,8 +133,11 @@ namespace XManager.Tests.Cards
             Assert.Equal("张三", control.OnetimesInfo("EM1", "S001").Name);
             Assert.Equal(new object[] { "M1" }, control.LoadMemberCodeForMemberHaveTimesCard("S001").Cast<object>());
 
-            XManager.DAL.LoadAllTimesCard row = control.LoadAllTimesCardInfo("EM1").First();
-            Assert.Equal(new[] { "ck3", "项目U1", "3" }, new[] { row.CardType, row.UnitTypeName, row.ResidualTimes });
+            TimesCard("ck4", "M1", 999999, 999999, daysLeft: (DateTime.MaxValue.Date - DateTime.Today).Days);
+            Item("ck4", "U1", 999999, 999999);
+            IList<XManager.DAL.LoadAllTimesCard> rows = control.LoadAllTimesCardInfo("EM1");
+            Assert.Equal(new[] { "ck3", "项目U1", DateTime.Today.AddDays(30).ToString("yyyy-MM-dd"), "3", "3" }, new[] { rows[0].CardType, rows[0].UnitTypeName, rows[0].EndDate, rows[0].AllTimes, rows[0].ResidualTimes });
+            Assert.Equal(new[] { "无限制", "无限制", "无限制" }, new[] { rows[2].EndDate, rows[2].AllTimes, rows[2].ResidualTimes });
             Assert.Equal("无限制", new LoadAllTimesCard { EndDate = "9999-12-31", AllTimes = "100000" }.AllTimes);
         }
 
