@@ -180,11 +180,13 @@ and  CONVERT(varchar(100), (DATEadd([Day],{1}, arrearagetime)), 23) = CONVERT(va
                 memberData.IntegalSum = 0;
                 memberData.MemberCode = info.MemberNum;
                 memberData.Name = info.Name;
+                memberData.ShopCode = info.ShopCode;
+                memberData.ShopName = info.ShopName;
                 memberData.Subscription = 0;
 
                 writer.AddInsertObject(memberData);
 
-                MemberCardInfo memberCardInfo = NewLargessCard();
+                MemberCardInfo memberCardInfo = NewLargessCard(info);
                 writer.AddInsertObject(memberCardInfo);
 
                 // The card must be saved to get its Id before its Code is built from that Id. The
@@ -197,7 +199,7 @@ and  CONVERT(varchar(100), (DATEadd([Day],{1}, arrearagetime)), 23) = CONVERT(va
                 // "zs00000" is a custom format, so Id 7 becomes "zs00007".
                 memberCardInfo.Code = memberCardInfo.Id.ToString("zs00000");
 
-                memberCardInfo = NewLargessCard();
+                memberCardInfo = NewLargessCard(info);
                 writer.AddInsertObject(memberCardInfo);
                 writer.Save();
                 // The 998 card turns off OnlyBuyGoodsState. Its type name says it can buy projects
@@ -209,7 +211,7 @@ and  CONVERT(varchar(100), (DATEadd([Day],{1}, arrearagetime)), 23) = CONVERT(va
                 memberCardInfo.MemberCardTypeName = "赠送卡（只能买项目）";
                 memberCardInfo.Code = memberCardInfo.Id.ToString("zs00000");
 
-                memberCardInfo = NewLargessCard();
+                memberCardInfo = NewLargessCard(info);
                 writer.AddInsertObject(memberCardInfo);
                 writer.Save();
                 // The 997 card turns off OnlyBuyUnitState. Its type name says it can buy goods

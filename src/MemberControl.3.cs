@@ -807,7 +807,7 @@ namespace XManager.Logic
             data.MemberCode = num;
             writer.AddInsertObject(data);
  
-            MemberCardInfo memberCard = NewLargessCard();
+            MemberCardInfo memberCard = NewLargessCard(member);
             // Three gift cards are created for every new member: type 999 with no restriction, 998
             // with OnlyBuyGoodsState false and 997 with OnlyBuyUnitState false. Each needs its own
             // insert and Save so that its Id can form its code.
@@ -821,7 +821,7 @@ namespace XManager.Logic
             // "zs00015". The fields set after the insert are written by the final commit.
             memberCard.Code = memberCard.Id.ToString("zs00000");
 
-            memberCard = NewLargessCard();
+            memberCard = NewLargessCard(member);
             writer.AddInsertObject(memberCard);
             writer.Save();
             memberCard.OnlyBuyGoodsState = false;
@@ -831,7 +831,7 @@ namespace XManager.Logic
             memberCard.MemberCardTypeName = "赠送卡（只能买项目）";
             memberCard.Code = memberCard.Id.ToString("zs00000");
 
-            memberCard = NewLargessCard();
+            memberCard = NewLargessCard(member);
             writer.AddInsertObject(memberCard);
             writer.Save();
             memberCard.OnlyBuyUnitState = false;
@@ -870,11 +870,13 @@ namespace XManager.Logic
         /// 新建赠送卡
         /// </summary>
         /// <returns></returns>
-        private MemberCardInfo NewLargessCard()
+        private MemberCardInfo NewLargessCard(MemberInfo member)
         {
             MemberCardInfo memberCard = new MemberCardInfo()
             {
                 Id = 0,
+                ShopCode = member.ShopCode,
+                ShopName = member.ShopName,
                 AddDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")),
                 CardBalance = 0,
                 CardState = true,

@@ -24,6 +24,7 @@ namespace XManager.Tests.Members
             Assert.Equal("E02", Members.GetMemberData("00002", "S001").EntityCardCode);
             Assert.Equal(new[] { "999:zs00004", "998:zs00005", "997:zs00006" },
                 All<MemberCardInfo>("from MemberCardInfo where MemberCode = '00002' order by Id").Select(c => c.MemberCardTypeCode + ":" + c.Code));
+            Assert.Equal(3, new MemberCardControl().LoadMemberCardListByMemberExistLargess("00002", "S001").Count);
             Assert.Equal("00002", All<ELROLINMemberCode>("from ELROLINMemberCode").Single().顾客编号);
             TelBook tel = Members.GetTelBookByCode("00002").Single();
             Assert.Equal((li.Id, "李四", "0571-1"), (tel.MemberId, tel.MemberName, tel.TelNumber));
@@ -35,11 +36,12 @@ namespace XManager.Tests.Members
             StartShop();
             Assert.True(Members.SaveList(new[]
             {
-                new MemberInfo { Name = "甲", MemberNum = "", ShopCode = "S001", AddDate = DateTime.Now },
+                new MemberInfo { Name = "甲", MemberNum = "", ShopCode = "S001", ShopName = "总店", AddDate = DateTime.Now },
                 new MemberInfo { Name = "乙", MemberNum = "A9", ShopCode = "S001", AddDate = DateTime.Now },
             }));
             Assert.Equal(new[] { "00001", "A9" }, All<MemberData>("from MemberData order by Id").Select(d => d.MemberCode));
-            Assert.Equal(3, All<MemberCardInfo>("from MemberCardInfo where MemberCode = 'A9'").Count);
+            Assert.Equal(3, new MemberCardControl().LoadMemberCardListByMemberExistLargess("A9", "S001").Count);
+            Assert.Equal("总店", Members.GetMemberData("00001", "S001")?.ShopName);
         }
 
         [Fact]
