@@ -47,11 +47,13 @@ namespace XManager.Logic
             ss.Close();
             //将会员列表装配成扩展会员列表
             IList<ExtentMember> extentMemberList = new List<ExtentMember>();
+            long maxId = 0;
             foreach (object[] ms in list)
             {
                 ExtentMember extentMember = new ExtentMember();
                 MemberInfo memberInfo = ms[0] as MemberInfo;
                 MemberData memberData = ms[1] as MemberData;
+                maxId = Math.Max(maxId, memberInfo.Id);
                 extentMember.AddDate = memberInfo.AddDate;
                 extentMember.Address = memberInfo.Address;
                 extentMember.CheckCode = memberInfo.CheckCode;
@@ -95,8 +97,9 @@ namespace XManager.Logic
                 extentMemberList.Add(extentMember);
             }
             // The whole cache is replaced in one assignment, which drops any entries merged in
-            // earlier.
+            // earlier; GetData("INSERT") then fetches only members above its highest Id.
             _extentMemberList = extentMemberList;
+            _maxId = maxId;
         }
 
 
@@ -200,8 +203,7 @@ namespace XManager.Logic
                 }
                 ss.Close();
 
-                // The mode is matched case-insensitively. INSERT appends every fetched row, so a
-                // row that is already cached gets appended a second time.
+                // The mode is matched case-insensitively. INSERT appends every fetched row.
                 if (type.ToUpper() == "INSERT")
                 {
                     // Nothing is merged until the cache has been loaded at least once.

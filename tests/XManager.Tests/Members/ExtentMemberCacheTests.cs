@@ -46,6 +46,9 @@ namespace XManager.Tests.Members
             Members.DeleteMember(zhang, null, null, null);
             Members.RefreshExtentMemberList();
             Assert.Equal(new[] { "李四四", "王五" }, Cached().Select(m => m.Name));
+            Register("赵六", "4");
+            Members.GetData("INSERT", null);
+            Assert.Equal(new[] { "李四四", "王五", "赵六" }, Cached().Select(m => m.Name));
         }
     }
 }
