@@ -780,7 +780,7 @@ namespace XManager.Logic
             // Counts services per employee from times-card records, skipping rows with an empty
             // EmployeeNum.
             string timesCardHql = string.Format("select EmployeeName,isnull(count(*),0) from     tbMemberTimesCardServiceMatter where MemberNum='{0}' and EmployeeNum!='' and shopcode='{1}' group by EmployeeName", EscapeSqlText(memberCode), EscapeSqlText(shopcode));
-            string consumptionRoyaltyHql = string.Format("select EmployeeName,isnull(count(*),0) from tbConsumptionRoyalty as royalty \tinner join tbConsumptionInformation as con  on con.ConsumptionCode = royalty.ConsumptionCode where MemberCode='{0}' and EmployeeCode != '' and royalty.shopcode='{1}' and con.shopcode='{1}' group by EmployeeName ", EscapeSqlText(memberCode), EscapeSqlText(shopcode));
+            string consumptionRoyaltyHql = string.Format("select EmployeeName,isnull(count(*),0) from tbConsumptionRoyalty as royalty \tinner join tbConsumptionInformation as con  on con.ConsumptionCode = royalty.ConsumptionCode and con.ConsumptionOrder = royalty.ConsumptionOrder where MemberCode='{0}' and EmployeeCode != '' and royalty.shopcode='{1}' and con.shopcode='{1}' group by EmployeeName ", EscapeSqlText(memberCode), EscapeSqlText(shopcode));
             IList timesCardList = LoadListFroSQL(timesCardHql);
             IList royaltyList = LoadListFroSQL(consumptionRoyaltyHql);
             // A member with no records in either source gets "".

@@ -25,7 +25,7 @@ namespace XManager.Logic
             string strConsume = string.Format(
                 @"select royalty.EmployeeName,con.ConsumptionDate from tbConsumptionRoyalty as royalty 	
                                                             inner join tbConsumptionInformation as con   
-                                                                on con.ConsumptionCode = royalty.ConsumptionCode
+                                                                on con.ConsumptionCode = royalty.ConsumptionCode and con.ConsumptionOrder = royalty.ConsumptionOrder
                                                             where MemberCode='{0}' and EmployeeCode != '' and royalty.shopcode='{1}' and con.shopcode='{1}' and  
                                                             ConsumptionDate in 
                                                                 (select Max(ConsumptionDate) from tbConsumptionInformation 

@@ -102,6 +102,22 @@ namespace XManager.Tests.Members
             Assert.Equal(("B名", "A名,B名"), (member.ServiceEmployeeName, member.LastServerEmployeeName));
         }
 
+        [Fact]
+        public void ACommissionCountsOnceHoweverManyLinesItsTicketHas()
+        {
+            StartShop();
+            MemberInfo member = Register("甲", "1");
+            ConsumptionInformation first = TicketTests.Line("项目", "U1", 80m, member.MemberNum), second = TicketTests.Line("商品", "G1", 20m, member.MemberNum, "2");
+            first.ConsumptionCode = second.ConsumptionCode = "xf1";
+            first.ConsumptionDate = second.ConsumptionDate = DateTime.Today;
+            ConsumptionRoyalty royalty = TicketTests.Royalty(first, "张三", 8m);
+            royalty.ConsumptionCode = "xf1";
+            TicketTests.Write(first, second, royalty, Service(member, DateTime.Today.AddHours(-1)));
+
+            Assert.Equal("B名,张三名", Members.GetMostServiceEmployeeName(member.MemberNum, "S001"));
+            Assert.Equal("张三名", Members.GetLastServiceEmployeeName(member.MemberNum, "S001"));
+        }
+
         private static MemberTimesCardServiceMatter Service(MemberInfo member, DateTime time) => new MemberTimesCardServiceMatter
         {
             TimesCardCode = "ck1", MemberNum = member.MemberNum, UnitCode = "U1", TicketNum = "ckxf1", ServiceTime = time, AddDate = time, ShopCode = "S001", EmployeeNum = "B", EmployeeName = "B名",
