@@ -77,9 +77,9 @@ namespace XManager.Logic
                                 EmployeeInfo eminfo = employeeControl.Load(reservationEmployee.dutyCode, RunTimeData.Instance.LocalShop.ShopCode);
                                 if (eminfo != null && eminfo.Phone != "")
                                 {
-                                    // The supervisor is added to the shared recipient queue, so
-                                    // the loop below sends them this booking's content.
-                                    projectManages.Enqueue(new SendMobile(eminfo.Phone, enumPointType.Employee, content, eminfo.EmployeeNum, eminfo.Name, reservationInfos[0].MemberCode, reservationInfos[0].MemberName));
+                                    // The supervisor gets this booking only, not the shared
+                                    // recipient queue that every later booking goes to.
+                                    mobiles.Enqueue(new SendMobile(eminfo.Phone, enumPointType.Employee, content, eminfo.EmployeeNum, eminfo.Name, reservationInfos[0].MemberCode, reservationInfos[0].MemberName));
                                 }
                             }
                         }
@@ -165,7 +165,7 @@ namespace XManager.Logic
                                 {
                                     // The supervisor entry carries the booked employee's number
                                     // and name, not the supervisor's own.
-                                    projectManages.Enqueue(new SendMobile(eminfo.Phone, enumPointType.Manager, content.Trim().Replace("\t", "").Replace("\n", "").Replace("\r", "").Replace("\\", ""), reservationEmployee.EmployeeNum, reservationEmployee.Name, reservationInfos[0].MemberCode, reservationInfos[0].MemberName));
+                                    mobiles.Enqueue(new SendMobile(eminfo.Phone, enumPointType.Manager, content.Trim().Replace("\t", "").Replace("\n", "").Replace("\r", "").Replace("\\", ""), reservationEmployee.EmployeeNum, reservationEmployee.Name, reservationInfos[0].MemberCode, reservationInfos[0].MemberName));
                                 }
                             }
                         }

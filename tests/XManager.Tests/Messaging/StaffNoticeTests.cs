@@ -230,8 +230,24 @@ namespace XManager.Tests.Messaging
             Assert.Equal(3, progress.Count);
             Func<DateTime, string> booked = at => "{\"memberName\":\"张三\",\"reservationTime\":\"" + at.AddMinutes(-30).ToString("HH:mm") + "-" + at.ToString("HH:mm")
                 + "\",\"employeeName\":\"丙\",\"unitName\":\"面部护理\",\"equipment\":\"\",\"room\":\"A1\",\"memo\":\"\"}";
-            Assert.Equal(new[] { "139丙|" + booked(soon), "139甲|" + booked(soon), "139乙|" + booked(soon), "139丙|" + booked(tomorrow), "139甲|" + booked(tomorrow), "139乙|" + booked(tomorrow) },
+            Assert.Equal(new[] { "139丙|" + booked(soon), "139乙|" + booked(soon), "139甲|" + booked(soon), "139丙|" + booked(tomorrow), "139乙|" + booked(tomorrow), "139甲|" + booked(tomorrow) },
                 Got(EnuMessageType.EmployeeMessage));
+        }
+
+        [Fact]
+        public void EachSupervisorGetsOnlyTheirOwnEmployeesBookings()
+        {
+            StartShop();
+            EmployeeInfo[] team = Team();
+            team[0].dutyCode = Hire("丁").EmployeeNum;
+            new EmployeeControl().Update(team[0]);
+            Allow(team[0], team[1], enumFuntionType.TommrowReservationEmployee);
+            DateTime tomorrow = DateTime.Today.AddDays(1).AddHours(10);
+            Booking("Y1", Members.LoadMemberInfo(Customer("张三", "1001").MemberCode), team[0], tomorrow);
+            Booking("Y2", Members.LoadMemberInfo(Customer("李四", "1002").MemberCode), team[2], tomorrow.AddHours(4));
+            _send.SendTommorrowReservations();
+            // 甲's supervisor 丁 and 丙's supervisor 乙 each get their own employee's booking; 甲 is also the configured recipient
+            Assert.Equal(new[] { "139甲", "139丁", "139甲", "139丙", "139乙", "139甲" }, GeTuiControl.Pushes.Select(p => p.Mobile));
         }
     }
 }
