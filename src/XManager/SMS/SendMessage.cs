@@ -215,9 +215,8 @@ namespace XManager.SMS
                 sendrecord.ShopCode = RunTimeData.Instance.LocalShop.ShopCode;
                 // The log entry stores the outcome of the send in SendState.
                 sendrecordlogic.Save(sendrecord);
-                // The return value is true once the send and the log entry both finish without
-                // throwing.
-                return true;
+                // The return value is the outcome of the send, as logged in SendState.
+                return boolean;
             }
             catch (Exception ex)
             {

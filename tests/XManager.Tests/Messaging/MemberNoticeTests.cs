@@ -220,6 +220,8 @@ namespace XManager.Tests.Messaging
             Assert.Equal(new[] { "13900000001|库存不足|Alarm", "13900000003|库存不足|Alarm" }, SendMessageControl.Texts.Select(t => t.Mobile + "|" + t.Content + "|" + t.Type));
             Assert.Empty(failed);
             Assert.Equal(new[] { "短信报警", "短信报警" }, new SendRecordControl().GetSendRecords(DateTime.Today, DateTime.Today, "S001").Select(r => r.SendResion));
+            SendMessageControl.SetAccount("S001", false, 0);
+            Assert.False(new SendMessage().SetContent("库存不足").Send("13900000002", out string notSent));
         }
     }
 }
