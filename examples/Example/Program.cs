@@ -39,7 +39,7 @@ namespace Example
             string today = DateTime.Now.ToString("yyyy-MM-dd");
             Console.WriteLine("Logins today: " + logins.GetTodayLoginInfo(today + " 00:00:00", today + " 23:59:59").Count);
 
-            Console.WriteLine("Registered with the server: " + new RegisterServerControl().Register(RunTimeData.Instance.LocalShop.ShopCode, RunTimeData.Instance.LocalShop.ShopName));
+            Console.WriteLine("Registered with the server: " + new RegisterServerControl(ConnectionTargetType.GSI).Register(RunTimeData.Instance.LocalShop.ShopCode, RunTimeData.Instance.LocalShop.ShopName));
         }
     }
 }
