@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using XManager.Model;
@@ -337,11 +337,13 @@ namespace XManager.Logic
             if (lei.Length == 6)
             {
                 // The three-pair rule reads result[0..2], so it needs three distinct categories.
+                // The categories stay in the employees' order, as SearchEmployeeType pairs the
+                // shares by position; each takes the share the rule names beside it.
                 string[] results = new string[] { result[0].ToString(), result[1].ToString(), result[2].ToString() };
-                Array.Sort(results);
-                ss = ss + results[0] + "-" + lei[1] + ",";
-                ss = ss + results[1] + "-" + lei[3] + ",";
-                ss = ss + results[2] + "-" + lei[5] + ",";
+                string[] names = new string[] { lei[0], lei[2], lei[4] };
+                ss = ss + results[0] + "-" + lei[Array.IndexOf(names, results[0]) * 2 + 1] + ",";
+                ss = ss + results[1] + "-" + lei[Array.IndexOf(names, results[1]) * 2 + 1] + ",";
+                ss = ss + results[2] + "-" + lei[Array.IndexOf(names, results[2]) * 2 + 1] + ",";
             }
             //另一种类别为1，1，0，匹配完算一个
                 string[] results1 = new string[] { newWord[0], newWord[1] };

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -578,7 +578,7 @@ namespace XManager.DAL
         /// </summary>
         public IList<ConsumptionRoyalty> SearchConsumptionRoyaltyAPP(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string BKType)
         {
-            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", null).Concat(SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, null)).OrderBy(r => r.Id).ToList();
+            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", null).Concat(string.IsNullOrEmpty(BKType) ? new List<ConsumptionRoyalty>() : SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, null)).OrderBy(r => r.Id).ToList();
         }
 
         /// <summary>

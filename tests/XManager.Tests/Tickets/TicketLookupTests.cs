@@ -95,6 +95,7 @@ namespace XManager.Tests.Tickets
             Assert.Equal(new[] { "bk1", _b, _a }, _info.GetELROLINRoyaltyInfo().Select(r => r.ConsumptionCode));
             Assert.Equal(new[] { 10m, -3m }, _info.SearchConsumptionRoyaltyAPP(_today, _today, "", "E1", "S001", "业绩补扣").Select(r => r.MoneyOfRoyalty));
             Assert.Equal(2, _info.SearchConsumptionRoyaltyAPP(_today, _today, "", "E1").Count);
+            Assert.Equal(new[] { 10m }, _info.SearchConsumptionRoyaltyAPP(_today, _today, "", "E1", "S001", "").Select(r => r.MoneyOfRoyalty));
             Assert.Equal("G1", _info.SearchConsumptionRoyaltySPAPP(_today, _today, "", "", "S001", "").Single().ConsumeGoodsCode);
             Assert.Empty(_info.SearchConsumptionRoyaltyTHAPP(_today, _today, "", "", "S001", ""));
             Write(new RoyaltyMatter { Type = "商品", ShopCode = "S001", StartMoney = 500 }, new RoyaltyMatter { Type = "商品", ShopCode = "S001", StartMoney = 0 }, new RoyaltyMatter { Type = "商品", ShopCode = "S002" },
