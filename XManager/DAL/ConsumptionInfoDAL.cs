@@ -555,6 +555,19 @@ namespace XManager.DAL
             return Royalties(filter);
         }
 
+        /// <summary>
+        /// The ordinary rows together with those of the 补扣 kind bkType (none when it is empty), by Id.
+        /// </summary>
+        private IList<ConsumptionRoyalty> SearchRoyaltyAndKind(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string bkType, bool? box)
+        {
+            IEnumerable<ConsumptionRoyalty> rows = SearchRoyalty(start, end, type, employeeCode, shopCode, "", box);
+            if (!string.IsNullOrEmpty(bkType))
+            {
+                rows = rows.Concat(SearchRoyalty(start, end, type, employeeCode, shopCode, bkType, box));
+            }
+            return rows.OrderBy(r => r.Id).ToList();
+        }
+
         public IList<ConsumptionRoyalty> SearchConsumptionRoyalty(DateTime start, DateTime end, string type, string employeeCode)
         {
             return SearchRoyalty(start, end, type, employeeCode, null, null, null);
@@ -578,7 +591,7 @@ namespace XManager.DAL
         /// </summary>
         public IList<ConsumptionRoyalty> SearchConsumptionRoyaltyAPP(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string BKType)
         {
-            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", null).Concat(string.IsNullOrEmpty(BKType) ? new List<ConsumptionRoyalty>() : SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, null)).OrderBy(r => r.Id).ToList();
+            return SearchRoyaltyAndKind(start, end, type, employeeCode, shopCode, BKType, null);
         }
 
         /// <summary>
@@ -591,7 +604,7 @@ namespace XManager.DAL
 
         public IList<ConsumptionRoyalty> SearchConsumptionRoyaltyTHAPP(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string BKType)
         {
-            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", true).Concat(string.IsNullOrEmpty(BKType) ? new List<ConsumptionRoyalty>() : SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, true)).OrderBy(r => r.Id).ToList();
+            return SearchRoyaltyAndKind(start, end, type, employeeCode, shopCode, BKType, true);
         }
 
         /// <summary>
@@ -604,7 +617,7 @@ namespace XManager.DAL
 
         public IList<ConsumptionRoyalty> SearchConsumptionRoyaltySPAPP(DateTime start, DateTime end, string type, string employeeCode, string shopCode, string BKType)
         {
-            return SearchRoyalty(start, end, type, employeeCode, shopCode, "", false).Concat(string.IsNullOrEmpty(BKType) ? new List<ConsumptionRoyalty>() : SearchRoyalty(start, end, type, employeeCode, shopCode, BKType, false)).OrderBy(r => r.Id).ToList();
+            return SearchRoyaltyAndKind(start, end, type, employeeCode, shopCode, BKType, false);
         }
 
         /// <summary>
