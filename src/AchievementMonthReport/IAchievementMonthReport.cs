@@ -24,8 +24,8 @@ namespace XManager.Logic.AchievementMonthReport
         private IPerformanceComputer _performanceComputer;
         
         /// <summary>
-        /// Year and Month are read-only views of _year and _month. The constructor sets only the
-        /// dates, codes and services, so it gives these two fields no value.
+        /// Year and Month are read-only views of _year and _month. The constructor takes both
+        /// from the start date of the period.
         /// </summary>
         public int Year
         {
@@ -89,6 +89,8 @@ namespace XManager.Logic.AchievementMonthReport
             // decided by the derived reports that query with it, not here.
             this._startDate = startDate;
             this._endDate = endDate;
+            this._year = startDate.Year;
+            this._month = startDate.Month;
             this._employeeCode = employeeCode;
             this._shopCode = shopCode;
             this._memberCardPerformanceManager = manager;
