@@ -2167,7 +2167,7 @@ startDate.Date.ToString("yyyy-MM-dd"), endDate.Date.ToString("yyyy-MM-dd 23:59:5
                                  as t1 where ServiceTimeOnly between '{0}'  and  '{1}' 
                                  and UnitSeriesCode ='{2}' and UnitSeriesCode is not null
                                  group by  ServiceTimeOnly,UnitSeriesCode 
-                                  order by ServiceTimeOnly,UnitSeriesCode ", startDate.Date.ToString("yyyy-MM-dd"), endDate.AddDays(1).ToString("yyyy-MM-dd"), SeriesCode, _employeeCode,shopCode);
+                                  order by ServiceTimeOnly,UnitSeriesCode ", startDate.Date.ToString("yyyy-MM-dd"), endDate.Date.ToString("yyyy-MM-dd 23:59:59"), SeriesCode, _employeeCode,shopCode);
              }
              else
              {
@@ -3241,11 +3241,11 @@ where info.UnitSeriesCode='{2}' and royalty.shopcode='{3}' and info.shopcode='{3
                                          (select substring(ConsumptionCode,0 ,len(ConsumptionCode)) from tbConsumptionRoyalty where right(ConsumptionCode,1)='-' and EmployeeCode='{2}' and AddDate between '{0}' and '{1}' ) 
                                         ) as t1 
                                         where ConsumptionDateOnly  between '{0}' and  '{1}' 
-                                        group by ConsumptionDateOnly ", startDate.Date.ToString("yyyy-MM-dd"), endDate.AddDays(1).ToString("yyyy-MM-dd"), _employeeCode);
+                                        group by ConsumptionDateOnly ", startDate.Date.ToString("yyyy-MM-dd"), endDate.Date.ToString("yyyy-MM-dd 23:59:59"), _employeeCode);
                  HQL1 = string.Format(@" select Day(ConsumptionDateOnly),'' as Code,count(*) as Count1 from 
                         (  select convert(varchar(10),ServiceTime,120) as ConsumptionDateOnly,service.*  from tbMemberTimesCardServiceMatter as service 
                          where service.EmployeeNum='{2}') as t1 
-                         where ConsumptionDateOnly between '{0}' and '{1}'  and TicketNum not like '%-' group by ConsumptionDateOnly", startDate.Date.ToString("yyyy-MM-dd"), endDate.AddDays(1).ToString("yyyy-MM-dd"), _employeeCode);
+                         where ConsumptionDateOnly between '{0}' and '{1}'  and TicketNum not like '%-' group by ConsumptionDateOnly", startDate.Date.ToString("yyyy-MM-dd"), endDate.Date.ToString("yyyy-MM-dd 23:59:59"), _employeeCode);
 
              }
              else
@@ -3261,11 +3261,11 @@ where info.UnitSeriesCode='{2}' and royalty.shopcode='{3}' and info.shopcode='{3
                                          (select substring(ConsumptionCode,0 ,len(ConsumptionCode))  from tbConsumptionInformation  where right(ConsumptionCode,1)='-' and ConsumptionDate between '{0}' and  '{1}' )
                                         ) as t1 
                                         where ConsumptionDateOnly between '{0}' and  '{1}' 
-                                        group by ConsumptionDateOnly ", startDate.Date.ToString("yyyy-MM-dd"), endDate.AddDays(1).ToString("yyyy-MM-dd"));
+                                        group by ConsumptionDateOnly ", startDate.Date.ToString("yyyy-MM-dd"), endDate.Date.ToString("yyyy-MM-dd 23:59:59"));
                  HQL1 = string.Format(@" select Day(ConsumptionDateOnly),'' as Code,count(*) as Count1 from 
                         (  select convert(varchar(10),ServiceTime,120) as ConsumptionDateOnly,service.*  from tbMemberTimesCardServiceMatter as service 
                          ) as t1 
-                         where ConsumptionDateOnly  between  '{0}' and  '{1}'  and TicketNum not like '%-' group by ConsumptionDateOnly", startDate.Date.ToString("yyyy-MM-dd"), endDate.AddDays(1).ToString("yyyy-MM-dd"));
+                         where ConsumptionDateOnly  between  '{0}' and  '{1}'  and TicketNum not like '%-' group by ConsumptionDateOnly", startDate.Date.ToString("yyyy-MM-dd"), endDate.Date.ToString("yyyy-MM-dd 23:59:59"));
              }
              IList list = base.LoadListFroSQL(HQL);
              IList list1 = base.LoadListFroSQL(HQL1);
