@@ -1150,12 +1150,14 @@ namespace XManager.Logic
             string strMember = "";
             string memberCode = "";
             string shopCode = "";
+            string innerShop = "1=1";
             // ShopCode and MemberCode are overwritten with SQL fragments filtering the a alias,
             // while strShop and strMember filter the outer b alias. After this block both
             // parameters hold SQL text, not codes, so read the local shopCode instead.
             if (ShopCode != "")
             {
                 shopCode = EscapeSql(ShopCode);
+                innerShop = "shopcode='" + shopCode + "'";
                 strShop = " and b.shopcode='" + shopCode + "'";
                 ShopCode = " and a.shopcode='" + shopCode + "'";
             }
@@ -1195,12 +1197,12 @@ namespace XManager.Logic
                 + " num,Residualtimes,enddate from (select a.membernum,a.membername, b.cardtypename, unitname,a.price "
                 + " ,count(a.price) as num"
                 + " ,a.timescardcode,isnull(d.UnitTypeCode,(select TypeCode from tbGoodsInfo  where tbGoodsInfo.code=c.UnitTypeCode)) as UnitTypeCode"
-                + " from(select ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode from tbMemberTimesCardServiceMatter where shopcode='" + shopCode + "' "
-                + " and ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where shopcode='" + shopCode + "' group by ticketnum having count(ticketnum) = 1)"
+                + " from(select ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode from tbMemberTimesCardServiceMatter where " + innerShop + " "
+                + " and ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where " + innerShop + " group by ticketnum having count(ticketnum) = 1)"
             + "union select ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode"
-            + " from (select * from tbMemberTimesCardServiceMatter  where shopcode='" + shopCode + "' "
-            + " and  id in(select id from tbMemberTimesCardServiceMatter where ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where  shopcode='" + shopCode + "' group by ticketnum having count(ticketnum) > 1)"
-            + " and shopcode='" + shopCode + "' group by ticketnum,id))"
+            + " from (select * from tbMemberTimesCardServiceMatter  where " + innerShop + " "
+            + " and  id in(select id from tbMemberTimesCardServiceMatter where ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where  " + innerShop + " group by ticketnum having count(ticketnum) > 1)"
+            + " and " + innerShop + " group by ticketnum,id))"
             + " a group by ticketnum,servicestamp,unitname,membernum,membername,"
             + " entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode)" +
             " as  a,tbMemberTimesCard as b, tbMemberTimesCardItem as c,tbCustomizationTimesCardInfo as d "
@@ -1216,12 +1218,12 @@ namespace XManager.Logic
                 + "(select a.membernum,a.membername, b.cardtypename, unitname,sum(b.sales/b.Alltimes) sumprice "
                 + ",count(a.price) as num"
                 + " ,a.timescardcode,isnull(d.UnitTypeCode,(select TypeCode from tbGoodsInfo  where tbGoodsInfo.code=c.UnitTypeCode)) as UnitTypeCode"
-                + " from(select ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode from tbMemberTimesCardServiceMatter where shopcode='" + shopCode + "' "
-                + " and ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where shopcode='" + shopCode + "' group by ticketnum having count(ticketnum) = 1)"
+                + " from(select ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode from tbMemberTimesCardServiceMatter where " + innerShop + " "
+                + " and ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where " + innerShop + " group by ticketnum having count(ticketnum) = 1)"
             + "union select ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode"
-            + " from (select * from tbMemberTimesCardServiceMatter  where shopcode='" + shopCode + "' "
-            + " and  id in(select id from tbMemberTimesCardServiceMatter where ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where  shopcode='" + shopCode + "' group by ticketnum having count(ticketnum) > 1)"
-            + " and shopcode='" + shopCode + "' group by ticketnum,id))"
+            + " from (select * from tbMemberTimesCardServiceMatter  where " + innerShop + " "
+            + " and  id in(select id from tbMemberTimesCardServiceMatter where ticketnum in (select ticketnum from tbMemberTimesCardServiceMatter where  " + innerShop + " group by ticketnum having count(ticketnum) > 1)"
+            + " and " + innerShop + " group by ticketnum,id))"
             + " a group by ticketnum,servicestamp,unitname,membernum,membername,entitycardcode,servicetime,timescardcode,adddate,shopcode,unitcode,price,membershopcode)" +
             " as  a,tbMemberTimesCard as b, tbMemberTimesCardItem as c,tbCustomizationTimesCardInfo as d "
             + " where b.Code= c.TimesCardCode and a.adddate >= '" + start.ToString("yyyy-MM-dd") + "' "
