@@ -98,12 +98,13 @@ namespace XManager.Logic
             writer.AddInsertObject(target);
             writer.Save();
             // Save runs twice, once on line 654 and again here; only the result of the second call
-            // is checked. A failure is logged and execution continues, so Code is still set from
-            // whatever Id the target holds.
+            // is checked. A failure is logged and nothing more is done, so Code is only set once
+            // the save has succeeded.
             if (!writer.Save())
             {
                 EventManagement em = new EventManagement();
                 em.WriteError("保存失败！");
+                return;
             }
             // Builds the code from the Id with a custom numeric format, e.g. Id 5 gives "C_005".
             target.Code = target.Id.ToString("C_000");
