@@ -12,8 +12,8 @@ namespace XManager.Logic
     public class EmployeePerformanceCalculationControl : LogicBase
     {
         /// <summary>
-        /// These lists, the lei fields and the job code fields are instance state. A call that
-        /// skips a lookup keeps the value left by an earlier call on the same instance.
+        /// These lists, the lei fields and the job code fields are instance state. Each call
+        /// clears the lists and the lei fields before its lookups.
         /// </summary>
         private IList <EmployeeJobInFo> employee1;
         private IList <EmployeeJobInFo> employee2;
@@ -63,6 +63,7 @@ namespace XManager.Logic
                 // gz holds the matched rule string from SearchType, and SSS builds the returned
                 // "employee-share," list.
                 string gz = ""; string SSS = "";
+                employee1 = null; employee2 = null; employee3 = null; lei1 = ""; lei2 = ""; lei3 = "";
                 //实例化类
                 EmployeeDAL emp = new EmployeeDAL();
                 //由员工号查询出员工编号
@@ -223,12 +224,12 @@ namespace XManager.Logic
                             }
                             else 
                             {
-                                SSS+="未选";
+                                SSS = SSS + Code3 + "-未选,";
                             }
                         }
                         else 
                         {
-                            SSS+="未选";
+                            SSS = SSS + Code3 + "-未选,";
                         }
 
                        

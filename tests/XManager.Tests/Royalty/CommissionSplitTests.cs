@@ -45,11 +45,11 @@ namespace XManager.Tests.Royalty
         [Fact]
         public void CategoryRuleSplitsBetweenTwoOrThreeEmployeesAndHalvesASharedCategory()
         {
-            Assert.Equal("0001-60,0002-40,未选", Split("0001", "0002", ""));
+            Assert.Equal("0001-60,0002-40,-未选,", Split("0001", "0002", ""));
             Assert.Equal("0001-50,0002-30,0003-20,", Split("0001", "0002", "0003"));
             Assert.Equal("0001-30,0004-30,0002-40,", Split("0001", "0004", "0002"));
             // Each share follows the category the rule names beside it, whatever the order.
-            Assert.Equal("0002-40,0001-60,未选", Split("0002", "0001", ""));
+            Assert.Equal("0002-40,0001-60,-未选,", Split("0002", "0001", ""));
             Assert.Equal("0001-30,0002-40,0004-30,", Split("0001", "0002", "0004"));
             Assert.Equal("0002-30,0001-50,0003-20,", Split("0002", "0001", "0003"));
         }
