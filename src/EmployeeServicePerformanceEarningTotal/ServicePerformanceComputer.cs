@@ -210,10 +210,9 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                         earningResult.提成方式 = "单个";
                         // The recorded royalty is shared by each row's part of the total. For
                         // example, a royalty of 100, a row of 30 and a total of 120 give 100 × 30
-                        // / 120 = 25.0, rounded to one decimal through double. A zero total with a
-                        // royalty row present throws DivideByZeroException. A missing royalty row
-                        // gives "0".
-                        earningResult.提成额 = consump == null ? "0" : Convert.ToString(Math.Round(Convert.ToDouble(consump.MoneyOfRoyalty * decimal.Parse(item.服务类别业绩) / totalRoyalty), 1));
+                        // / 120 = 25.0, rounded to one decimal through double. A zero total or a
+                        // missing royalty row gives "0".
+                        earningResult.提成额 = consump == null || totalRoyalty == 0 ? "0" : Convert.ToString(Math.Round(Convert.ToDouble(consump.MoneyOfRoyalty * decimal.Parse(item.服务类别业绩) / totalRoyalty), 1));
                         earningList.Add(earningResult);
                     }
                     else
