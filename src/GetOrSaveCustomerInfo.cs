@@ -157,6 +157,8 @@ namespace XManager.Logic
             // are skipped.
             if (num == 5)//判断交易序列号是否为5。为5代表只取顾客信息
                 return result;
+            if (listconsu.Count == 0 && listConsumptionForPayMatter.Count == 0)
+                return result + "\x0003" + result1;
 
             //生成相对应的日志文件
             if (listconsu.Count == 0)
@@ -272,6 +274,8 @@ namespace XManager.Logic
             // As in GetCustomerInfo, 5 returns the customer sections only.
             if (num == 5)//判断交易序列号是否为5。为5代表只取顾客信息
                 return result;
+            if (listconsu.Count == 0 && listConsumptionForPayMatter.Count == 0)
+                return result + "\x0003" + result1;
 
             //生成相对应的日志文件
             if (listconsu.Count == 0)
