@@ -90,6 +90,22 @@ namespace XManager.Logic
                     by现金[i] = 需要添加的对象;
                 }
             }
+            // Course-card entries with no matching cash day and category are appended.
+            foreach (Result1 x in by疗程)
+            {
+                bool bo = false;
+                foreach (Result1 y in by现金)
+                {
+                    if (y.Code == x.Code && y.StatisticDate.CompareTo(x.StatisticDate) == 0)
+                    {
+                        bo = true;
+                    }
+                }
+                if (!bo)
+                {
+                    by现金.Add(x);
+                }
+            }
             return by现金;
         }
         /// <summary>
@@ -197,7 +213,7 @@ convert(varchar(10),ServiceTime,120) as ConsumptionDateOnly,IsAppoint from tbMem
             sql2 = string.Format(sql2,GetStatisticStartDate().ToString("yyyy-MM-dd"), GetStatisticStartDate().AddMonths(1).ToString("yyyy-MM-dd"), appointOrTurn ? "1" : "0", _employeeCode);
             IList<Result1> by疗程 = ConverToResult1List(this.LoadListFroSQL(sql2));
 
-            // Unlike the cash merge above, a course day with no matching royalty day is appended.
+            // As in the cash merge above, a course day with no matching royalty day is appended.
             // The result therefore covers days from either source.
             if (by疗程 != null && by疗程.Count > 0)
             {
