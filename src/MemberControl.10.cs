@@ -210,11 +210,11 @@ namespace XManager.Logic
 	                        and b.DeleteState = '0'
 	                        and a.DeleteState = '0'
 	                        and c.ConsumptionCode not like '%-'
-	                        and c.ConsumptionCode not in 
+	                        and c.ConsumptionCode+'-' not in 
 	                        (
-		                        select substring(consumptioncode,0,len(ConsumptionCode)) 
+		                        select ConsumptionCode 
 		                        from tbConsumptionInformation 
-		                        where shopcode='" + shopCode + @"'
+		                        where ConsumptionCode like '%-' and shopcode='" + shopCode + @"'
 	                        )
 	                )tmmm
 	                group by code,name
@@ -245,7 +245,7 @@ namespace XManager.Logic
 			                (
 				                select substring(consumptioncode,0,len(ConsumptionCode)) 
 				                from tbConsumptionInformation 
-				                where shopcode='" + shopCode + @"'
+				                where shopcode='" + shopCode + @"' and ConsumptionCode like '%-'
 			                ) 
 	                        and cI.ConsumptionCode not like '%-'
                         union
@@ -270,7 +270,7 @@ namespace XManager.Logic
 			                (
 				                select substring(ticket,0,len(ticket)) 
 				                from tbarrearageinfo 
-				                where shopcode='" + shopCode + @"'
+				                where shopcode='" + shopCode + @"' and ticket like '%-'
 			                ) 
 	                        and cI.ticket not like '%-'
 	                    )tS
@@ -449,7 +449,7 @@ namespace XManager.Logic
 	                        (
 		                        select substring(consumptioncode,0,len(ConsumptionCode)) 
 		                        from tbConsumptionInformation 
-		                        where shopcode='" + shopCode + @"'
+		                        where shopcode='" + shopCode + @"' and ConsumptionCode like '%-'
 	                        )
                               and code='"+membersourcecode+@"'
                             group by EmployeeName
@@ -493,7 +493,7 @@ namespace XManager.Logic
                         memberInfo.Zjm = var[1].ToString();
                         memberInfo.EntityCardCode = var[2].ToString();
                         memberInfo.Mobile = var[3].ToString();
-                        memberInfo.Birthday = DateTime.Parse(var[4].ToString());
+                        if (var[4] != null && var[4] != DBNull.Value) memberInfo.Birthday = DateTime.Parse(var[4].ToString());
                         memberInfo.Address = var[5].ToString();
                         memberInfo.Memo = var[6].ToString();
                         memberInfo.MemberNum = var[7].ToString();

@@ -464,7 +464,7 @@ namespace XManager.Logic
 		                (
 			                select substring(consumptioncode,0,len(ConsumptionCode)) 
 			                from tbConsumptionInformation 
-			                where shopcode='"+shopCode+@"'
+			                where shopcode='"+shopCode+@"' and ConsumptionCode like '%-'
 		                )
 		                and b.MemberNum not in (
 			                select distinct MemberCode  
