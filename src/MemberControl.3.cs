@@ -173,9 +173,8 @@ namespace XManager.Logic
                       writer.AddInsertObject(mtcsm);
                   }
               }
-              // couponInfo must not be null; its CouponCode is read before the null check inside,
-              // so a null couponInfo throws here.
-              if (couponInfo.CouponCode!=null)
+              // The coupon rows are stored only when a coupon with a code is passed in.
+              if (couponInfo != null && couponInfo.CouponCode!=null)
               {  
                   //存储优惠信息
                   if (couponInfo != null)
@@ -340,7 +339,7 @@ namespace XManager.Logic
                       writer.AddInsertObject(mtcsm);
                   }
               }
-              if (couponInfo.CouponCode != null)
+              if (couponInfo != null && couponInfo.CouponCode != null)
               {
                   //存储优惠信息
                   if (couponInfo != null)
@@ -579,8 +578,8 @@ namespace XManager.Logic
                 _memberIntegralDetailInfo.Ticket = consumption.ConsumptionCode;
                 writer.AddInsertObject(_memberIntegralDetailInfo);
             }
-            // Reading CouponCode before the inner null check means couponInfo must not be null.
-            if (couponInfo.CouponCode != null)
+            // The coupon rows are stored only when a coupon with a code is passed in.
+            if (couponInfo != null && couponInfo.CouponCode != null)
             {
                 if (couponInfo != null)
                 {
@@ -667,7 +666,7 @@ namespace XManager.Logic
                 _memberIntegralDetailInfo.Ticket = consumption.ConsumptionCode;
                 writer.AddInsertObject(_memberIntegralDetailInfo);
             }
-            if (couponInfo.CouponCode != null)
+            if (couponInfo != null && couponInfo.CouponCode != null)
             {
                 if (couponInfo != null)
                 {
