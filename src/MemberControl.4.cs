@@ -924,16 +924,15 @@ namespace XManager.Logic
         {
 
             // Moves a stored-value balance between two cards and logs it in one transaction. Both
-            // cards come in already holding their new balances. This always returns true, even
-            // when the commit fails.
+            // cards come in already holding their new balances. Returns false when the commit
+            // fails.
             XControl_Writer xControlWriter = new XControl_Writer();
 
             xControlWriter.AddUpdateObject(sourceCard);
            
             xControlWriter.AddUpdateObject(targetCard);
             xControlWriter.AddInsertObject(log);
-            xControlWriter.SaveAndCommit();
-            return true;
+            return xControlWriter.SaveAndCommit();
         }
 
         //会员密码恢复
