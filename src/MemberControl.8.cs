@@ -514,7 +514,7 @@ namespace XManager.Logic
             strSql.Append("select t1. * from tbMemberData as t1 where  t1.ArchivesBookCode<>''");
             strSql.Append(" and   t1.ArchivesBookCode<>'0' ");
             strSql.Append(" and t1.shopCode='" + RunTimeData.Instance.CurrentOperator.ShopCode + "'");
-            strSql.Append(" and t1.membercode in (select membercode from tbmemberinfo where DeleteState=0)");
+            strSql.Append(" and t1.membercode in (select MemberNum from tbmemberinfo where DeleteState=0)");
             IList<MemberData> lstMemberData = LoadListFroSQL<MemberData>(strSql.ToString(), "t1");
             ArrayList lstMemberCode = new ArrayList();
             foreach (MemberData md in lstMemberData)
