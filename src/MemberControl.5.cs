@@ -40,8 +40,7 @@ namespace XManager.Logic
                 }
             }
             writer.AddInsertObject(log);
-            writer.SaveAndCommit();
-            return true;
+            return writer.SaveAndCommit();
         }
 
         /// <summary>
@@ -53,8 +52,7 @@ namespace XManager.Logic
             XControl_Writer writer = new XControl_Writer();
             writer.AddUpdateObject(memberCard);
             writer.AddInsertObject(log);
-            writer.SaveAndCommit();
-            return true;
+            return writer.SaveAndCommit();
         }
 
         /// <summary>
@@ -168,8 +166,7 @@ namespace XManager.Logic
             {
                 writer.AddUpdateObject(memberCodeObject);
             }
-            writer.SaveAndCommit();
-            return true;
+            return writer.SaveAndCommit();
         }
 
         #region 生日

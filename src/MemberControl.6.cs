@@ -468,10 +468,8 @@ namespace XManager.Logic
             {
                 writer.AddUpdateObject(memberTimesCardItemList);
             }
-            writer.SaveAndCommit();
-
-            // Always returns true. A failed save surfaces as whatever SaveAndCommit throws.
-            return true;
+            // Returns what the commit reports.
+            return writer.SaveAndCommit();
         }
 
         /// <summary>

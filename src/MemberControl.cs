@@ -583,9 +583,8 @@ namespace XManager.Logic
             writer.AddInsertObject(log);
 
             // The member, card, refund and log changes are committed together. This method returns
-            // true whatever the commit reports.
-            writer.SaveAndCommit();
-            return true;
+            // what the commit reports.
+            return writer.SaveAndCommit();
         }
 
         /// <summary>
@@ -635,9 +634,8 @@ namespace XManager.Logic
 
 
             // The member, times card, item counts, change record, log and refund go in one commit.
-            // True is returned regardless of the commit result.
-            writer.SaveAndCommit();
-            return true;
+            // The commit result is returned.
+            return writer.SaveAndCommit();
         }
 
         /// <summary>
