@@ -539,10 +539,10 @@ namespace XManager.Logic
                 string cTime = "";
                 string isToAll = "";
                 // The member is reloaded by the card's MemberCode, and that record supplies the
-                // phone and name for every entry.
-                MemberInfo memberinfo = MemberControl.Instance().LoadMemberInfo(memberCard.MemberCode, shopCode);
+                // phone and name for every entry. With no card only the staff are sent to.
+                MemberInfo memberinfo = memberCard == null ? new MemberInfo() : MemberControl.Instance().LoadMemberInfo(memberCard.MemberCode, shopCode);
                 Queue<SendMobile> phoneList = GetAddachMobile(enumFuntionType.FuntionControl36);
-                phoneList.Enqueue(new SendMobile(memberinfo.Mobile, enumPointType.memPoint, arriCommonCode, "", "", memberinfo.MemberNum, memberinfo.Name));
+                if (memberCard != null) phoneList.Enqueue(new SendMobile(memberinfo.Mobile, enumPointType.memPoint, arriCommonCode, "", "", memberinfo.MemberNum, memberinfo.Name));
                 if (phoneList.Count > 0)
                 {
                     foreach (SendMobile ht in phoneList)
