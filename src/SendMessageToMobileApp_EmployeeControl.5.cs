@@ -109,8 +109,8 @@ namespace XManager.Logic
                     foreach (SendMobile SM in sendMobileQueue)
                     {
                         SM.MessageContent = serverContent;
-                        SM.CustomerCode = info.MemberNum;
-                        SM.CustomerName = info.Name;
+                        SM.CustomerCode = info == null ? "" : info.MemberNum;
+                        SM.CustomerName = info == null ? "" : info.Name;
                     }
                     // The member push passes an empty summary while the staff push passes the full
                     // content. Keep that difference if either send is changed.
@@ -175,7 +175,7 @@ namespace XManager.Logic
                         }
                         else
                         {
-                            residualText = "剩余" + timesCard.ResidualTimes.ToString() + "次";
+                            residualText = "剩余" + (timesCard == null ? memberTimescardItem[i].ResidualTimes.ToString() : timesCard.ResidualTimes.ToString()) + "次";
                         }
                         ServerContentString += memberTimescardItem[i].UnitTypeName + times.ToString() + "次," + residualText + ",";
                     }
@@ -192,9 +192,8 @@ namespace XManager.Logic
                 string linkResourceCode = "";
                 string icons = "";
                 MemberInfo info = MemberControl.Instance().LoadMemberInfo(memberdata.MemberCode, shopCode);
-                string tel = info.Mobile;
-                // Unlike SendConsumpHelp, the member is not checked for null before its mobile is
-                // read.
+                string tel = info == null ? "" : info.Mobile;
+                // As in SendConsumpHelp, a member that is not found leaves the mobile empty.
                 if (tel != "")
                 {
                     List<SendMobile > sendMobileList = new List<SendMobile >();
@@ -215,8 +214,8 @@ namespace XManager.Logic
                     foreach (SendMobile SM in sendMobileQueue)
                     {
                         SM.MessageContent = serverContent;
-                        SM.CustomerCode = info.MemberNum;
-                        SM.CustomerName = info.Name;
+                        SM.CustomerCode = info == null ? "" : info.MemberNum;
+                        SM.CustomerName = info == null ? "" : info.Name;
                     }
                     NotificationInfo message = new NotificationInfo(clientid, shopCode, shopName, operationType, serverContent, serialNo, linkResourceCode, icons, sendMobileQueue, EnuMessageType.会员消费信息通知, "", "");
                     check.SendMessageByMobile(message);
