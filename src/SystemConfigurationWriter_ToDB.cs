@@ -175,10 +175,9 @@ namespace XManager.Logic
                 string sql = " delete from tbSystemConfig where KeyName='界面隐藏' ";
                 this.ExecuteSQLForSingle(sql);
                 xcw.AddInsertObject(sys);
-                // Returns true whenever SaveAndCommit returns without throwing. Any exception from
+                // Returns the result of SaveAndCommit. Any exception from
                 // the delete or the save gives false.
-                xcw.SaveAndCommit();
-                return true;
+                return xcw.SaveAndCommit();
                 
             }
             catch (Exception)
