@@ -71,6 +71,7 @@ namespace XManager.Tests.Exchange
             Assert.Equal("", smits);
 
             TicketTests.Write(new Transmit { TargetShopCode = "S001", MemberCode = num, Info = Ticket });
+            Assert.Equal((7, "S001,," + num + ","), (_control.GetCustomerInfo("S001", num, 1, out smits).Split('\x0003').Length, smits));
             CardRows.Service("T1", num, "U1", "ckxf20240305001", DateTime.Now);
             Assert.Equal(7, _control.GetCustomerInfo("S001", num, 1, out smits).Split('\x0003').Length);
             Assert.EndsWith(",ckxf20240305001,", smits);

@@ -76,6 +76,8 @@ namespace XManager.Tests.Messaging
             Assert.EndsWith("感谢您在本店办理了【护理卡】,本次共消费1000元,未付款200元", member[13]);
             Assert.EndsWith("感谢您为【金卡】充值500元,当前余额500元", member[14]);
             Assert.Equal(15, GeTuiControl.Pushes.Count(p => p.Recipient.CustomerCode == zhang.MemberNum && p.Mobile == "139甲"));
+            _send.SendChangeMemberCardLeavel(null, log);
+            Assert.Equal("卡级别调整：" + NL, Shown("139甲").Last());
         }
 
         [Fact]
@@ -118,6 +120,8 @@ namespace XManager.Tests.Messaging
             Assert.Equal(new[] { bought, served }, Shown("139乙").Take(2));
             Assert.Equal(new[] { bought, served, "沟通提醒：" + NL + "员工：甲，请及时记录与顾客张三的沟通内容。" }, Shown("139甲"));
             Assert.Equal("沟通提醒：" + NL + "员工：乙，请及时记录与顾客张三的沟通内容。", Shown("139乙")[2]);
+            _send.SendConsumpHelp(null, null, new[] { Line("商品", "G1", 60, "") });
+            Assert.StartsWith("无卡消费：", Shown("139乙").Last());
         }
 
         [Fact]

@@ -60,6 +60,9 @@ namespace XManager.Tests.Royalty
             Assert.Equal("0001-已选,0005-未选,-未选,", Split("0001", "0005", ""));
             // An empty first slot used to throw (the category counter was stepped twice).
             Assert.Equal("-未选,0001-已选,0002-已选,", Split("", "0001", "0002"));
+            EmployeePerformanceCalculationControl reused = new EmployeePerformanceCalculationControl();
+            reused.SearchEmployeeType("0001", "0002", "", "销售", "S001");
+            Assert.Equal("0005-未选,0002-已选,-未选,", reused.SearchEmployeeType("0005", "0002", "", "销售", "S001"));
         }
 
         private static List<string> SaleSplit(params string[] codes)
