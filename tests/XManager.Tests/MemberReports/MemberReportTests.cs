@@ -139,6 +139,12 @@ namespace XManager.Tests.MemberReports
             Assert.Equal(new[] { "00001", "00002" }, Column(month, 0));
             Assert.Equal(400m, month.Cast<object[]>().Where(r => "00001".Equals(r[0])).Sum(r => (decimal)r[8]));
             Assert.All(month.Cast<object[]>(), r => Assert.Equal("朋友", r[9]));
+
+            ConsumptionInformation next = At(Line("项目", "U1", 50, "00002"), T.AddHours(11));
+            next.ConsumptionCode = "xf" + T.ToString("yyyyMMdd") + "0010";
+            Write(next);
+            Assert.Equal(new object[] { "01", "朋友", 300m, 1, 2 }, Row(Members.NewGetMemberSourceInfo(T, T, "S001")));
+            Assert.Equal(new object[] { "E1名", 1 }, Row(Members.NewGetMemberSourceEmployeeInfo(T, T, "S001", "01")));
         }
 
         [Fact]
@@ -159,6 +165,8 @@ namespace XManager.Tests.MemberReports
             Assert.Equal("张三", Members.GetMemberInfoForChain("张", "S001", 0).Single().Name);
             Assert.Single(Members.GetMemberInfoForChain("", "全部", 1));
             Assert.Equal(2, Members.GetMemberInfoForChainCount("E000", "全部"));
+            Members.ExecuteSQLForSingle("update tbMemberInfo set Birthday = null where MemberNum = '00002'");
+            Assert.Equal("李四", Members.GetMemberInfoForChain("李", "S001", 0).Single().Name);
         }
     }
 }

@@ -55,6 +55,11 @@ namespace XManager.Tests.MemberTransactions
             Assert.Equal(sale2.ConsumptionCode, One<SubscriptionInfo>().Ticket);
             Assert.Single(new OperationSuspendControl().Load("开单", 1));
             Assert.Equal(("B1", "S001"), (One<POSRelationTicket>("where TicketCode = '" + sale3.ConsumptionCode + "'").BankCardPayTicket, One<POSRelationTicket>().ShopCode));
+
+            MemberCardInfo fourth = Card(200);
+            ConsumptionInformation sale4 = Sale("会员卡", "001", 200);
+            Assert.True(Members.NewApplyCard(fourth, Data, sale4, null, new[] { Pay("010", 200) }, null, null, new List<TotalRoyalty>(), null, null, null, null, null, null));
+            Assert.Equal(fourth.Code, Tickets.GetConsumptionInformationList(sale4.ConsumptionCode).Single().MemberCardCode);
         }
 
         [Fact]
@@ -95,6 +100,11 @@ namespace XManager.Tests.MemberTransactions
             Assert.Equal(sale2.ConsumptionCode, One<RoyaltyLog>().Ticket);
             Assert.Equal(third.Id.ToString("ck00000"), One<MemberTimesCardItem>("where ConsumptionCode = '" + sale3.ConsumptionCode + "'").TimesCardCode);
             Assert.Equal(sale3.ConsumptionCode, One<POSRelationTicket>().TicketCode);
+
+            MemberTimesCard fourth = TimesCard(10);
+            ConsumptionInformation sale4 = Sale("次卡", "", 1000);
+            Assert.True(Members.NewApplyCard(null, fourth, new[] { Item(10) }, Data, sale4, null, new[] { Pay("010", 1000) }, null, null, null, null, null, null, null, null, null, null, null, null));
+            Assert.Equal(fourth.Id.ToString("ck00000"), Tickets.GetConsumptionInformationList(sale4.ConsumptionCode).Single().ConsumeGoodsCode);
         }
     }
 }

@@ -67,6 +67,14 @@ namespace XManager.Tests.Members
             Assert.True(Members.HaveArchivesBook());
             Assert.Equal(new[] { member.MemberNum }, Members.SelHaveArchivesBookCodeMemberCode().Cast<string>());
             Assert.Equal(member.MemberNum, Members.LoadMemberData("", "DA01", "S001").Single().MemberCode);
+
+            MemberInfo gone = Register("王五", "3");
+            MemberData goneData = Members.GetMemberData(gone.MemberNum, "S001");
+            goneData.ArchivesBookCode = "DA02";
+            Members.Update(goneData);
+            gone.DeleteState = true;
+            Assert.True(Members.DeleteMember(gone, null, null, null));
+            Assert.Equal(new[] { member.MemberNum }, Members.SelHaveArchivesBookCodeMemberCode().Cast<string>());
         }
 
         [Fact]
