@@ -184,6 +184,16 @@ namespace XManager.Tests.Performance
             Assert.Equal(new[] { "xf 单个 20.00", "qk 单个 6" }, ServiceEarnings("0001"));
             Assert.Equal(new[] { "ck 单个 5.00", "ck 单个 0.00" }, ServiceEarnings("0002"));
             Assert.Equal(26m, new ServicePerformanceControl().GetEarning("0001", "P1"));
+
+            ServicePerformanceControl control = new ServicePerformanceControl();
+            ServicePerformance setting = control.GetServicePerformanceByCode("P1");
+            setting.ArrearsUnitPay = "020,80;";
+            control.Update(setting);
+            control.TruncateTabel();
+            control.TruncateTabel1();
+            computer.Compute();
+            computer.ComputeEarning();
+            Assert.Equal(new[] { "xf 单个 20.00", "qk 单个 0" }, ServiceEarnings("0001"));
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace XManager.Tests.Reports
             IAchievementMonthReport first = new AchievementMonthReport(May, May.AddMonths(1), "0001", "S001", null, null), second = new AchievementMonthReport(May, May.AddMonths(1), "0002", "S001", null, null);
 
             Assert.Equal(31, first.GetCash().Count);
+            Assert.Equal(new[] { 2024, 5 }, new[] { first.Year, first.Month });
             Assert.Equal(new[] { 100m, 0m }, Days(first.GetCash()));
             Assert.Equal(new[] { 50m, 300m }, Days(second.GetCash()));
             Assert.Equal(new[] { 0m, 80m }, Days(first.GetServiceAchievement()));

@@ -83,6 +83,8 @@ namespace XManager.Tests.Reports
             Assert.Equal(10m, first.Get销售商品Value());
             Assert.Equal(11, new ManagerReport_EmployeeAchievements(2024, 5, "0002").Get当日会员卡List().Single().StatisticDate.Day);
             Assert.Empty(new ManagerReport_EmployeeAchievements(2024, 6, "0001").Get当日业绩List());
+            Tickets.TicketTests.Write(new MemberTimesCardServiceMatter { TicketNum = "ck2", TimesCardCode = "T1", UnitCode = "U1", EmployeeNum = "0001", UnitSales = 30, Price = 30, MemberNum = "M2", ShopCode = "S001", ServiceTime = D2.AddDays(1), AddDate = D2.AddDays(1) });
+            Assert.Equal(new[] { "10 X1 1", "11 X1 2", "12 X1 1" }, first.Get当日客数List().Select(r => r.StatisticDate.Day + " " + r.Code + " " + r.Value));
         }
     }
 }

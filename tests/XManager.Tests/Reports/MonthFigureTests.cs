@@ -78,6 +78,8 @@ namespace XManager.Tests.Reports
             Assert.Equal("150/10/" + A, rows(c.GetCash(2024, 5, "0001")));
             // Card services: by series in the month and all-shop forms, by member in the shop form.
             Assert.Equal(new[] { "11/X1/1", "11/X1/1", "11/M2/1" }, new[] { c.GetAllMembersTimesCardService(2024, 5, "0001"), c.GetAllMembersTimesCardService1(May, end, "0001"), c.GetAllMembersTimesCardService1(May, end, "0001", "S001") }.Select(rows));
+            Write(new MemberTimesCardServiceMatter { TicketNum = "ck2", TimesCardCode = "T1", UnitCode = "U1", EmployeeNum = "0001", UnitSales = 30, Price = 30, MemberNum = "M2", ShopCode = "S001", ServiceTime = end.AddDays(1).AddHours(10), AddDate = end.AddDays(1).AddHours(10) });
+            Assert.Equal(rows(c.GetPersionCountOfSeries("X1", 2024, 5, "0001")), rows(c.GetPersionCountOfSeries1("X1", May, end, "0001", "S001")));
         }
 
         [Fact]

@@ -99,6 +99,7 @@ namespace XManager.Tests.Tickets
                 Write(new MemberTimesCardServiceMatter { TicketNum = ticket, ServiceStamp = "1", TimesCardCode = "T1", UnitCode = "U1", UnitName = "U1名", MemberNum = "M1", MemberName = "M1名", Price = 100, UnitSales = 100, ShopCode = "S001", MemberShopCode = "S001", AddDate = DateTime.Now });
             }
             Assert.Equal(new object[] { "M1", "M1名", "美容卡", "U1名", 200m, 2m, 8m }, Row(_info.GetMemberTimesCardConsumptionReport("M1", "S001", _today, _today, "D1")).Take(7));
+            Assert.Equal(new object[] { "M1", "M1名", "美容卡", "U1名", 200m, 2m, 8m }, Row(_info.GetMemberTimesCardConsumptionReport("M1", "", _today, _today, "D1")).Take(7));
             Assert.Equal(new object[] { "M1", "M1名", "美容卡", "U1名", 200m, 2m }, Row(_info.GetMemberTimesCardConsumptionReport("M1", "S001", _today, _today, "", 1, 1)).Take(6));
         }
 
