@@ -21,7 +21,7 @@ namespace XManager.Logic.ManageReport
             // A blank or whitespace-only department code becomes null, so it is passed as no
             // department filter. The other summaries pass the code as given.
             if (departmentCode != null && departmentCode.Trim().Length == 0) departmentCode = null;
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_限次卡剩余项目统计_总次数")
+            return new SQLConfigHelper("次卡剩余项目统计_限次卡剩余项目统计_总次数")
                 .SetPars("shopCode", shopCode)
                 .SetPars("consumeDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("departmentCode", departmentCode)
@@ -32,7 +32,7 @@ namespace XManager.Logic.ManageReport
 
         public IList 限次卡剩余项目统计_卡项目明细列表(DateTime endDate, string shopCode, bool largess)
         {
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_限次卡剩余项目统计_卡项目明细")
+            return new SQLConfigHelper("次卡剩余项目统计_限次卡剩余项目统计_卡项目明细")
                 .SetPars("shopCode", shopCode)
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("isLargess", largess ? 1 : 0)
@@ -46,7 +46,7 @@ namespace XManager.Logic.ManageReport
         /// </summary>
         public IList<MemberTimesCardServiceMatter> LoadServiceMatterList_TimesCard(DateTime endDate, string shopCode, string restrictCode, bool largess, bool isContaiesInvalidDateCard)
         {
-            return (IList<MemberTimesCardServiceMatter>)new SQLConfigHelper("次卡剩余项目统计_次卡消费明细")
+            return new SQLConfigHelper("次卡剩余项目统计_次卡消费明细")
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("shopCode", shopCode)
                 .SetPars("restrictCode", restrictCode)
@@ -69,7 +69,7 @@ namespace XManager.Logic.ManageReport
 
         public IList<MemberTimesCardServiceMatter> LoadServiceMatterList_Box(DateTime endDate, string shopCode, bool isRestrictionTimes, bool largess)
         {
-            return (IList<MemberTimesCardServiceMatter>)new SQLConfigHelper("次卡剩余项目统计_套盒消费明细")
+            return new SQLConfigHelper("次卡剩余项目统计_套盒消费明细")
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("shopCode", shopCode)
                 .SetPars("isRestriction", isRestrictionTimes ? 1 : 0)
@@ -97,7 +97,7 @@ namespace XManager.Logic.ManageReport
 
         public IList Load次卡剩余项目统计_不限次卡剩余统计List(string shopCode, DateTime endDate, string departmentCode, bool isLargess, bool isContaiesInvalidDateCard)
         {
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_不限次卡剩余统计")
+            return new SQLConfigHelper("次卡剩余项目统计_不限次卡剩余统计")
                 .SetPars("shopCode", shopCode)
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("departmentCode", departmentCode)
@@ -108,7 +108,7 @@ namespace XManager.Logic.ManageReport
 
         public IList Load次卡剩余项目统计_自选项目卡剩余统计List(string shopCode, DateTime endDate, string departmentCode, bool isLargess, bool isContaiesInvalidDateCard)
         {
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_自选项目卡剩余统计")
+            return new SQLConfigHelper("次卡剩余项目统计_自选项目卡剩余统计")
                 .SetPars("shopCode", shopCode)
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("departmentCode", departmentCode)
@@ -119,7 +119,7 @@ namespace XManager.Logic.ManageReport
 
         public IList Load次卡剩余项目统计_限次套盒卡剩余项目统计List(string shopCode, DateTime endDate, string departmentCode, bool isLargess, bool isContaiesInvalidDateCard)
         {
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_限次套盒卡剩余项目统计")
+            return new SQLConfigHelper("次卡剩余项目统计_限次套盒卡剩余项目统计")
                 .SetPars("shopCode", shopCode)
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("departmentCode", departmentCode)
@@ -130,7 +130,7 @@ namespace XManager.Logic.ManageReport
 
         public IList Load次卡剩余项目统计_不限次套盒卡剩余项目统计List(string shopCode, DateTime endDate, string departmentCode, bool isLargess, bool isContaiesInvalidDateCard)
         {
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_不限次套盒卡剩余项目统计")
+            return new SQLConfigHelper("次卡剩余项目统计_不限次套盒卡剩余项目统计")
                 .SetPars("shopCode", shopCode)
                 .SetPars("endDate", endDate.AddDays(1).ToString("yyyy-MM-dd"))
                 .SetPars("departmentCode", departmentCode)
@@ -145,7 +145,7 @@ namespace XManager.Logic.ManageReport
         /// </summary>
         public IList Load次卡剩余项目统计_初始化时的消费次数List(string restrictCode, string shopCode)
         {
-            return (IList)new SQLConfigHelper("次卡剩余项目统计_初始化时的消费次数")
+            return new SQLConfigHelper("次卡剩余项目统计_初始化时的消费次数")
                 .SetPars("restrictCode", restrictCode)
                 .SetPars("shopCode", shopCode)
                 .ExecuteList();
