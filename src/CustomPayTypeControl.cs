@@ -97,7 +97,7 @@ namespace XManager.Logic
             XControl_Writer writer = new XControl_Writer();
             writer.AddInsertObject(target);
             writer.Save();
-            // Save runs twice, once on line 654 and again here; only the result of the second call
+            // Save runs twice, once just above and again here; only the result of the second call
             // is checked. A failure is logged and nothing more is done, so Code is only set once
             // the save has succeeded.
             if (!writer.Save())
