@@ -175,8 +175,8 @@ namespace XManager.Logic
                 string sql = " delete from tbSystemConfig where KeyName='界面隐藏' ";
                 this.ExecuteSQLForSingle(sql);
                 xcw.AddInsertObject(sys);
-                // Returns the result of SaveAndCommit. Any exception from
-                // the delete or the save gives false.
+                // Returns the result of SaveAndCommit. Any exception from the delete or the save
+                // gives false.
                 return xcw.SaveAndCommit();
                 
             }
