@@ -72,33 +72,22 @@ namespace XManager.Logic
             IList<Result1> by疗程 = ConverToResult1List(this.LoadListFroSQL(sql2));
             
             //添加到完整列表
-            if (by现金 != null && by现金.Count > 0)
+            // Each course-card entry is added to the cash entry of the same day and category, or
+            // appended when there is none.
+            foreach (Result1 x in by疗程)
             {
+                bool bo = false;
                 for (int i = 0; i < by现金.Count; i++)
                 {
                     // Result1 is a struct, so this is a copy; the write-back below is what stores
                     // the new total in the list.
                     Result1 需要添加的对象 = by现金[i];
-                    foreach (Result1 x in by疗程)
-                    {
-                        if (需要添加的对象.Code == x.Code && 需要添加的对象.StatisticDate.CompareTo(x.StatisticDate) == 0)
-                        {
-                            需要添加的对象.Value += x.Value;
-                        }
-                    }
-                    // Without this assignment the added course count would be lost.
-                    by现金[i] = 需要添加的对象;
-                }
-            }
-            // Course-card entries with no matching cash day and category are appended.
-            foreach (Result1 x in by疗程)
-            {
-                bool bo = false;
-                foreach (Result1 y in by现金)
-                {
-                    if (y.Code == x.Code && y.StatisticDate.CompareTo(x.StatisticDate) == 0)
+                    if (需要添加的对象.Code == x.Code && 需要添加的对象.StatisticDate.CompareTo(x.StatisticDate) == 0)
                     {
                         bo = true;
+                        需要添加的对象.Value += x.Value;
+                        // Without this assignment the added course count would be lost.
+                        by现金[i] = 需要添加的对象;
                     }
                 }
                 if (!bo)
