@@ -210,11 +210,11 @@ namespace XManager.Logic
 	                        and b.DeleteState = '0'
 	                        and a.DeleteState = '0'
 	                        and c.ConsumptionCode not like '%-'
-	                        and c.ConsumptionCode+'-' not in 
+	                        and c.ConsumptionCode not in 
 	                        (
-		                        select ConsumptionCode 
+		                        select substring(consumptioncode,0,len(ConsumptionCode)) 
 		                        from tbConsumptionInformation 
-		                        where ConsumptionCode like '%-' and shopcode='" + shopCode + @"'
+		                        where shopcode='" + shopCode + @"' and ConsumptionCode like '%-'
 	                        )
 	                )tmmm
 	                group by code,name
