@@ -420,8 +420,8 @@ namespace XManager.Logic
             // If the first item's code already ends with "-", this sale continues an earlier
             // cross-shop sale. The dash is stripped (e.g. "A123-" becomes "A123") and looked up
             // with that item's shop code. The mapped local code is reused with the dash added
-            // back. This requires at least one item whose code is not null.
-            if (_infoList[0].ConsumptionCode.Trim().EndsWith("-"))
+            // back. A sale of cross-shop entries alone draws a fresh code.
+            if (_infoList.Count > 0 && _infoList[0].ConsumptionCode.Trim().EndsWith("-"))
             {
                 CrossConsumptionCode cc = new ConsumptionInfoControlDAL().LoadCrossConsumptionCode(_infoList[0].ConsumptionCode.Trim().Substring(0, _infoList[0].ConsumptionCode.Trim().Length - 1), _infoList[0].ShopCode);
 

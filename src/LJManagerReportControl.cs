@@ -27,14 +27,30 @@ namespace XManager.Logic
             get { return typeof(ConsumptionInformation); }
         }
 
+        /// <summary>
+        /// Adds each code of a comma-separated list as a parameter and returns their :names.
+        /// </summary>
+        private static string[] AddCodeParameters(IDictionary<string, object> parameters, string codes)
+        {
+            string[] names = codes.Split(',');
+            for (int i = 0; i < names.Length; i++)
+            {
+                parameters.Add("code" + i, names[i].Trim());
+                names[i] = ":code" + i;
+            }
+            return names;
+        }
+
 
         #region 获取单项毛利
         public IList GetUnitProfit(string ShopCode,string DepartMentCode, DateTime start, DateTime end)
         {
             string sUnitCode = "";
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("shop", ShopCode);
             if (DepartMentCode != "")
             {
-                sUnitCode = " and tbUnitInfo.unittypecode in (" + DepartMentCode + ") ";
+                sUnitCode = " and tbUnitInfo.unittypecode in (" + string.Join(",", AddCodeParameters(parameters, DepartMentCode)) + ") ";
             }
             string sql = @" select consumegoodsname,sales=sum(sales),profit= ISNULL(sum(profit)-sum(royalty),sum(profit)) ,profitrate=ISNULL((sum(profit)-sum(royalty))/(case when sum(sales) = 0 then 1 else sum(sales) end)*100,(sum(profit))/(case when sum(sales) = 0 then 1 else sum(sales) end)*100),"+
                            @"sumcost=SUM(unitcost),roy=isnull(SUM(royalty),0)"+
@@ -43,22 +59,22 @@ namespace XManager.Logic
                            @" ,unitcost=(CASE  costtype  WHEN '%'  THEN sales*costnum/100  ELSE  costnum END )"+
                            @" from dbo.tbConsumptionInformation,tbUnitInfo where tbConsumptionInformation.consumegoodscode=tbunitinfo.code "+
                            @" and tbConsumptionInformation.shopcode=tbunitinfo.shopcode and consumptiontype='项目' and tbConsumptionInformation.sales<>0 "+
-                           @" and tbConsumptionInformation.shopcode='" + ShopCode + "'" + sUnitCode +
+                           @" and tbConsumptionInformation.shopcode=:shop" + sUnitCode +
                            @" and consumptioncode not like '%-' and consumptioncode+'-' not in (select consumptioncode from tbConsumptionInformation where "+
                            @"   consumptioncode like '%-' ) and consumptiondate>='" + start.ToString("yyyy-MM-dd") + @"' and consumptiondate<='" + end.ToString("yyyy-MM-dd") + @"'  union 
                               select distinct ticketnum,unitcode,unitname,unitsales,tbMemberTimesCardServiceMatter.price,
  servicetime,unitcostprice,costtype='',profit=(unitsales-unitcostprice),unitcostprice AS unitcost 
   from tbMemberTimesCardServiceMatter,tbunitinfo where tbMemberTimesCardServiceMatter.unitcode=tbunitinfo.code 
  and tbMemberTimesCardServiceMatter.shopcode=tbunitinfo.shopcode and ticketnum not like '%-' "
-                           + @" and tbMemberTimesCardServiceMatter.shopcode='" + ShopCode + @"' "
+                           + @" and tbMemberTimesCardServiceMatter.shopcode=:shop "
                             + sUnitCode
                            + @" and ticketnum+'-' not in (select ticketnum from tbMemberTimesCardServiceMatter where "+
 "   ticketnum like '%-' ) and servicetime>='" + start.ToString("yyyy-MM-dd") + @"' and servicetime<='" + end.ToString("yyyy-MM-dd") + @"' 
-  and  tbunitinfo.price<>0 and tbMemberTimesCardServiceMatter.shopcode='" + ShopCode + @"' "
+  and  tbunitinfo.price<>0 and tbMemberTimesCardServiceMatter.shopcode=:shop "
   + @"   ) a"
  + @" left join (select consumptioncode,consumegoodscode,sum(moneyofroyalty) as royalty from dbo.tbConsumptionRoyalty group by consumptioncode,consumegoodscode ) b on "
                            + @" a.consumptioncode=b.consumptioncode    and a.consumegoodscode=b.consumegoodscode group by  consumegoodsname order by consumegoodsname";
-            return LoadListFroSQL(sql);
+            return LoadListFroSQL(sql, parameters);
 
         }
         #endregion
@@ -830,6 +846,8 @@ GROUP BY
         #region 人员会员卡、项目、商品销售查询
         public IList GetEmployeeMoneyAchievement(DateTime start, DateTime end, string shopcode, string JobCode, string Department)
         {
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("shop", shopcode);
             string sql = "select EmployeeCode,EmployeeName,sum(Price) Price,count(*) as Moneycount,CONVERT(decimal(10,2),sum(Price))/count(*) as MoneyUnitPrice"
             + " from ("
 
@@ -842,9 +860,9 @@ GROUP BY
             +"and left(tbConsumptionRoyalty.ConsumptionCode,13) not in"
             +"(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "           
             +"and tbConsumptionRoyalty.ConsumptionType not in ('办次卡','办会员卡','充值') "
-            + "and tbConsumptionRoyalty.shopcode='" + shopcode + "' "
-            + " and tbEmployeeInfo.shopcode='" + shopcode + "' and mUnitType.shopcode='" + shopcode + "' and tbUnitInfo.shopcode='" + shopcode + "' "
-            + " and tbConsumptionForPayMatter.shopcode='" + shopcode + "'"
+            + "and tbConsumptionRoyalty.shopcode=:shop "
+            + " and tbEmployeeInfo.shopcode=:shop and mUnitType.shopcode=:shop and tbUnitInfo.shopcode=:shop "
+            + " and tbConsumptionForPayMatter.shopcode=:shop"
            
             + " union "
 
@@ -854,9 +872,9 @@ GROUP BY
                " and tbConsumptionRoyalty.ConsumptionCode=tbConsumptionForPayMatter.ConsumptionCode" +
             @" AND (tbConsumptionForPayMatter.paytypecode='010' or tbConsumptionForPayMatter.paytypecode='040') and left(tbConsumptionRoyalty.ConsumptionCode,13) not in" +
              @"(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-')  " +
-             @"and tbConsumptionRoyalty.ConsumptionType not in ('办次卡','办会员卡','充值')  and tbConsumptionRoyalty.shopcode='" + shopcode + @"' " +
-             @" and tbEmployeeInfo.shopcode='" + shopcode + @"' and mUnitType.shopcode='" + shopcode + @"'  and tbGoodsInfo.shopcode='" + shopcode + @"'" +
-             @" and tbConsumptionForPayMatter.shopcode='" + shopcode + @"'" +
+             @"and tbConsumptionRoyalty.ConsumptionType not in ('办次卡','办会员卡','充值')  and tbConsumptionRoyalty.shopcode=:shop " +
+             @" and tbEmployeeInfo.shopcode=:shop and mUnitType.shopcode=:shop  and tbGoodsInfo.shopcode=:shop" +
+             @" and tbConsumptionForPayMatter.shopcode=:shop" +
              @" union " +
 
             @" select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,tbCustomizationTimesCardInfo.UnitTypeCode,tbCustomizationTimesCardInfo.UnitTypeName,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName " +
@@ -864,10 +882,10 @@ GROUP BY
             @" ,tbConsumptionForPayMatter  where " + "  tbConsumptionRoyalty.employeecode=tbEmployeeInfo.employeenum and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionInformation.ConsumeGoodsCode=tbMemberTimesCard.code and tbMemberTimesCard.CardTypeCode=tbCustomizationTimesCardInfo.Code " +
             @" and tbConsumptionRoyalty.ConsumptionCode=tbConsumptionForPayMatter.ConsumptionCode" +
             @" AND (tbConsumptionForPayMatter.paytypecode='010' or tbConsumptionForPayMatter.paytypecode='040') and left(tbConsumptionRoyalty.ConsumptionCode,13) not in" +
-            @"(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') and tbConsumptionRoyalty.ConsumptionType in ('办次卡') and tbConsumptionRoyalty.shopcode='" + shopcode + @"' " +
-            @" and tbEmployeeInfo.shopcode='" + shopcode + @"'" +
-            @" and tbConsumptionInformation.shopcode='" + shopcode + @"' and tbMemberTimesCard.shopcode='" + shopcode + @"' " +
-             @" and tbConsumptionForPayMatter.shopcode='" + shopcode + @"' and tbCustomizationTimesCardInfo.shopcode='" + shopcode + @"'" +
+            @"(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') and tbConsumptionRoyalty.ConsumptionType in ('办次卡') and tbConsumptionRoyalty.shopcode=:shop " +
+            @" and tbEmployeeInfo.shopcode=:shop" +
+            @" and tbConsumptionInformation.shopcode=:shop and tbMemberTimesCard.shopcode=:shop " +
+             @" and tbConsumptionForPayMatter.shopcode=:shop and tbCustomizationTimesCardInfo.shopcode=:shop" +
             @" union" +
 
             @" select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode, tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,mMemberCardLevelSetup.departmentforcardcode,mMemberCardLevelSetup.departmentforcard,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName " +
@@ -877,20 +895,21 @@ GROUP BY
                and tbConsumptionRoyalty.ConsumptionCode=tbConsumptionForPayMatter.ConsumptionCode and tbMemberCardInfo.MemberCardTypeCode=mMemberCardLevelSetup.code " +
             @" AND (tbConsumptionForPayMatter.paytypecode='010' or tbConsumptionForPayMatter.paytypecode='040') and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionInformation.MemberCardCode=tbMemberCardInfo.code"
             + "  and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') " +
-            @" and tbConsumptionRoyalty.ConsumptionType in ('办会员卡','充值') and tbConsumptionRoyalty.shopcode='" + shopcode + @"' " +
-            @" and tbEmployeeInfo.shopcode='" + shopcode + @"'" +
-            @" and tbConsumptionInformation.shopcode='" + shopcode + @"' and tbMemberCardInfo.shopcode='" + shopcode + @"' " +
-            @" and mMemberCardLevelSetup.shopcode='" + shopcode + @"' " +
-             @" and tbConsumptionForPayMatter.shopcode='" + shopcode + @"'" +
-            @" ) a where a.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and shopcode='" + shopcode + @"' ";
+            @" and tbConsumptionRoyalty.ConsumptionType in ('办会员卡','充值') and tbConsumptionRoyalty.shopcode=:shop " +
+            @" and tbEmployeeInfo.shopcode=:shop" +
+            @" and tbConsumptionInformation.shopcode=:shop and tbMemberCardInfo.shopcode=:shop " +
+            @" and mMemberCardLevelSetup.shopcode=:shop " +
+             @" and tbConsumptionForPayMatter.shopcode=:shop" +
+            @" ) a where a.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and shopcode=:shop ";
             if (JobCode != "")
             {
-                sql = sql + @" and JobCode=" + JobCode;
+                sql = sql + @" and JobCode=:job";
+                parameters.Add("job", JobCode);
             }
 
             if (Department != "")
             {
-                string[] shopCodesArray = Department.Split(',');
+                string[] shopCodesArray = AddCodeParameters(parameters, Department);
                 string strtemp = " ";
                 foreach (string stemp in shopCodesArray)
                 {
@@ -903,7 +922,7 @@ GROUP BY
             }
 
             sql = sql + @" group by EmployeeCode,EmployeeName order by Price DESC";
-            return LoadListFroSQL(sql);
+            return LoadListFroSQL(sql, parameters);
         }
         #endregion
 
@@ -1234,15 +1253,19 @@ GROUP BY
         #region 获取公司门店收入和支出日报
         public IList GetBusinessOutBalanceAndPayInfo(DateTime start, DateTime end,string businessname,string nature,string ShopCode)
         {
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("nature", nature);
+            parameters.Add("shop", ShopCode);
             if (businessname != "全部")
             {
-                string sql = String.Format(@"select Businessname,sum(Money) Money from tbBusinessOutBalanceAndPay where AddDate between '{0}'  and '{1}' and businessname='{2}' and nature='{3}' and ShopCode='"+ShopCode+@"' group by Businessname ", start.Date.ToString("yyyy-MM-dd"), end.AddDays(1).ToString("yyyy-MM-dd"),businessname,nature);
-                return LoadListFroSQL(sql);
+                parameters.Add("name", businessname);
+                string sql = String.Format(@"select Businessname,sum(Money) Money from tbBusinessOutBalanceAndPay where AddDate between '{0}'  and '{1}' and businessname=:name and nature=:nature and ShopCode=:shop group by Businessname ", start.Date.ToString("yyyy-MM-dd"), end.AddDays(1).ToString("yyyy-MM-dd"));
+                return LoadListFroSQL(sql, parameters);
             }
             else
             {
-                string sql = String.Format(@"select shopname, Businessname,sum(Money) Money from tbBusinessOutBalanceAndPay where AddDate between '{0}' and '{1}' and  nature='{2}' and ShopCode='"+ShopCode+@"'  group by shopname,Businessname ", start.Date.ToString("yyyy-MM-dd"), end.AddDays(1).ToString("yyyy-MM-dd"),nature);
-                return LoadListFroSQL(sql);
+                string sql = String.Format(@"select shopname, Businessname,sum(Money) Money from tbBusinessOutBalanceAndPay where AddDate between '{0}' and '{1}' and  nature=:nature and ShopCode=:shop  group by shopname,Businessname ", start.Date.ToString("yyyy-MM-dd"), end.AddDays(1).ToString("yyyy-MM-dd"));
+                return LoadListFroSQL(sql, parameters);
             }
             
         }
@@ -1476,6 +1499,10 @@ GROUP BY
         #region 人员标准完成指数
         public IList GetEmployeeUnitTypeRate(DateTime start, DateTime end, string shopcode, string unitseriescode, string Department)
         {
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("shop", shopcode);
+            parameters.Add("series", unitseriescode);
+            parameters.Add("department", Department);
             string sql = @" SELECT isnull(f.EmployeeCode,e.EmployeeCode) as EmployeeCode ,isnull(f.EmployeeName,e.EmployeeName) as  EmployeeName"
 + ",isnull(e.UnitSeriesCount,0) as UnitSeriesCount,isnull(f.counter,0) as counter" 
 + ", CONVERT(decimal(10,2),CONVERT(decimal(10,2), isnull(UnitSeriesCount,0))/CONVERT(decimal(10,2), counter)*100) as UnitTypeRate "
@@ -1488,7 +1515,7 @@ GROUP BY
             + " and dbo.tbConsumptionRoyalty.consumptiontype in ('项目','次卡服务')"
             +"and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "           
             +"and tbConsumptionRoyalty.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59'"
-            + " ) a) a1 where shopcode='" + shopcode + @"' and unitseriescode='" + unitseriescode + @"' group by shopcode,Employeecode,EmployeeName ) e"
+            + " ) a) a1 where shopcode=:shop and unitseriescode=:series group by shopcode,Employeecode,EmployeeName ) e"
  + " full join "
 
 +"(SELECT isnull(d.EmployeeCode,c.EmployeeCode) as EmployeeCode "
@@ -1500,27 +1527,27 @@ GROUP BY
 +" tbConsumptionRoyalty.consumegoodscode=tbUnitInfo.code and tbUnitInfo.UnitTypeCode=mUnitType.code and mUnitType.level=1 and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and "
 +" left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
 +" and tbConsumptionRoyalty.ConsumptionType in ('项目')"
-+" and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode='"+ shopcode +"'"
++" and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode=:shop"
 +" and tbConsumptionRoyalty.Adddate between "
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mUnitType.code=" + Department + " "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mUnitType.code=:department "
 +" union select tbMemberTimesCardServiceMatter.shopcode, tbMemberTimesCardServiceMatter.TicketNum  as ConsumptionCode,tbMemberTimesCardServiceMatter.EmployeeNum as EmployeeCode,tbMemberTimesCardServiceMatter.EmployeeName,tbMemberTimesCardServiceMatter.Price,tbMemberTimesCardServiceMatter.ServiceTime,tbUnitInfo.UnitTypeCode,tbUnitInfo.UnitTypeName,tbMemberTimesCardServiceMatter.JobCode,tbMemberTimesCardServiceMatter.JobName,tbMemberTimesCardServiceMatter.TimesCardCode as MemberCardCode from tbMemberTimesCardServiceMatter,tbUnitInfo where tbMemberTimesCardServiceMatter.UnitCode=tbUnitInfo.Code and"
 +" left(tbMemberTimesCardServiceMatter.TicketNum,15) not in(select left(TicketNum,15) from dbo.tbMemberTimesCardServiceMatter where right(TicketNum,1)='-') "
-+" and tbMemberTimesCardServiceMatter.shopcode='"+ shopcode +"' "
++" and tbMemberTimesCardServiceMatter.shopcode=:shop "
 +" and tbMemberTimesCardServiceMatter.ServiceTime between "
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and EmployeeNum<>'' and tbUnitInfo.UnitTypeCode=" + Department + "  "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and EmployeeNum<>'' and tbUnitInfo.UnitTypeCode=:department  "
 +" union select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,tbCustomizationTimesCardInfo.UnitTypeCode,tbCustomizationTimesCardInfo.UnitTypeName,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName,tbConsumptionInformation.MemberCardCode from tbConsumptionRoyalty,tbEmployeeInfo,tbConsumptionInformation,tbMemberTimesCard,tbCustomizationTimesCardInfo where "
 +" tbConsumptionRoyalty.employeecode=tbEmployeeInfo.employeenum and "
 +" tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionInformation.ConsumeGoodsCode=tbMemberTimesCard.code and tbMemberTimesCard.CardTypeCode=tbCustomizationTimesCardInfo.Code"
 +" and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
-+" and tbConsumptionRoyalty.ConsumptionType in ('办次卡') and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode='"+ shopcode +"' "
++" and tbConsumptionRoyalty.ConsumptionType in ('办次卡') and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode=:shop "
 +" and tbConsumptionRoyalty.Adddate between "
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and tbCustomizationTimesCardInfo.UnitTypeCode=" + Department + "  "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and tbCustomizationTimesCardInfo.UnitTypeCode=:department  "
 +" union select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,mMemberCardLevelSetup.departmentforcardcode,mMemberCardLevelSetup.departmentforcard,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName,tbConsumptionInformation.MemberCardCode from tbConsumptionRoyalty,tbEmployeeInfo,tbConsumptionInformation,tbMemberCardInfo,mMemberCardLevelSetup where " 
 +" tbConsumptionRoyalty.employeecode=tbEmployeeInfo.employeenum and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionInformation.MemberCardCode=tbMemberCardInfo.code AND tbMemberCardInfo.MemberCardTypeCode=mMemberCardLevelSetup.code"
 +" and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
-+" and tbConsumptionRoyalty.ConsumptionType in ('办会员卡','充值') and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode='"+ shopcode +"' "
++" and tbConsumptionRoyalty.ConsumptionType in ('办会员卡','充值') and tbConsumptionInformation.MemberCardCode<>'' and tbConsumptionRoyalty.shopcode=:shop "
 +" and tbConsumptionRoyalty.Adddate between "
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mMemberCardLevelSetup.departmentforcardcode=" + Department + "  )a ) b group by EmployeeCode,EmployeeName ) c "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mMemberCardLevelSetup.departmentforcardcode=:department  )a ) b group by EmployeeCode,EmployeeName ) c "
 
 +" full join " 
 +" ( select  EmployeeCode,EmployeeName,count(MemberCardCode) counter from " 
@@ -1528,25 +1555,25 @@ GROUP BY
 +" tbConsumptionRoyalty.consumegoodscode=tbUnitInfo.code and tbUnitInfo.UnitTypeCode=mUnitType.code and mUnitType.level=1 and tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and "
 +" left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
 +" and tbConsumptionRoyalty.ConsumptionType in ('项目','次卡服务') "
-+" and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode='"+ shopcode +"' and tbConsumptionRoyalty.Adddate between "
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mUnitType.code=" + Department + "  union select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,tbCustomizationTimesCardInfo.UnitTypeCode,tbCustomizationTimesCardInfo.UnitTypeName,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName,tbConsumptionInformation.MemberCardCode from tbConsumptionRoyalty,tbEmployeeInfo,tbConsumptionInformation,tbMemberTimesCard,tbCustomizationTimesCardInfo where "
++" and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode=:shop and tbConsumptionRoyalty.Adddate between "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mUnitType.code=:department  union select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,tbCustomizationTimesCardInfo.UnitTypeCode,tbCustomizationTimesCardInfo.UnitTypeName,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName,tbConsumptionInformation.MemberCardCode from tbConsumptionRoyalty,tbEmployeeInfo,tbConsumptionInformation,tbMemberTimesCard,tbCustomizationTimesCardInfo where "
 +" tbConsumptionRoyalty.employeecode=tbEmployeeInfo.employeenum and "
 +" tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionInformation.ConsumeGoodsCode=tbMemberTimesCard.code and tbMemberTimesCard.CardTypeCode=tbCustomizationTimesCardInfo.Code "
 +" and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
 +" and tbConsumptionRoyalty.ConsumptionType in ('办次卡') "
-+" and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode='"+ shopcode +"' "
++" and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode=:shop "
 +" and tbConsumptionRoyalty.Adddate between "
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and tbCustomizationTimesCardInfo.UnitTypeCode=" + Department + "  "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and tbCustomizationTimesCardInfo.UnitTypeCode=:department  "
 +" union select tbConsumptionRoyalty.shopcode,tbConsumptionRoyalty.ConsumptionCode,tbConsumptionRoyalty.EmployeeCode,tbConsumptionRoyalty.EmployeeName,tbConsumptionRoyalty.Price,tbConsumptionRoyalty.AddDate,mMemberCardLevelSetup.departmentforcardcode,mMemberCardLevelSetup.departmentforcard,tbEmployeeInfo.JobCode,tbEmployeeInfo.JobName,tbConsumptionInformation.MemberCardCode from tbConsumptionRoyalty,tbEmployeeInfo,tbConsumptionInformation,tbMemberCardInfo,mMemberCardLevelSetup where "
 +" tbConsumptionRoyalty.employeecode=tbEmployeeInfo.employeenum and "
 +" tbConsumptionRoyalty.consumptioncode=tbConsumptionInformation.consumptioncode and tbConsumptionInformation.MemberCardCode=tbMemberCardInfo.code AND tbMemberCardInfo.MemberCardTypeCode=mMemberCardLevelSetup.code"
 +" and left(tbConsumptionRoyalty.ConsumptionCode,13) not in(select left(consumptioncode,13) from dbo.tbConsumptionRoyalty where right(consumptioncode,1)='-') "
-+" and tbConsumptionRoyalty.ConsumptionType in ('办会员卡','充值') and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode='"+ shopcode +"' "
++" and tbConsumptionRoyalty.ConsumptionType in ('办会员卡','充值') and tbConsumptionInformation.MemberCardCode='' and tbConsumptionRoyalty.shopcode=:shop "
 +" and tbConsumptionRoyalty.Adddate between " 
-+" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mMemberCardLevelSetup.departmentforcardcode=" + Department + "  "
++" '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' and mMemberCardLevelSetup.departmentforcardcode=:department  "
 +" ) a group by EmployeeCode,EmployeeName ) d  " 
 +" on c.EmployeeCode=d.EmployeeCode ) f on e.EmployeeCode=f.EmployeeCode order by UnitTypeRate  ";
-            return LoadListFroSQL(sql);
+            return LoadListFroSQL(sql, parameters);
         }
         #endregion
         #region 人员标准完成指数（客单价）
@@ -1604,7 +1631,9 @@ GROUP BY
         #region 查询系列列表
        public IList<UnitType> LoadSeriesTypeList(string unitTypeCode,string shopcode)
        {
-           string[] DepartmentArry = unitTypeCode.Split(',');
+           Dictionary<string, object> parameters = new Dictionary<string, object>();
+           parameters.Add("shop", shopcode);
+           string[] DepartmentArry = AddCodeParameters(parameters, unitTypeCode);
            string sDepartmentScope = "";
            foreach (string stemp in DepartmentArry)
            {
@@ -1615,7 +1644,12 @@ GROUP BY
                sDepartmentScope = "(" + sDepartmentScope.Substring(0, sDepartmentScope.Length - 3) + ")";
            }
             ISession session = OpenSession();
-            IList<UnitType> list = session.CreateQuery("from XManager.Model.UnitType where Level=2  and DeleteState=0 and shopcode='" + shopcode + "' and " + sDepartmentScope).List<UnitType>();
+            IQuery query = session.CreateQuery("from XManager.Model.UnitType where Level=2  and DeleteState=0 and shopcode=:shop and " + sDepartmentScope);
+            foreach (KeyValuePair<string, object> parameter in parameters)
+            {
+                query.SetParameter(parameter.Key, parameter.Value);
+            }
+            IList<UnitType> list = query.List<UnitType>();
             session.Close();
             session.Dispose();
             return list;
@@ -1630,7 +1664,7 @@ GROUP BY
         public IList<UnitType> ShopLoadSeriesTypeList(string unitTypeName,string shopcode)
         {
             ISession session = OpenSession();
-            IList<UnitType> list = session.CreateQuery("from XManager.Model.UnitType where Level=2  and DeleteState=0 and shopcode='" + shopcode + "' and name='" + unitTypeName + "'").List<UnitType>();
+            IList<UnitType> list = session.CreateQuery("from XManager.Model.UnitType where Level=2  and DeleteState=0 and shopcode=:shop and name=:name").SetString("shop", shopcode).SetString("name", unitTypeName).List<UnitType>();
             session.Close();
             session.Dispose();
             return list;
@@ -1841,16 +1875,19 @@ GROUP BY
         #region 查询销售占比
         public decimal GetMoneyAchievement(string consumptioncode,string shopcode,bool IsMoney)
         {
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("code", consumptioncode);
+            parameters.Add("shop", shopcode);
             string sql = "";
             if (IsMoney)
             {
-                sql = "select isnull(sum(isnull(Money,0)),0) as Money from tbConsumptionForPayMatter where ConsumptionCode='" + consumptioncode + "' and shopcode='" + shopcode + "' and (PayTypeCode='010' or PayTypeCode='040')";
+                sql = "select isnull(sum(isnull(Money,0)),0) as Money from tbConsumptionForPayMatter where ConsumptionCode=:code and shopcode=:shop and (PayTypeCode='010' or PayTypeCode='040')";
             }
             else
             {
-                sql = "select isnull(sum(isnull(Money,0)),0) as Money from tbConsumptionForPayMatter where ConsumptionCode='" + consumptioncode + "' and shopcode='" + shopcode + "'";
+                sql = "select isnull(sum(isnull(Money,0)),0) as Money from tbConsumptionForPayMatter where ConsumptionCode=:code and shopcode=:shop";
             }
-            return (decimal)ExecuteSQLForSingle(sql);
+            return Convert.ToDecimal(LoadListFroSQL(sql, parameters)[0]);
         }
         #endregion
 

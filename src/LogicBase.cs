@@ -49,6 +49,22 @@ namespace XManager.Logic
         }
 
         /// <summary>
+        /// 执行带参数的SQL：each value binds to the :name of its key in the SQL.
+        /// </summary>
+        public IList LoadListFroSQL(string sql, IDictionary<string, object> parameters)
+        {
+            using (ISession session = OpenSession())
+            {
+                IQuery query = session.CreateSQLQuery(sql);
+                foreach (KeyValuePair<string, object> parameter in parameters)
+                {
+                    query.SetParameter(parameter.Key, parameter.Value);
+                }
+                return query.List();
+            }
+        }
+
+        /// <summary>
         /// 执行SQL，返回单列的值
         /// </summary>
         public IList<T> LoadListFroSQL<T>(string sql)

@@ -614,15 +614,18 @@ namespace XManager.Logic
                                 remin.SpcialRemindId = 0;
                                 remin.AddDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                                 MemberInfo member = new MemberInfo();
-                                // The member lookup result is used without a null check. A card
-                                // whose member is not found throws and stops the build.
+                                // As with card balances, a card whose member is not found is
+                                // saved without the member's phone and employees.
                                 member = new MemberDAL().GetByCode(memberCard.MemberCode, memberCard.ShopCode);
-                                remin.RemindTel = member.Mobile.ToString();
-                                remin.ServiceEmployeeCode = member.ServiceEmployeeCode;
-                                remin.ServiceEmployeeName = member.ServiceEmployeeName;
-                                remin.LastServiceEmployeeCode = member.LastServiceEmployeeCode;
-                                remin.LastServiceEmployeeName = member.LastServiceEmployeeName;
-                                remin.RemindContent6 = member.MemberState;
+                                if (member != null)
+                                {
+                                    remin.RemindTel = member.Mobile.ToString();
+                                    remin.ServiceEmployeeCode = member.ServiceEmployeeCode;
+                                    remin.ServiceEmployeeName = member.ServiceEmployeeName;
+                                    remin.LastServiceEmployeeCode = member.LastServiceEmployeeCode;
+                                    remin.LastServiceEmployeeName = member.LastServiceEmployeeName;
+                                    remin.RemindContent6 = member.MemberState;
+                                }
                                 remindDal.Save(remin);
 
                             }
@@ -644,12 +647,15 @@ namespace XManager.Logic
                                 remin.AddDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                                 MemberInfo member = new MemberInfo();
                                 member = new MemberDAL().GetByCode(memberCard.MemberCode, memberCard.ShopCode);
-                                remin.RemindTel = member.Mobile.ToString();
-                                remin.ServiceEmployeeCode = member.ServiceEmployeeCode;
-                                remin.ServiceEmployeeName = member.ServiceEmployeeName;
-                                remin.LastServiceEmployeeCode = member.LastServiceEmployeeCode;
-                                remin.LastServiceEmployeeName = member.LastServiceEmployeeName;
-                                remin.RemindContent6 = member.MemberState;
+                                if (member != null)
+                                {
+                                    remin.RemindTel = member.Mobile.ToString();
+                                    remin.ServiceEmployeeCode = member.ServiceEmployeeCode;
+                                    remin.ServiceEmployeeName = member.ServiceEmployeeName;
+                                    remin.LastServiceEmployeeCode = member.LastServiceEmployeeCode;
+                                    remin.LastServiceEmployeeName = member.LastServiceEmployeeName;
+                                    remin.RemindContent6 = member.MemberState;
+                                }
                                 remindDal.Save(remin);
 
                             }

@@ -180,8 +180,9 @@ namespace XManager.Logic
                         ServerContentString += memberTimescardItem[i].UnitTypeName + times.ToString() + "次," + residualText + ",";
                     }
                 }
-                // The Substring drops the trailing comma that every item line ends with.
-                Server += string.Format("尊敬的会员{0},感谢您在本店消费了{1}", memberdata.Name, ServerContentString.Substring(0, ServerContentString.Length - 1));
+                // TrimEnd drops the trailing comma that every item line ends with; with no
+                // matching service there is no line and nothing to drop.
+                Server += string.Format("尊敬的会员{0},感谢您在本店消费了{1}", memberdata.Name, ServerContentString.TrimEnd(','));
 
                 string serverContent = "次卡消费：" + Environment.NewLine + Server;
                 CheckPurviewMobileSendMesssage check = new CheckPurviewMobileSendMesssage();

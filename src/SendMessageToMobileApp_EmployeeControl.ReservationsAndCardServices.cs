@@ -173,7 +173,7 @@ namespace XManager.Logic
                         // loaded; the configured recipients still get the reminder.
                         foreach (SendMobile pm in projectManages)
                         {
-                            mobiles.Enqueue(new SendMobile(pm.Mobile, pm.PointType, content, reservationEmployee.EmployeeNum, reservationEmployee.Name, reservationInfos[0].MemberCode, reservationInfos[0].MemberName));
+                            mobiles.Enqueue(new SendMobile(pm.Mobile, pm.PointType, content, (reservationEmployee == null ? "" : reservationEmployee.EmployeeNum), (reservationEmployee == null ? "" : reservationEmployee.Name), reservationInfos[0].MemberCode, reservationInfos[0].MemberName));
                         }
                     }
                 }

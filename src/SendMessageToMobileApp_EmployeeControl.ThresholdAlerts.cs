@@ -486,7 +486,8 @@ namespace XManager.Logic
                         // Only payments with PayTypeCode "070" count toward the first sum, and
                         // every payment counts toward the total. For example, 300 of 1000 gives
                         // 30. With a configured percent of 30, that sends, because the test is >=.
-                        decimal per = (arreuzrAmount / allAmount) * 100;
+                        // A bill whose payments are all zero has no debt share.
+                        decimal per = allAmount == 0 ? 0 : (arreuzrAmount / allAmount) * 100;
                         if (per >= percent)
                         {
                             // The "#.0" format drops a leading zero and keeps one decimal. 33.333
@@ -875,11 +876,11 @@ namespace XManager.Logic
                         {
                             foreach (object[] m in mlist)
                             {
-                                TimeSpan d3 = new TimeSpan(DateTime.Now.Ticks);
-                                TimeSpan d4 = new TimeSpan(DateTime.Parse(m[3].ToString()).Ticks);
+                                TimeSpan d3 = new TimeSpan(DateTime.Today.Ticks);
+                                TimeSpan d4 = new TimeSpan(DateTime.Parse(m[3].ToString()).Date.Ticks);
                                 // Duration makes the gap positive whatever the order of the two
-                                // times. Convert.ToInt32 rounds TotalDays to the nearest whole
-                                // number instead of cutting it off, so 29.6 days shows as 30.
+                                // days. Both are calendar days, as the query's dates are, so a
+                                // last visit 15 days ago shows as 15 at any time of day.
                                 TimeSpan d5 = d3.Subtract(d4).Duration();
                                 messageContent = messageContent + String.Format("顾客{0}（手机{1})已经{2}天未到店", m[0].ToString(), m[2].ToString(), Convert.ToInt32(d5.TotalDays)) + Environment.NewLine;
                             }

@@ -306,6 +306,7 @@ namespace XManager.Logic
             // in mettterList is treated as removed by the caller and deleted. Items added this
             // call are not in the database yet, so they are never caught here.
             IList<CustomizationTimesCardMatter> existsMetterList = session.CreateQuery("from XManager.Model.CustomizationTimesCardMatter where TimesCardCode=:cardCode").SetAnsiString("cardCode", timesCard.Code).List<CustomizationTimesCardMatter>();
+            session.Close();
             int count = existsMetterList.Count;
 
             IList<CustomizationTimesCardMatter> needDelMetterList = new List<CustomizationTimesCardMatter>();
@@ -372,6 +373,7 @@ namespace XManager.Logic
             }
 
             IList<CustomizationTimesCardMatter> existsMetterList = session.CreateQuery("from XManager.Model.CustomizationTimesCardMatter where TimesCardCode=:cardCode").SetAnsiString("cardCode", timesCard.Code).List<CustomizationTimesCardMatter>();
+            session.Close();
             int count = existsMetterList.Count;
 
             IList<CustomizationTimesCardMatter> needDelMetterList = new List<CustomizationTimesCardMatter>();

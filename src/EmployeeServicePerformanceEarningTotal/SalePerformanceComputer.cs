@@ -210,7 +210,9 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                         {
                             decimal money = ComputeSubsection(sum, "分段累加", set, item);
                             earning.提成方式 = "分段累加";
-                            earning.提成额 = Convert.ToString(Math.Round(Convert.ToDouble(money), 1));
+                            // The commission on the employee's total is shared over their lines
+                            // by each line's performance, as the service run does.
+                            earning.提成额 = Convert.ToString(Math.Round(Convert.ToDouble(sum == 0 ? 0 : money * Convert.ToDecimal(item.职位业绩额) / sum), 1));
                             list.Add(earning);
                         }
                     }

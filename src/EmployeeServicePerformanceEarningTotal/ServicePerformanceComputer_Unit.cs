@@ -32,8 +32,8 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                 int k = 0;
                 foreach (var item in _fullyConsumption.RoyaltyList)
                 {
-                    // Employees are gathered by service stamp and item code, but the loop below
-                    // matches on stamp only. A stamp shared by several items can give extra rows.
+                    // Employees are gathered by service stamp and item code, as the loop below
+                    // matches them, so items sharing a stamp keep their own employees.
                     if (performancePesult.服务辨认值 == item.ConsumptionOrder && performancePesult.项目编号 == item.ConsumeGoodsCode)
                     {
                         if (k == 0)
@@ -91,7 +91,7 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
 
                         foreach (var item in _fullyConsumption.RoyaltyList)
                         {
-                            if (item.ConsumptionOrder == performancePesult.服务辨认值)
+                            if (item.ConsumptionOrder == performancePesult.服务辨认值 && item.ConsumeGoodsCode == performancePesult.项目编号)
                             {
                                 #region 获取单个消费对应职工的业绩额计算分配及真是存储
 
@@ -103,6 +103,12 @@ namespace XManager.Logic.EmployeeServicePerformanceEarningTotal
                                         strEmployeetypeString = strs[j];
                                         break;
                                     }
+                                }
+                                // An employee the lookup did not return (past the first three)
+                                // gets no row.
+                                if (strEmployeetypeString == "")
+                                {
+                                    continue;
                                 }
                                 if (!strEmployeetypeString.Contains("未选"))
                                 {

@@ -122,6 +122,9 @@ namespace XManager.Tests.Messaging
             Assert.Equal("沟通提醒：" + NL + "员工：乙，请及时记录与顾客张三的沟通内容。", Shown("139乙")[2]);
             _send.SendConsumpHelp(null, null, new[] { Line("商品", "G1", 60, "") });
             Assert.StartsWith("无卡消费：", Shown("139乙").Last());
+            // a service of no item on the card still goes out, without item lines
+            _send.SendTimescardService(new[] { new MemberTimesCardItem { TimesCardCode = "T1", UnitTypeName = "头部护理", ResidualTimes = 3, ShopCode = "S001" } }, new[] { use("3") }, data);
+            Assert.Equal("次卡消费：" + NL + "尊敬的会员张三,感谢您在本店消费了", Shown("1001").Last());
         }
 
         [Fact]
@@ -137,6 +140,7 @@ namespace XManager.Tests.Messaging
             newCard.MemberName = "张三";
             (zhang.ShopName, zhang.MemberState) = ("总店", "流失");
 
+            _send.SendArrearageOutSales(new[] { Pay("070", 0, "欠款"), Pay("010", 0, "现金") });
             _send.SendArrearageOutSales(new[] { owed, cash });
             _send.SendArrearageOut(data, 4800);
             _send.SendArrearageOut(data, 5200);

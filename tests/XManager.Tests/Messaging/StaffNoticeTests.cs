@@ -244,10 +244,14 @@ namespace XManager.Tests.Messaging
             Allow(team[0], team[1], enumFuntionType.TommrowReservationEmployee);
             DateTime tomorrow = DateTime.Today.AddDays(1).AddHours(10);
             Booking("Y1", Members.LoadMemberInfo(Customer("张三", "1001").MemberCode), team[0], tomorrow);
-            Booking("Y2", Members.LoadMemberInfo(Customer("李四", "1002").MemberCode), team[2], tomorrow.AddHours(4));
+            MemberInfo li = Members.LoadMemberInfo(Customer("李四", "1002").MemberCode);
+            Booking("Y2", li, team[2], tomorrow.AddHours(4));
+            Booking("Y3", li, new EmployeeInfo { EmployeeNum = "0099", Name = "戊" }, tomorrow.AddHours(6));
             _send.SendTommorrowReservations();
-            // 甲's supervisor 丁 and 丙's supervisor 乙 each get their own employee's booking; 甲 is also the configured recipient
-            Assert.Equal(new[] { "139甲", "139丁", "139甲", "139丙", "139乙", "139甲" }, GeTuiControl.Pushes.Select(p => p.Mobile));
+            // 甲's supervisor 丁 and 丙's supervisor 乙 each get their own employee's booking; 甲 is also the configured recipient,
+            // and still gets the booking of an employee who is not on file
+            Assert.Equal(new[] { "139甲", "139丁", "139甲", "139丙", "139乙", "139甲", "139甲" }, GeTuiControl.Pushes.Select(p => p.Mobile));
+            Assert.Equal(("", "李四"), (GeTuiControl.Pushes.Last().Recipient.EmployeeCode, GeTuiControl.Pushes.Last().Recipient.CustomerName));
         }
     }
 }

@@ -104,10 +104,13 @@ namespace XManager.Tests.Performance
             SalePerformanceComputer computer = Sale();
             Rule("销售", "J1", "分段");
             Rule("销售", "J2", "分段累加");
+            ConsumptionInformation more = TicketTests.Line("商品", "G1", 40);
+            TicketTests.Sell(_member, null, new[] { more }, new[] { TicketTests.Royalty(more, "0002", 0) }, TicketTests.Pay("010", 40));
             computer.Compute();
             computer.ComputeEarning();
             Assert.Equal(new[] { "G1 分段 9", "U1 分段 5" }, SaleEarnings("0001"));
-            Assert.Equal(new[] { "G1 分段累加 3.5", "K1 分段累加 12.5" }, SaleEarnings("0002"));
+            // 0002's two G1 lines, 60 and 40, share the 7.5 on their total
+            Assert.Equal(new[] { "G1 分段累加 4.5", "G1 分段累加 3", "K1 分段累加 12.5" }, SaleEarnings("0002"));
         }
 
         [Fact]
@@ -194,6 +197,19 @@ namespace XManager.Tests.Performance
             computer.Compute();
             computer.ComputeEarning();
             Assert.Equal(new[] { "xf 单个 20.00", "qk 单个 0" }, ServiceEarnings("0001"));
+        }
+
+        [Fact]
+        public void ItemsSharingAServiceStampKeepTheirOwnEmployeesAndAFourthEmployeeGetsNoShare()
+        {
+            ServicePerformanceComputer computer = Service(false);
+            Assert.True(new SaleAndServiceCulationContainItemsControl().SaveList(new[] { new SaleAndServiceCulationContainItems { Code = "P1", Type = "服务", Item = "项目", ItemCode = "U2", ShopCode = "S001" } }));
+            ConsumptionInformation face = TicketTests.Line("项目", "U1", 100), hair = TicketTests.Line("项目", "U2", 50);
+            TicketTests.Sell(_member, null, new[] { face, hair }, new[] { "0001", "0002", "0003", "0004" }.Select(e => TicketTests.Royalty(face, e, 0)).Append(TicketTests.Royalty(hair, "0001", 0)).ToArray(), TicketTests.Pay("010", 150));
+            computer.Compute();
+            // U1 is shared 60/40 by post, 0003 has none and 0004 is past the three employees a line takes
+            Assert.Equal(new[] { "U1 0001 60.0000", "U1 0002 40.0000", "U1 0003 0", "U2 0001 50.00" },
+                new ServicePerformanceControl().GetPerforMance().Where(r => r.消费单号 == face.ConsumptionCode).Select(r => r.项目编号 + " " + r.服务员工编号 + " " + r.职位业绩额));
         }
 
         [Fact]

@@ -110,17 +110,20 @@ namespace XManager.Tests.Reminders
                 TheDate = Today, TimePeriodArea = "10:00-10:30", ReservationDate = Today.AddHours(10) } }, new Remind[0]);
             new SuspendRemindControl().SaveSuspendRemind(new[] { new SuspendRemind { TicketCode = "gd1", RemindContent = "加钟", remindtime = DateTime.Now, startTime = Today.AddHours(9) } });
             TimesCard(zhang.MemberNum, 3, 10);
+            Card("K9", 500, 600, 3, 10); // its member is not on file
             Owe(zhang, 100, 2);
             Owe(li, 100, 7);
 
             _control.CreateRemindList();
 
-            Remind points = Single("积分"), confirm = Single("确认预约"), hold = Single("提醒"), ending = Single("卡到期");
+            Remind points = Single("积分"), confirm = Single("确认预约"), hold = Single("提醒");
+            Remind[] ending = _control.GetRemindOfDayAndDay("卡到期").OrderBy(r => r.RemindContent1, StringComparer.Ordinal).ToArray();
             Assert.Equal(("张三", "150", "1001"), (points.RemindPerson, points.RemindContent4, points.RemindTel));
             Assert.Equal(("G1", "3", "G2"), (Single("库存小于").RemindContent1, Single("库存小于").RemindContent4, Single("库存大于").RemindContent1));
             Assert.Equal((Today.AddHours(10), "小李", "Y1"), (confirm.RemindTime, confirm.RemindContent1, confirm.RemindContent4));
             Assert.Equal(("加钟", "gd1", "09:00"), (hold.RemindContent1, hold.RemindContent2, hold.RemindContent3));
-            Assert.Equal(("总次数10剩余次数4", "1001"), (ending.RemindContent1, ending.RemindTel));
+            Assert.Equal(new[] { "充值次数0充值总额600", "总次数10剩余次数4" }, ending.Select(r => r.RemindContent1));
+            Assert.Equal("1001", ending[1].RemindTel);
             Assert.Equal("李四", Single("欠款").RemindPerson);
         }
 

@@ -159,6 +159,8 @@ namespace XManager.Tests.Reports
             Assert.Equal("废品", Assert.Single(_control.GetAllShopColumnsBusinessOutBalanceAndPayInfo(Start, End, "收入")));
             Assert.Equal(new object[] { "房租", 2000m }, One(_control.GetBusinessOutBalanceAndPayInfo(Start, End, "房租", "支出", S)));
             Assert.Equal(new object[] { "总店", "废品", 20m }, One(_control.GetBusinessOutBalanceAndPayInfo(Start, End, "全部", "收入", S)));
+            Assert.True(new XControl_Writer().AddInsertObject(new BusinessOutBalanceAndPay { BusinessName = "Li's洗衣", Nature = "支出", Money = 30, AddDate = Day("03-03"), ShopCode = S, ShopName = "总店" }).SaveAndCommit());
+            Assert.Equal(new object[] { "Li's洗衣", 30m }, One(_control.GetBusinessOutBalanceAndPayInfo(Start, End, "Li's洗衣", "支出", S)));
         }
 
         [Fact]
@@ -222,6 +224,8 @@ namespace XManager.Tests.Reports
             Assert.Equal(2, _control.LoadSeriesTypeList("001,002", S).Count);
             Assert.Equal(new[] { "洗护", "面部护理" }, _control.ShopSeriesTypeList().Cast<string>().OrderBy(n => n));
             Assert.Equal("101", Assert.Single(_control.ShopLoadSeriesTypeList("面部护理", S)).Code);
+            Assert.True(new XControl_Writer().AddInsertObject(new UnitType { Code = "102", Name = "Mary's护理", Level = 2, ParentCode = "001", ShopCode = S }).SaveAndCommit());
+            Assert.Equal("102", Assert.Single(_control.ShopLoadSeriesTypeList("Mary's护理", S)).Code);
         }
 
         [Fact]

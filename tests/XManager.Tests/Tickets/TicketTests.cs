@@ -165,6 +165,13 @@ namespace XManager.Tests.Tickets
             Assert.Equal(local + "-", back.ConsumptionCode);
             Assert.Equal("", unknown.ConsumptionCode);
             Assert.Equal(local, _info.LoadCrossConsumptionCode("R9", "S002").LocalConsumptionCode);
+
+            // cross-shop entries alone draw the next code
+            CrossShopConsumptionInfo alone = new CrossShopConsumptionInfo { ShopCode = "S002" };
+            writer = new XControl_Writer();
+            new ConsumptionControl(writer).Add(alone).SaveCross();
+            Assert.True(writer.SaveAndCommit());
+            Assert.Equal("kdxf" + DateTime.Today.ToString("yyyyMMdd") + "002", alone.ConsumptionCode);
         }
     }
 }
