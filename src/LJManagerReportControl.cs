@@ -1384,9 +1384,10 @@ GROUP BY
         #region 门店充值率
         public IList GetShopRechargeRate(DateTime start, DateTime end, string shopcode, string Department)
         {
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
             if (Department != "")
             {
-                Department = " and mMemberCardLevelSetup.departmentforcardcode in('" + Department + "') ";
+                Department = " and mMemberCardLevelSetup.departmentforcardcode in(" + string.Join(",", AddCodeParameters(parameters, Department)) + ") ";
             }
 
             string sql = "select RechargeRate = case when '" + shopcode + "' in (select distinct shopcode from tbConsumptionRoyalty) and ItemCount <> 0 then CONVERT(decimal(10,2),CONVERT(decimal(10,2), isnull(RechargeCount,0))/CONVERT(decimal(10,2), ItemCount)*100) else '0' end from "
@@ -1412,7 +1413,7 @@ GROUP BY
             @" and tbConsumptionRoyalty.ConsumptionType in ('充值') " + Department +
             @" and tbConsumptionRoyalty.Adddate between '" + start.ToString("yyyy-MM-dd") + @" 00:00:00' and '" + end.ToString("yyyy-MM-dd") + @" 23:59:59' ) b group by shopcode,EmployeeCode,EmployeeName) c on " +
             @" b.EmployeeCode=c.EmployeeCode where b.shopcode='" + shopcode + @"' ) d )e ";
-            return LoadListFroSQL(sql);
+            return LoadListFroSQL(sql, parameters);
         }
         #endregion
 

@@ -490,9 +490,11 @@ namespace XManager.Logic
             StringBuilder strSQL1 = new StringBuilder();
             strSQL1.Append(" from XManager.Model.MemberInfo as info,XManager.Model.MemberData as data");
             strSQL1.Append(" where info.MemberNum=data.MemberCode and DeleteState=0 and info.ShopCode=data.ShopCode");
-            // Rows above maxId are appended to the cache as new members.
+            // Rows above maxId are appended to the cache as new members, and _maxId is advanced
+            // so GetData("INSERT") does not append them again.
             strSQL1.Append(" and info.Id > " + maxId);
             GetList(strSQL1.ToString(), "INSERT");
+            _maxId = GetMaxId();
             StringBuilder strSQL2 = new StringBuilder();
             strSQL2.Append(" from XManager.Model.MemberInfo as info,XManager.Model.MemberData as data");
             strSQL2.Append(" where info.MemberNum=data.MemberCode and DeleteState=0 and info.ShopCode=data.ShopCode");

@@ -539,9 +539,9 @@ namespace XManager.Logic
                     //生日提示
                     if (syscom.KeyName == "生日" && syscom.Value1 != "")
                     {
-                        // Value1 and Value2 are the two day counts passed to the birthday query. A
-                        // non-numeric Value2, including an empty one, throws and ends the build.
-                        IList<MemberInfo> birthDayBefore = remindDal.NewGetBirthDayMember(Convert.ToInt32(syscom.Value1), Convert.ToInt32(syscom.Value2), shopCode);
+                        // Value1 and Value2 are the two day counts passed to the birthday query. An
+                        // empty Value2 is treated as 0.
+                        IList<MemberInfo> birthDayBefore = remindDal.NewGetBirthDayMember(Convert.ToInt32(syscom.Value1), Convert.ToInt32(syscom.Value2 == "" ? "0" : syscom.Value2), shopCode);
                         if (birthDayBefore != null)
                         {
                             foreach (MemberInfo memberInfo in birthDayBefore)

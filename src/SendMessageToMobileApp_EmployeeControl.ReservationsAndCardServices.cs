@@ -533,9 +533,9 @@ namespace XManager.Logic
                     {
                         ppm.MessageContent = content;
                         // The recipient entries take the member number and name from the loaded
-                        // member record, not from the input list.
-                        ppm.CustomerCode = memberInfo.MemberNum;
-                        ppm.CustomerName = memberInfo.Name;
+                        // member record, not from the input list, and are empty when none is found.
+                        ppm.CustomerCode = memberInfo == null ? "" : memberInfo.MemberNum;
+                        ppm.CustomerName = memberInfo == null ? "" : memberInfo.Name;
                     }
                     NotificationInfo notificationInfo = new NotificationInfo(operationId, shopCode, shopName, purviewCode, content, count, remark1, bizNo, mobilesM, EnuMessageType.SupplementaryCardMessage, "", "");
                     checkPurviewMobileSendMesssage.SendMessageByMobile(notificationInfo);
@@ -598,8 +598,8 @@ namespace XManager.Logic
                     foreach (SendMobile ppm in mobilesM)
                     {
                         ppm.MessageContent = content;
-                        ppm.CustomerCode = memberInfo.MemberNum;
-                        ppm.CustomerName = memberInfo.Name;
+                        ppm.CustomerCode = memberInfo == null ? "" : memberInfo.MemberNum;
+                        ppm.CustomerName = memberInfo == null ? "" : memberInfo.Name;
                     }
                     NotificationInfo notificationInfo = new NotificationInfo(operationId, shopCode, shopName, purviewCode, content, count, remark2, bizNo, mobilesM, EnuMessageType.SupplementaryCardMessage, "", "");
                     checkPurviewMobileSendMesssage.SendMessageByMobile(notificationInfo);
@@ -637,9 +637,7 @@ namespace XManager.Logic
                 string bizNo = "";
                 #region 发给会员
                 MemberInfo memberInfo = MemberControl.Instance().LoadMemberInfo(memberdata.MemberCode, shopCode);
-                // Unlike the other notices, there is no null check on the loaded member here
-                // before its phone is read.
-                string mobile = memberInfo.Mobile;
+                string mobile = memberInfo == null ? "" : memberInfo.Mobile;
 
                 if (mobile != "")
                 {
@@ -664,8 +662,8 @@ namespace XManager.Logic
                     foreach (SendMobile ppm in mobilesM)
                     {
                         ppm.MessageContent = content;
-                        ppm.CustomerCode = memberInfo.MemberNum;
-                        ppm.CustomerName = memberInfo.Name;
+                        ppm.CustomerCode = memberInfo == null ? "" : memberInfo.MemberNum;
+                        ppm.CustomerName = memberInfo == null ? "" : memberInfo.Name;
                     }
                     NotificationInfo notificationInfo = new NotificationInfo(operationId, shopCode, shopName, purviewCode, content, count, remark, bizNo, mobilesM, EnuMessageType.SupplementaryCardMessage, "", "");
                     checkPurviewMobileSendMesssage.SendMessageByMobile(notificationInfo);
@@ -699,9 +697,7 @@ namespace XManager.Logic
                 string bizNo = "";
                 #region 发给会员
                 MemberInfo memberInfo = MemberControl.Instance().LoadMemberInfo(memberdata.MemberCode, shopCode);
-                // Unlike the other notices, there is no null check on the loaded member here
-                // before its phone is read.
-                string mobile = memberInfo.Mobile;
+                string mobile = memberInfo == null ? "" : memberInfo.Mobile;
 
                 if (mobile != "")
                 {
@@ -726,8 +722,8 @@ namespace XManager.Logic
                     foreach (SendMobile ppm in mobilesM)
                     {
                         ppm.MessageContent = content;
-                        ppm.CustomerCode = memberInfo.MemberNum;
-                        ppm.CustomerName = memberInfo.Name;
+                        ppm.CustomerCode = memberInfo == null ? "" : memberInfo.MemberNum;
+                        ppm.CustomerName = memberInfo == null ? "" : memberInfo.Name;
                     }
                     NotificationInfo notificationInfo = new NotificationInfo(operationId, shopCode, shopName, purviewCode, content, count, remark, bizNo, mobilesM, EnuMessageType.SupplementaryCardMessage, "", "");
                     checkPurviewMobileSendMesssage.SendMessageByMobile(notificationInfo);

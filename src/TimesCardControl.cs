@@ -477,9 +477,9 @@ namespace XManager.Logic
             StringBuilder sql = new StringBuilder();
             sql.Append("select metter,unitInfo.Price ");
             sql.Append("from  XManager.Model.CustomizationTimesCardMatter as metter,XManager.Model.UnitInfo as unitInfo ");
-            // This join does not filter by shop. With the same unit code in several shops, more
-            // than one row can come back, and only the first row's price is used.
-            sql.Append("where metter.UnitCode = unitInfo.Code ");
+            // The join matches on both code and shop, because the same unit code can exist in
+            // several shops.
+            sql.Append("where metter.UnitCode = unitInfo.Code and metter.ShopCode = unitInfo.ShopCode ");
             sql.Append("and metter.Id = :id");
 
             IList list = session.CreateQuery(sql.ToString()).SetInt64("id", id).List();

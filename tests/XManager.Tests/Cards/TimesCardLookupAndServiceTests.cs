@@ -20,6 +20,7 @@ namespace XManager.Tests.Cards
         public void CardTypeHistoryAndItemsAreFoundByNidUnitAndId()
         {
             StartShop();
+            new UnitInfoControl().Save(new UnitInfo { Code = "U1", Name = "facial", ShopCode = "S002", Price = 95m }, null);
             new UnitInfoControl().Save(new UnitInfo { Code = "U1", Name = "facial", ShopCode = "S001", Price = 80m }, null);
             TimesCardControl control = new TimesCardControl();
             CustomizationTimesCardMatter matter = new CustomizationTimesCardMatter { UnitCode = "U1", ShopCode = "S001" };

@@ -49,6 +49,10 @@ namespace XManager.Tests.Members
             Register("赵六", "4");
             Members.GetData("INSERT", null);
             Assert.Equal(new[] { "李四四", "王五", "赵六" }, Cached().Select(m => m.Name));
+            Register("钱七", "5");
+            Members.LoadExetentMemberValidList(9, false);
+            Members.GetData("INSERT", null);
+            Assert.Equal(new[] { "李四四", "王五", "赵六", "钱七" }, Cached().Select(m => m.Name));
         }
     }
 }

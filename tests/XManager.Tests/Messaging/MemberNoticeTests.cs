@@ -78,6 +78,13 @@ namespace XManager.Tests.Messaging
             Assert.Equal(15, GeTuiControl.Pushes.Count(p => p.Recipient.CustomerCode == zhang.MemberNum && p.Mobile == "139甲"));
             _send.SendChangeMemberCardLeavel(null, log);
             Assert.Equal("卡级别调整：" + NL, Shown("139甲").Last());
+
+            MemberData stranger = new MemberData { MemberCode = "X9", Name = "外店" };
+            _send.SendProjectAdjustment(new string[0]);
+            _send.SendBackCard(stranger, "护理卡", "300", "");
+            _send.SendRefund(stranger, "金卡", "100", "120", "");
+            _send.SendUnsubscribeGold(stranger, "50", "");
+            Assert.Equal(new[] { "次卡项目调整：", "次数卡退卡：", "退款：", "退订金：" }, Shown("139乙").Skip(16).Select(text => text.Split(NL)[0]));
         }
 
         [Fact]

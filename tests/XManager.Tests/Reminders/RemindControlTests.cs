@@ -39,7 +39,7 @@ namespace XManager.Tests.Reminders
             StartShop();
             Setting("卡余额", "100");
             Setting("欠款", "1");
-            Setting("生日", "0", "0");
+            Setting("生日", "0");
             Setting("卡到期", "7");
             Member("张三", "1001", 500, 300, true);
             Member("李四", "1002", 30, 300);

@@ -212,6 +212,7 @@ namespace XManager.Tests.Reports
             Assert.Equal(new object[] { S, "E02", "李四", 300m, 1 }, One(_control.GetEmployeeRechargeMoney(Start, End, S, "001")));
             Assert.Equal(new object[] { S, 300m, 1 }, One(_control.GetShopEmployeeRechargeMoney(Start, End, S, "")));
             Assert.Equal(25m, _control.GetShopRechargeRate(Start, End, S, "")[0]);
+            Assert.Equal(25m, _control.GetShopRechargeRate(Start, End, S, "001,002")[0]);
             Assert.Equal(0m, _control.GetShopRechargeRate(Start, End, "S002", "")[0]);
         }
 
